@@ -1,0 +1,125 @@
+using System.Xml.XPath;
+using System.Xml.Xsl.Runtime;
+
+public static partial class MW_PUBL_IMPEGNATIVA_to_DEMAT_MEF {
+    private static void cl(global::System.Xml.Xsl.Runtime.XmlQueryRuntime runtime, global::System.Xml.XPath.XPathNavigator _0prescrizioni_elettroniche_soleil, global::System.Xml.XPath.XPathNavigator informazioni_aggiuntive, global::System.Xml.XPath.XPathNavigator nota_insulina, global::System.Xml.XPath.XPathNavigator codice_atc, global::System.Xml.XPath.XPathNavigator farmaco_continuazione, global::System.Xml.XPath.XPathNavigator informazioni_aggiuntive_1, global::System.Xml.XPath.XPathNavigator codice_ter, global::System.Xml.XPath.XPathNavigator motivazione, global::System.Xml.XPath.XPathNavigator descrizione, global::System.Xml.XPath.XPathNavigator nota_accertamento, global::System.Xml.XPath.XPathNavigator nota_accertamento_qta, global::System.Xml.XPath.XPathNavigator solo_principio_attivo, global::System.Xml.XPath.XPathNavigator motivo_per_non_sostituibile, global::System.Xml.XPath.XPathNavigator non_sostituibile, global::System.Collections.Generic.IList<global::System.Xml.XPath.XPathNavigator> nome_prescrizione, global::System.Xml.XPath.XPathNavigator codice_nomenclatore_tariffario, global::System.Xml.XPath.XPathNavigator io_id_prescrizione, global::System.Xml.XPath.XPathNavigator nota_cuf, double num_riga, global::System.Xml.XPath.XPathNavigator nota_cuf_2, global::System.Xml.XPath.XPathNavigator nota_cuf_1, global::System.Xml.XPath.XPathNavigator marca_urg, global::System.Xml.XPath.XPathNavigator diagnosi, global::System.Xml.XPath.XPathNavigator marca_r, global::System.Xml.XPath.XPathNavigator marca_non_esente, global::System.Xml.XPath.XPathNavigator tipo_impegnativa, global::System.Xml.XPath.XPathNavigator tipo_indirizzo, global::System.Xml.XPath.XPathNavigator piano_AIFA, global::System.Xml.XPath.XPathNavigator testata_2, global::System.Xml.XPath.XPathNavigator codice_pacc, global::System.Xml.XPath.XPathNavigator motivo, global::System.Xml.XPath.XPathNavigator codRegione, global::System.Xml.XPath.XPathNavigator io_id_paziente, global::System.Xml.XPath.XPathNavigator referring_doctor_contratto, global::System.Xml.XPath.XPathNavigator codEsenzione, global::System.Xml.XPath.XPathNavigator opzione_icd9, global::System.Xml.XPath.XPathNavigator farmaci_lista_56, global::System.Xml.XPath.XPathNavigator farmaci_lista_antibiotici, global::System.Xml.XPath.XPathNavigator farmaci_stampa_icd9, global::System.Xml.XPath.XPathNavigator urgenza, global::System.Xml.XPath.XPathNavigator marca_sra_s, global::System.Xml.XPath.XPathNavigator marca_sra_r, global::System.Xml.XPath.XPathNavigator marca_sra, global::System.Xml.XPath.XPathNavigator marca_urg_b, global::System.Xml.XPath.XPathNavigator marca_urg_d, global::System.Xml.XPath.XPathNavigator marca_urg_p, global::System.Xml.XPath.XPathNavigator marca_urg_u, global::System.Xml.XPath.XPathNavigator catalog, global::System.Xml.XPath.XPathNavigator numero_nota, global::System.Xml.XPath.XPathNavigator numero_sedute, global::System.Xml.XPath.XPathNavigator motivazioneSostituibile, global::System.Xml.XPath.XPathNavigator posologia, global::System.Xml.XPath.XPathNavigator dpp_dopo2, global::System.Xml.XPath.XPathNavigator dpp_dopo3) {
+        XmlQueryOutput output;
+        runtime.StartRtfConstruction("file:///c:/My_Projects_GIT/MilleCommons/Eu.Teltaza.MilleCommons.Utility/Sources/MW_PUBL_IMPEGNATIVA_to_DEMAT_MEF.xsl", out output);
+        if (string.Equals(codRegione.Value, "050")) {
+            runtime.StartRtfConstruction("file:///c:/My_Projects_GIT/MilleCommons/Eu.Teltaza.MilleCommons.Utility/Sources/MW_PUBL_IMPEGNATIVA_to_DEMAT_MEF.xsl", out output);
+            if (string.Equals(tipo_impegnativa.Value, "A")) {
+                output.WriteStringUnchecked(FindPrescriptionValue(runtime, _0prescrizioni_elettroniche_soleil, 83, 84, io_id_prescrizione.Value, 138));
+            }
+            else if (string.Equals(tipo_impegnativa.Value, "V")) {
+                output.WriteStringUnchecked(FindPrescriptionValue(runtime, _0prescrizioni_elettroniche_soleil, 113, 114, io_id_prescrizione.Value, 138));
+            }
+            XPathNavigator validita = runtime.EndRtfConstruction(out output);
+            if (string.Equals(validita.Value, "1")) {
+                output.WriteStringUnchecked("0");
+            }
+            else if (string.Equals(validita.Value, "2")) {
+                output.WriteStringUnchecked("1");
+            }
+            else {
+                WriteAccessMark(runtime, _0prescrizioni_elettroniche_soleil, output);
+            }
+        }
+        else if (string.Equals(tipo_impegnativa.Value, "A")) {
+            output.WriteStringUnchecked(FindPrescriptionValue(runtime, _0prescrizioni_elettroniche_soleil, 83, 84, io_id_prescrizione.Value, 122));
+        }
+        else if (string.Equals(tipo_impegnativa.Value, "V")) {
+            output.WriteStringUnchecked(FindPrescriptionValue(runtime, _0prescrizioni_elettroniche_soleil, 113, 114, io_id_prescrizione.Value, 122));
+        }
+        XPathNavigator statoPrescrizione = runtime.EndRtfConstruction(out output);
+        runtime.StartRtfConstruction("file:///c:/My_Projects_GIT/MilleCommons/Eu.Teltaza.MilleCommons.Utility/Sources/MW_PUBL_IMPEGNATIVA_to_DEMAT_MEF.xsl", out output);
+        if (!string.Equals(statoPrescrizione.Value, "")) {
+            output.WriteStringUnchecked(!string.Equals(codRegione.Value, "010") || string.Equals(tipo_impegnativa.Value, "F") ? statoPrescrizione.Value : !XsltFunctions.StartsWith(codice_nomenclatore_tariffario.Value, "90.") && !XsltFunctions.StartsWith(codice_nomenclatore_tariffario.Value, "91.") ? statoPrescrizione.Value : "");
+        }
+        else if (string.Equals(codRegione.Value, "150") && HasPrescriptionMark(runtime, _0prescrizioni_elettroniche_soleil, 101, "P")) {
+            output.WriteStringUnchecked("");
+        }
+        else {
+            WriteAccessMark(runtime, _0prescrizioni_elettroniche_soleil, output);
+        }
+        XPathNavigator TipoAccesso = runtime.EndRtfConstruction(out output);
+        output.WriteStartElementLocalName("TipoAccesso");
+        output.WriteNamespaceDeclarationUnchecked("tool", "http://tools.example/xslt-tools");
+        output.StartElementContentUnchecked();
+        output.WriteStringUnchecked(TipoAccesso.Value);
+        output.WriteEndElement();
+        string validoFino;
+        if (string.Equals(tipo_impegnativa.Value, "A")) {
+            validoFino = FindPrescriptionValue(runtime, _0prescrizioni_elettroniche_soleil, 83, 84, io_id_prescrizione.Value, 85);
+        }
+        else if (string.Equals(tipo_impegnativa.Value, "V")) {
+            validoFino = FindPrescriptionValue(runtime, _0prescrizioni_elettroniche_soleil, 113, 114, io_id_prescrizione.Value, 85);
+        }
+        else {
+            validoFino = "";
+        }
+        cm(runtime, _0prescrizioni_elettroniche_soleil, TipoAccesso, runtime.TextRtfConstruction(validoFino, "file:///c:/My_Projects_GIT/MilleCommons/Eu.Teltaza.MilleCommons.Utility/Sources/MW_PUBL_IMPEGNATIVA_to_DEMAT_MEF.xsl"), statoPrescrizione, dpp_dopo3, dpp_dopo2, posologia, motivazioneSostituibile, numero_sedute, numero_nota, catalog, marca_urg_u, marca_urg_p, marca_urg_d, marca_urg_b, marca_sra, marca_sra_r, marca_sra_s, urgenza, farmaci_stampa_icd9, farmaci_lista_antibiotici, farmaci_lista_56, opzione_icd9, codEsenzione, referring_doctor_contratto, io_id_paziente, codRegione, motivo, codice_pacc, testata_2, piano_AIFA, tipo_indirizzo, tipo_impegnativa, marca_non_esente, marca_r, diagnosi, marca_urg, nota_cuf_1, nota_cuf_2, num_riga, nota_cuf, io_id_prescrizione, codice_nomenclatore_tariffario, nome_prescrizione, non_sostituibile, motivo_per_non_sostituibile, solo_principio_attivo, nota_accertamento_qta, nota_accertamento, descrizione, motivazione, codice_ter, informazioni_aggiuntive_1, farmaco_continuazione, codice_atc, nota_insulina, informazioni_aggiuntive);
+    }
+
+    private static void WriteAccessMark(XmlQueryRuntime runtime, XPathNavigator prescrizioni, XmlQueryOutput output) {
+        if (HasPrescriptionMark(runtime, prescrizioni, 102, "2")) {
+            output.WriteStringUnchecked("0");
+        }
+        else if (HasPrescriptionMark(runtime, prescrizioni, 102, "3")) {
+            output.WriteStringUnchecked("1");
+        }
+    }
+
+    private static string FindPrescriptionValue(XmlQueryRuntime runtime, XPathNavigator prescrizioni, int listName, int itemName, string prescriptionId, int fieldName) {
+        XPathNavigator root = null;
+        XPathNavigator item = null;
+        ElementContentIterator roots = default(ElementContentIterator);
+        ElementContentIterator lists = default(ElementContentIterator);
+        ElementContentIterator items = default(ElementContentIterator);
+        ElementContentIterator fields = default(ElementContentIterator);
+        root = SyncToNavigator(root, prescrizioni);
+        root.MoveToRoot();
+        roots.Create(root, runtime.GetAtomizedName(5), runtime.GetAtomizedName(1));
+        while (roots.MoveNext()) {
+            lists.Create(roots.Current, runtime.GetAtomizedName(listName), runtime.GetAtomizedName(1));
+            while (lists.MoveNext()) {
+                items.Create(lists.Current, runtime.GetAtomizedName(itemName), runtime.GetAtomizedName(1));
+                while (items.MoveNext()) {
+                    item = SyncToNavigator(item, items.Current);
+                    if (item.MoveToAttribute(runtime.GetAtomizedName(61), runtime.GetAtomizedName(1)) && string.Equals(item.Value, prescriptionId)) {
+                        fields.Create(items.Current, runtime.GetAtomizedName(fieldName), runtime.GetAtomizedName(1));
+                        if (fields.MoveNext()) {
+                            return fields.Current.Value;
+                        }
+                    }
+                }
+            }
+        }
+        return "";
+    }
+
+    private static bool HasPrescriptionMark(XmlQueryRuntime runtime, XPathNavigator prescrizioni, int markName, string markValue) {
+        XPathNavigator root = null;
+        ElementContentIterator roots = default(ElementContentIterator);
+        ElementContentIterator lists = default(ElementContentIterator);
+        ElementContentIterator items = default(ElementContentIterator);
+        ElementContentIterator marks = default(ElementContentIterator);
+        root = SyncToNavigator(root, prescrizioni);
+        root.MoveToRoot();
+        roots.Create(root, runtime.GetAtomizedName(5), runtime.GetAtomizedName(1));
+        while (roots.MoveNext()) {
+            lists.Create(roots.Current, runtime.GetAtomizedName(0), runtime.GetAtomizedName(1));
+            while (lists.MoveNext()) {
+                items.Create(lists.Current, runtime.GetAtomizedName(2), runtime.GetAtomizedName(1));
+                while (items.MoveNext()) {
+                    marks.Create(items.Current, runtime.GetAtomizedName(markName), runtime.GetAtomizedName(1));
+                    while (marks.MoveNext()) {
+                        if (string.Equals(marks.Current.Value, markValue)) {
+                            return true;
+                        }
+                    }
+                }
+            }
+        }
+        return false;
+    }
+}
