@@ -177,4 +177,12 @@ public static partial class MW_PUBL_IMPEGNATIVA_to_DEMAT_MEF {
         }
       }
     }
+
+    // navigatorThis moved to navigatorThat, or a copy of navigatorThat where navigatorThis is null or can't move there.
+    private static XPathNavigator SyncToNavigator(XPathNavigator navigatorThis, XPathNavigator navigatorThat) {
+      if (navigatorThis == null || !navigatorThis.MoveTo(navigatorThat)) {
+        return navigatorThat.Clone();
+      }
+      return navigatorThis;
+    }
 }

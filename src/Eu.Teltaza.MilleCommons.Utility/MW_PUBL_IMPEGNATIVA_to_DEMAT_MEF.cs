@@ -7,7 +7,6 @@ using System.Xml.XPath;
 using System.Xml.Xsl;
 using System.Xml.Xsl.Runtime;
 
-[System.CodeDom.Compiler.GeneratedCodeAttribute("System.Xml.Xsl.XslCompiledTransform", "4.0.0.0")]
 public static partial class MW_PUBL_IMPEGNATIVA_to_DEMAT_MEF {
 
     private static void bo(XmlQueryRuntime runtime, XPathNavigator input, XPathNavigator marca_urg_u, XPathNavigator marca_urg_p, XPathNavigator marca_urg_d, XPathNavigator marca_urg_b, XPathNavigator marca_sra, XPathNavigator marca_sra_r, XPathNavigator marca_sra_s, XPathNavigator urgenza, XPathNavigator farmaci_stampa_icd9, XPathNavigator farmaci_lista_antibiotici, XPathNavigator farmaci_lista_56, XPathNavigator opzione_icd9, XPathNavigator codEsenzione, XPathNavigator referring_doctor_contratto, XPathNavigator io_id_paziente, XPathNavigator codRegione, XPathNavigator motivo, XPathNavigator codice_pacc, XPathNavigator testata_2, XPathNavigator piano_AIFA, XPathNavigator tipo_indirizzo, XPathNavigator tipo_impegnativa, XPathNavigator marca_non_esente, XPathNavigator marca_r, XPathNavigator diagnosi, XPathNavigator marca_urg, XPathNavigator nota_cuf_1, XPathNavigator nota_cuf_2) {
@@ -48,10 +47,10 @@ public static partial class MW_PUBL_IMPEGNATIVA_to_DEMAT_MEF {
             while (iterator1.MoveNext()) {
                 output.WriteStartElementLocalName("Prescrizione");
                 output.WriteNamespaceDeclaration("tool", "http://www.millewin.it/xslt-tools");
-                loc0 = XmlQueryRuntime.SyncToNavigator(loc0, iterator1.Current);
+                loc0 = SyncToNavigator(loc0, iterator1.Current);
                 XPathNavigator rowRef = runtime.TextRtfConstruction(loc0.MoveToAttribute(runtime.GetAtomizedName(61), runtime.GetAtomizedName(1)) ? loc0.Value : "", "file:///c:/My_Projects_GIT/MilleCommons/Eu.Teltaza.MilleCommons.Utility/Sources/MW_PUBL_IMPEGNATIVA_to_DEMAT_MEF.xsl");
 
-                loc1 = XmlQueryRuntime.SyncToNavigator(loc1, iterator1.Current);
+                loc1 = SyncToNavigator(loc1, iterator1.Current);
                 loc1.MoveToRoot();
                 iterator2.Create(loc1, runtime.GetAtomizedName(5), runtime.GetAtomizedName(1));
                 string prodCodeText = "";
@@ -61,7 +60,7 @@ public static partial class MW_PUBL_IMPEGNATIVA_to_DEMAT_MEF {
                     while (!prodCodeFound && iterator3.MoveNext()) {
                         iterator4.Create(iterator3.Current, runtime.GetAtomizedName(84), runtime.GetAtomizedName(1));
                         while (!prodCodeFound && iterator4.MoveNext()) {
-                            loc2 = XmlQueryRuntime.SyncToNavigator(loc2, iterator4.Current);
+                            loc2 = SyncToNavigator(loc2, iterator4.Current);
                             if (loc2.MoveToAttribute(runtime.GetAtomizedName(61), runtime.GetAtomizedName(1)) && string.Equals(loc2.Value, rowRef.Value)) {
                                 iterator5.Create(iterator4.Current, runtime.GetAtomizedName(112), runtime.GetAtomizedName(1));
                                 if (iterator5.MoveNext()) {
@@ -77,7 +76,7 @@ public static partial class MW_PUBL_IMPEGNATIVA_to_DEMAT_MEF {
                 if (string.Equals(tipo_impegnativa.Value, "A")) {
                     output.WriteStartElementLocalName("CodProdPrest");
                     output.StartElementContentUnchecked();
-                    loc3 = XmlQueryRuntime.SyncToNavigator(loc3, iterator1.Current);
+                    loc3 = SyncToNavigator(loc3, iterator1.Current);
                     loc3.MoveToRoot();
                     iterator6.Create(loc3, runtime.GetAtomizedName(5), runtime.GetAtomizedName(1));
                     string codeText = "";
@@ -87,7 +86,7 @@ public static partial class MW_PUBL_IMPEGNATIVA_to_DEMAT_MEF {
                         while (!codeFound && iterator7.MoveNext()) {
                             iterator8.Create(iterator7.Current, runtime.GetAtomizedName(84), runtime.GetAtomizedName(1));
                             while (!codeFound && iterator8.MoveNext()) {
-                                loc4 = XmlQueryRuntime.SyncToNavigator(loc4, iterator8.Current);
+                                loc4 = SyncToNavigator(loc4, iterator8.Current);
                                 if (loc4.MoveToAttribute(runtime.GetAtomizedName(61), runtime.GetAtomizedName(1)) && string.Equals(loc4.Value, rowRef.Value)) {
                                     iterator9.Create(iterator8.Current, runtime.GetAtomizedName(115), runtime.GetAtomizedName(1));
                                     while (!codeFound && iterator9.MoveNext()) {
@@ -108,7 +107,7 @@ public static partial class MW_PUBL_IMPEGNATIVA_to_DEMAT_MEF {
                     output.WriteStartElementLocalName("CodProdPrest");
                     if (string.Equals(codRegione.Value, "170")) {
                         output.StartElementContentUnchecked();
-                        loc5 = XmlQueryRuntime.SyncToNavigator(loc5, iterator1.Current);
+                        loc5 = SyncToNavigator(loc5, iterator1.Current);
                         loc5.MoveToRoot();
                         iterator11.Create(loc5, runtime.GetAtomizedName(5), runtime.GetAtomizedName(1));
                         bool hasRef = false;
@@ -117,7 +116,7 @@ public static partial class MW_PUBL_IMPEGNATIVA_to_DEMAT_MEF {
                             while (!hasRef && iterator12.MoveNext()) {
                                 iterator13.Create(iterator12.Current, runtime.GetAtomizedName(114), runtime.GetAtomizedName(1));
                                 while (!hasRef && iterator13.MoveNext()) {
-                                    loc6 = XmlQueryRuntime.SyncToNavigator(loc6, iterator13.Current);
+                                    loc6 = SyncToNavigator(loc6, iterator13.Current);
                                     if (loc6.MoveToAttribute(runtime.GetAtomizedName(61), runtime.GetAtomizedName(1)) && string.Equals(loc6.Value, rowRef.Value)) {
                                         iterator14.Create(iterator13.Current, runtime.GetAtomizedName(115), runtime.GetAtomizedName(1));
                                         while (!hasRef && iterator14.MoveNext()) {
@@ -135,7 +134,7 @@ public static partial class MW_PUBL_IMPEGNATIVA_to_DEMAT_MEF {
                         if (hasRef) {
                             regionCodeText = "";
                             bool regionCodeFound = false;
-                            loc7 = XmlQueryRuntime.SyncToNavigator(loc7, iterator1.Current);
+                            loc7 = SyncToNavigator(loc7, iterator1.Current);
                             loc7.MoveToRoot();
                             iterator16.Create(loc7, runtime.GetAtomizedName(5), runtime.GetAtomizedName(1));
                             while (!regionCodeFound && iterator16.MoveNext()) {
@@ -143,7 +142,7 @@ public static partial class MW_PUBL_IMPEGNATIVA_to_DEMAT_MEF {
                                 while (!regionCodeFound && iterator17.MoveNext()) {
                                     iterator18.Create(iterator17.Current, runtime.GetAtomizedName(114), runtime.GetAtomizedName(1));
                                     while (!regionCodeFound && iterator18.MoveNext()) {
-                                        loc8 = XmlQueryRuntime.SyncToNavigator(loc8, iterator18.Current);
+                                        loc8 = SyncToNavigator(loc8, iterator18.Current);
                                         if (loc8.MoveToAttribute(runtime.GetAtomizedName(61), runtime.GetAtomizedName(1)) && string.Equals(loc8.Value, rowRef.Value)) {
                                             iterator19.Create(iterator18.Current, runtime.GetAtomizedName(115), runtime.GetAtomizedName(1));
                                             while (!regionCodeFound && iterator19.MoveNext()) {
@@ -175,10 +174,30 @@ public static partial class MW_PUBL_IMPEGNATIVA_to_DEMAT_MEF {
                     }
                     output.WriteEndElement();
                 }
-                MW_PUBL_IMPEGNATIVA_to_DEMAT_MEF.bw(runtime, iterator1.Current, prodCode, rowRef, marca_urg_u, marca_urg_p, marca_urg_d, marca_urg_b, marca_sra, marca_sra_r, marca_sra_s, urgenza, farmaci_stampa_icd9, farmaci_lista_antibiotici, farmaci_lista_56, opzione_icd9, codEsenzione, referring_doctor_contratto, io_id_paziente, codRegione, motivo, codice_pacc, testata_2, piano_AIFA, tipo_indirizzo, tipo_impegnativa, marca_non_esente, marca_r, diagnosi, marca_urg, nota_cuf_1, nota_cuf_2);
+                MW_PUBL_IMPEGNATIVA_to_DEMAT_MEF.publ_dettaglio_riga(runtime, iterator1.Current, prodCode, rowRef, marca_urg_u, marca_urg_p, marca_urg_d, marca_urg_b, marca_sra, marca_sra_r, marca_sra_s, urgenza, farmaci_stampa_icd9, farmaci_lista_antibiotici, farmaci_lista_56, opzione_icd9, codEsenzione, referring_doctor_contratto, io_id_paziente, codRegione, motivo, codice_pacc, testata_2, piano_AIFA, tipo_indirizzo, tipo_impegnativa, marca_non_esente, marca_r, diagnosi, marca_urg, nota_cuf_1, nota_cuf_2);
                 output.WriteEndElement();
             }
         }
-        MW_PUBL_IMPEGNATIVA_to_DEMAT_MEF.br(runtime, input, marca_urg_u, marca_urg_p, marca_urg_d, marca_urg_b, marca_sra, marca_sra_r, marca_sra_s, urgenza, farmaci_stampa_icd9, farmaci_lista_antibiotici, farmaci_lista_56, opzione_icd9, codEsenzione, referring_doctor_contratto, io_id_paziente, codRegione, motivo, codice_pacc, testata_2, piano_AIFA, tipo_indirizzo, tipo_impegnativa, marca_non_esente, marca_r, diagnosi, marca_urg, nota_cuf_1, nota_cuf_2);
+        MW_PUBL_IMPEGNATIVA_to_DEMAT_MEF.publ(runtime, input, marca_urg_u, marca_urg_p, marca_urg_d, marca_urg_b, marca_sra, marca_sra_r, marca_sra_s, urgenza, farmaci_stampa_icd9, farmaci_lista_antibiotici, farmaci_lista_56, opzione_icd9, codEsenzione, referring_doctor_contratto, io_id_paziente, codRegione, motivo, codice_pacc, testata_2, piano_AIFA, tipo_indirizzo, tipo_impegnativa, marca_non_esente, marca_r, diagnosi, marca_urg, nota_cuf_1, nota_cuf_2);
+    }
+
+    private static void cb(XmlQueryRuntime runtime, XPathNavigator input, XPathNavigator solo_principio_attivo, XPathNavigator motivo_per_non_sostituibile, XPathNavigator non_sostituibile, IList<XPathNavigator> nome_prescrizione, XPathNavigator codice_nomenclatore_tariffario, XPathNavigator io_id_prescrizione, XPathNavigator nota_cuf, double num_riga, XPathNavigator nota_cuf_2, XPathNavigator nota_cuf_1, XPathNavigator marca_urg, XPathNavigator diagnosi, XPathNavigator marca_r, XPathNavigator marca_non_esente, XPathNavigator tipo_impegnativa, XPathNavigator tipo_indirizzo, XPathNavigator piano_AIFA, XPathNavigator testata_2, XPathNavigator codice_pacc, XPathNavigator motivo, XPathNavigator codRegione, XPathNavigator io_id_paziente, XPathNavigator referring_doctor_contratto, XPathNavigator codEsenzione, XPathNavigator opzione_icd9, XPathNavigator farmaci_lista_56, XPathNavigator farmaci_lista_antibiotici, XPathNavigator farmaci_stampa_icd9, XPathNavigator urgenza, XPathNavigator marca_sra_s, XPathNavigator marca_sra_r, XPathNavigator marca_sra, XPathNavigator marca_urg_b, XPathNavigator marca_urg_d, XPathNavigator marca_urg_p, XPathNavigator marca_urg_u) {
+        XmlQueryOutput output = runtime.Output;
+        output.WriteStartElementLocalName("DescrProdPrest");
+        if (string.Equals(tipo_impegnativa.Value, "F")) {
+            MW_PUBL_IMPEGNATIVA_to_DEMAT_MEF.j(runtime, nome_prescrizione);
+        }
+        else if (string.Equals(tipo_impegnativa.Value, "A")) {
+            MW_PUBL_IMPEGNATIVA_to_DEMAT_MEF.j(runtime, CollectPrescriptionNodes(runtime, input, 83, 84, io_id_prescrizione.Value, 63, -1));
+        }
+        else if (string.Equals(tipo_impegnativa.Value, "V")) {
+            MW_PUBL_IMPEGNATIVA_to_DEMAT_MEF.j(runtime, CollectPrescriptionNodes(runtime, input, 113, 114, io_id_prescrizione.Value, 63, -1));
+        }
+        output.WriteEndElement();
+        output.WriteStartElementLocalName("Quantita");
+        output.StartElementContentUnchecked();
+        output.WriteStringUnchecked(ChildText(runtime, input, 69).Value);
+        output.WriteEndElement();
+        MW_PUBL_IMPEGNATIVA_to_DEMAT_MEF.cc(runtime, input, marca_urg_u, marca_urg_p, marca_urg_d, marca_urg_b, marca_sra, marca_sra_r, marca_sra_s, urgenza, farmaci_stampa_icd9, farmaci_lista_antibiotici, farmaci_lista_56, opzione_icd9, codEsenzione, referring_doctor_contratto, io_id_paziente, codRegione, motivo, codice_pacc, testata_2, piano_AIFA, tipo_indirizzo, tipo_impegnativa, marca_non_esente, marca_r, diagnosi, marca_urg, nota_cuf_1, nota_cuf_2, num_riga, nota_cuf, io_id_prescrizione, codice_nomenclatore_tariffario, nome_prescrizione, non_sostituibile, motivo_per_non_sostituibile, solo_principio_attivo);
     }
 }

@@ -29,12 +29,12 @@ public static partial class MW_PUBL_IMPEGNATIVA_to_DEMAT_MEF
             while (rigaIter.MoveNext()) {
                 output.WriteStartElementLocalName("Prescrizione");
                 output.WriteNamespaceDeclaration("tool", "http://www.clinictools.example/xslt-tools");
-                rigaNav = XmlQueryRuntime.SyncToNavigator(rigaNav, rigaIter.Current);
+                rigaNav = SyncToNavigator(rigaNav, rigaIter.Current);
                 XPathNavigator idRiga = Test.TextRtfConstruction(rigaNav.MoveToAttribute(Test.GetAtomizedName(61), Test.GetAtomizedName(1)) ? rigaNav.Value : "", "file:///c:/My_Projects_GIT/MilleCommons/Eu.Teltaza.MilleCommons.Utility/Sources/MW_PUBL_IMPEGNATIVA_to_DEMAT_MEF.xsl");
 
                 string codice = "";
                 found = false;
-                rootNav = XmlQueryRuntime.SyncToNavigator(rootNav, rigaIter.Current);
+                rootNav = SyncToNavigator(rootNav, rigaIter.Current);
                 rootNav.MoveToRoot();
                 docIter.Create(rootNav, Test.GetAtomizedName(5), Test.GetAtomizedName(1));
                 while (!found && docIter.MoveNext()) {
@@ -42,7 +42,7 @@ public static partial class MW_PUBL_IMPEGNATIVA_to_DEMAT_MEF
                     while (!found && sectionIter.MoveNext()) {
                         rowIter.Create(sectionIter.Current, Test.GetAtomizedName(84), Test.GetAtomizedName(1));
                         while (!found && rowIter.MoveNext()) {
-                            rowNav = XmlQueryRuntime.SyncToNavigator(rowNav, rowIter.Current);
+                            rowNav = SyncToNavigator(rowNav, rowIter.Current);
                             if (rowNav.MoveToAttribute(Test.GetAtomizedName(61), Test.GetAtomizedName(1)) && string.Equals(rowNav.Value, idRiga.Value)) {
                                 codiceIter.Create(rowIter.Current, Test.GetAtomizedName(112), Test.GetAtomizedName(1));
                                 if (codiceIter.MoveNext()) {
@@ -60,7 +60,7 @@ public static partial class MW_PUBL_IMPEGNATIVA_to_DEMAT_MEF
                     if (string.Equals(codRegione.Value, "170")) {
                         output.StartElementContentUnchecked();
                         bool hasNotaRef = false;
-                        rootNav = XmlQueryRuntime.SyncToNavigator(rootNav, rigaIter.Current);
+                        rootNav = SyncToNavigator(rootNav, rigaIter.Current);
                         rootNav.MoveToRoot();
                         docIter.Create(rootNav, Test.GetAtomizedName(5), Test.GetAtomizedName(1));
                         while (!hasNotaRef && docIter.MoveNext()) {
@@ -68,7 +68,7 @@ public static partial class MW_PUBL_IMPEGNATIVA_to_DEMAT_MEF
                             while (!hasNotaRef && sectionIter.MoveNext()) {
                                 rowIter.Create(sectionIter.Current, Test.GetAtomizedName(84), Test.GetAtomizedName(1));
                                 while (!hasNotaRef && rowIter.MoveNext()) {
-                                    rowNav = XmlQueryRuntime.SyncToNavigator(rowNav, rowIter.Current);
+                                    rowNav = SyncToNavigator(rowNav, rowIter.Current);
                                     if (rowNav.MoveToAttribute(Test.GetAtomizedName(61), Test.GetAtomizedName(1)) && string.Equals(rowNav.Value, idRiga.Value)) {
                                         ricettaIter.Create(rowIter.Current, Test.GetAtomizedName(115), Test.GetAtomizedName(1));
                                         while (!hasNotaRef && ricettaIter.MoveNext()) {
@@ -85,7 +85,7 @@ public static partial class MW_PUBL_IMPEGNATIVA_to_DEMAT_MEF
                         if (hasNotaRef) {
                             codProdPrest = "";
                             found = false;
-                            rootNav = XmlQueryRuntime.SyncToNavigator(rootNav, rigaIter.Current);
+                            rootNav = SyncToNavigator(rootNav, rigaIter.Current);
                             rootNav.MoveToRoot();
                             docIter.Create(rootNav, Test.GetAtomizedName(5), Test.GetAtomizedName(1));
                             while (!found && docIter.MoveNext()) {
@@ -93,7 +93,7 @@ public static partial class MW_PUBL_IMPEGNATIVA_to_DEMAT_MEF
                                 while (!found && sectionIter.MoveNext()) {
                                     rowIter.Create(sectionIter.Current, Test.GetAtomizedName(84), Test.GetAtomizedName(1));
                                     while (!found && rowIter.MoveNext()) {
-                                        rowNav = XmlQueryRuntime.SyncToNavigator(rowNav, rowIter.Current);
+                                        rowNav = SyncToNavigator(rowNav, rowIter.Current);
                                         if (rowNav.MoveToAttribute(Test.GetAtomizedName(61), Test.GetAtomizedName(1)) && string.Equals(rowNav.Value, idRiga.Value)) {
                                             ricettaIter.Create(rowIter.Current, Test.GetAtomizedName(115), Test.GetAtomizedName(1));
                                             while (!found && ricettaIter.MoveNext()) {
@@ -127,7 +127,7 @@ public static partial class MW_PUBL_IMPEGNATIVA_to_DEMAT_MEF
                     if (string.Equals(codRegione.Value, "170")) {
                         output.StartElementContentUnchecked();
                         bool hasNotaRef = false;
-                        rootNav = XmlQueryRuntime.SyncToNavigator(rootNav, rigaIter.Current);
+                        rootNav = SyncToNavigator(rootNav, rigaIter.Current);
                         rootNav.MoveToRoot();
                         docIter.Create(rootNav, Test.GetAtomizedName(5), Test.GetAtomizedName(1));
                         while (!hasNotaRef && docIter.MoveNext()) {
@@ -135,7 +135,7 @@ public static partial class MW_PUBL_IMPEGNATIVA_to_DEMAT_MEF
                             while (!hasNotaRef && sectionIter.MoveNext()) {
                                 rowIter.Create(sectionIter.Current, Test.GetAtomizedName(114), Test.GetAtomizedName(1));
                                 while (!hasNotaRef && rowIter.MoveNext()) {
-                                    rowNav = XmlQueryRuntime.SyncToNavigator(rowNav, rowIter.Current);
+                                    rowNav = SyncToNavigator(rowNav, rowIter.Current);
                                     if (rowNav.MoveToAttribute(Test.GetAtomizedName(61), Test.GetAtomizedName(1)) && string.Equals(rowNav.Value, idRiga.Value)) {
                                         ricettaIter.Create(rowIter.Current, Test.GetAtomizedName(115), Test.GetAtomizedName(1));
                                         while (!hasNotaRef && ricettaIter.MoveNext()) {
@@ -152,7 +152,7 @@ public static partial class MW_PUBL_IMPEGNATIVA_to_DEMAT_MEF
                         if (hasNotaRef) {
                             codProdPrest = "";
                             found = false;
-                            rootNav = XmlQueryRuntime.SyncToNavigator(rootNav, rigaIter.Current);
+                            rootNav = SyncToNavigator(rootNav, rigaIter.Current);
                             rootNav.MoveToRoot();
                             docIter.Create(rootNav, Test.GetAtomizedName(5), Test.GetAtomizedName(1));
                             while (!found && docIter.MoveNext()) {
@@ -160,7 +160,7 @@ public static partial class MW_PUBL_IMPEGNATIVA_to_DEMAT_MEF
                                 while (!found && sectionIter.MoveNext()) {
                                     rowIter.Create(sectionIter.Current, Test.GetAtomizedName(114), Test.GetAtomizedName(1));
                                     while (!found && rowIter.MoveNext()) {
-                                        rowNav = XmlQueryRuntime.SyncToNavigator(rowNav, rowIter.Current);
+                                        rowNav = SyncToNavigator(rowNav, rowIter.Current);
                                         if (rowNav.MoveToAttribute(Test.GetAtomizedName(61), Test.GetAtomizedName(1)) && string.Equals(rowNav.Value, idRiga.Value)) {
                                             ricettaIter.Create(rowIter.Current, Test.GetAtomizedName(115), Test.GetAtomizedName(1));
                                             while (!found && ricettaIter.MoveNext()) {
@@ -221,7 +221,7 @@ public static partial class MW_PUBL_IMPEGNATIVA_to_DEMAT_MEF
         XmlQueryOutput descrOutput = output;
         Test.StartRtfConstruction("file:///c:/My_Projects_GIT/MilleCommons/Eu.Teltaza.MilleCommons.Utility/Sources/MW_PUBL_IMPEGNATIVA_to_DEMAT_MEF.xsl", out output);
         descrSeq = XmlQueryNodeSequence.CreateOrReuse(descrSeq);
-        rootNav = XmlQueryRuntime.SyncToNavigator(rootNav, chunk_in);
+        rootNav = SyncToNavigator(rootNav, chunk_in);
         rootNav.MoveToRoot();
         docIter.Create(rootNav, Test.GetAtomizedName(5), Test.GetAtomizedName(1));
         while (docIter.MoveNext()) {
@@ -229,7 +229,7 @@ public static partial class MW_PUBL_IMPEGNATIVA_to_DEMAT_MEF
             while (sectionIter.MoveNext()) {
                 rowIter.Create(sectionIter.Current, Test.GetAtomizedName(84), Test.GetAtomizedName(1));
                 while (rowIter.MoveNext()) {
-                    rowNav = XmlQueryRuntime.SyncToNavigator(rowNav, rowIter.Current);
+                    rowNav = SyncToNavigator(rowNav, rowIter.Current);
                     if (rowNav.MoveToAttribute(Test.GetAtomizedName(61), Test.GetAtomizedName(1)) && string.Equals(rowNav.Value, io_id_prescrizione.Value)) {
                         descrIter.Create(rowIter.Current, Test.GetAtomizedName(63), Test.GetAtomizedName(1));
                         while (descrIter.MoveNext()) {
@@ -289,7 +289,7 @@ public static partial class MW_PUBL_IMPEGNATIVA_to_DEMAT_MEF
         output.StartElementContentUnchecked();
         string codCatalogo = "";
         found = false;
-        rootNav = XmlQueryRuntime.SyncToNavigator(rootNav, chunk_in);
+        rootNav = SyncToNavigator(rootNav, chunk_in);
         rootNav.MoveToRoot();
         docIter.Create(rootNav, Test.GetAtomizedName(5), Test.GetAtomizedName(1));
         while (!found && docIter.MoveNext()) {
@@ -297,7 +297,7 @@ public static partial class MW_PUBL_IMPEGNATIVA_to_DEMAT_MEF
             while (!found && sectionIter.MoveNext()) {
                 rowIter.Create(sectionIter.Current, Test.GetAtomizedName(84), Test.GetAtomizedName(1));
                 while (!found && rowIter.MoveNext()) {
-                    rowNav = XmlQueryRuntime.SyncToNavigator(rowNav, rowIter.Current);
+                    rowNav = SyncToNavigator(rowNav, rowIter.Current);
                     if (rowNav.MoveToAttribute(Test.GetAtomizedName(61), Test.GetAtomizedName(1)) && string.Equals(rowNav.Value, io_id_prescrizione.Value)) {
                         ricettaIter.Create(rowIter.Current, Test.GetAtomizedName(115), Test.GetAtomizedName(1));
                         while (!found && ricettaIter.MoveNext()) {
@@ -315,7 +315,7 @@ public static partial class MW_PUBL_IMPEGNATIVA_to_DEMAT_MEF
         output.WriteEndElement();
         string dettaglio = "";
         found = false;
-        rootNav = XmlQueryRuntime.SyncToNavigator(rootNav, chunk_in);
+        rootNav = SyncToNavigator(rootNav, chunk_in);
         rootNav.MoveToRoot();
         docIter.Create(rootNav, Test.GetAtomizedName(5), Test.GetAtomizedName(1));
         while (!found && docIter.MoveNext()) {
@@ -323,7 +323,7 @@ public static partial class MW_PUBL_IMPEGNATIVA_to_DEMAT_MEF
             while (!found && sectionIter.MoveNext()) {
                 rowIter.Create(sectionIter.Current, Test.GetAtomizedName(84), Test.GetAtomizedName(1));
                 while (!found && rowIter.MoveNext()) {
-                    rowNav = XmlQueryRuntime.SyncToNavigator(rowNav, rowIter.Current);
+                    rowNav = SyncToNavigator(rowNav, rowIter.Current);
                     if (rowNav.MoveToAttribute(Test.GetAtomizedName(61), Test.GetAtomizedName(1)) && string.Equals(rowNav.Value, io_id_prescrizione.Value)) {
                         dettaglioIter.Create(rowIter.Current, Test.GetAtomizedName(122), Test.GetAtomizedName(1));
                         if (dettaglioIter.MoveNext()) {
@@ -335,5 +335,23 @@ public static partial class MW_PUBL_IMPEGNATIVA_to_DEMAT_MEF
             }
         }
         bu(Test, chunk_in, Test.TextRtfConstruction(dettaglio, "file:///c:/My_Projects_GIT/MilleCommons/Eu.Teltaza.MilleCommons.Utility/Sources/MW_PUBL_IMPEGNATIVA_to_DEMAT_MEF.xsl"), nota_cuf_2, nota_cuf_1, marca_urg, diagnosi, marca_r, marca_non_esente, tipo_impegnativa, tipo_indirizzo, piano_AIFA, testata_2, codice_pacc, motivo, codRegione, io_id_paziente, referring_doctor_contratto, codEsenzione, opzione_icd9, farmaci_lista_56, farmaci_lista_antibiotici, farmaci_stampa_icd9, urgenza, marca_sra_s, marca_sra_r, marca_sra, marca_urg_b, marca_urg_d, marca_urg_p, marca_urg_u, io_id_prescrizione, codice_nomenclatore_tariffario);
+    }
+    
+    private static void bu(XmlQueryRuntime Test, XPathNavigator chunk_in, XPathNavigator dettaglio, XPathNavigator nota_cuf_2, XPathNavigator nota_cuf_1, XPathNavigator marca_urg, XPathNavigator diagnosi, XPathNavigator marca_r, XPathNavigator marca_non_esente, XPathNavigator tipo_impegnativa, XPathNavigator tipo_indirizzo, XPathNavigator piano_AIFA, XPathNavigator testata_2, XPathNavigator codice_pacc, XPathNavigator motivo, XPathNavigator codRegione, XPathNavigator io_id_paziente, XPathNavigator referring_doctor_contratto, XPathNavigator codEsenzione, XPathNavigator opzione_icd9, XPathNavigator farmaci_lista_56, XPathNavigator farmaci_lista_antibiotici, XPathNavigator farmaci_stampa_icd9, XPathNavigator urgenza, XPathNavigator marca_sra_s, XPathNavigator marca_sra_r, XPathNavigator marca_sra, XPathNavigator marca_urg_b, XPathNavigator marca_urg_d, XPathNavigator marca_urg_p, XPathNavigator marca_urg_u, XPathNavigator io_id_prescrizione, XPathNavigator codice_nomenclatore_tariffario) {
+        XmlQueryOutput output = Test.Output;
+        output.WriteStartElementLocalName("TipoAccesso");
+        output.StartElementContentUnchecked();
+        output.WriteStringUnchecked(dettaglio.Value);
+        output.WriteEndElement();
+    }
+    
+    // The text with every replace written as by.
+    private static void f(XmlQueryRuntime Test, System.Collections.Generic.IList<XPathNavigator> text, string replace, string by) {
+        Test.Output.WriteString(FirstValue(text).Replace(replace, by));
+    }
+    
+    // The string value of the text.
+    private static void j(XmlQueryRuntime Test, System.Collections.Generic.IList<XPathNavigator> text) {
+        Test.Output.WriteString(FirstValue(text));
     }
 }

@@ -1,7 +1,5 @@
 #pragma warning disable 1591
 
-namespace Eu.Teltaza.MilleCommons.Utility
-{
     using System;
     using System.Collections.Generic;
     using System.Xml.Xsl;
@@ -36,7 +34,7 @@ namespace Eu.Teltaza.MilleCommons.Utility
                     XmlQueryOutput _works = _output;
                     System.String codGruppo = "";
                     found = false;
-                    _fix0 = XmlQueryRuntime.SyncToNavigator(_fix0, d);
+                    _fix0 = SyncToNavigator(_fix0, d);
                     _fix0.MoveToRoot();
                     _iter0.Create(_fix0, runtime.GetAtomizedName(5), runtime.GetAtomizedName(1));
                     while (!found && _iter0.MoveNext()) {
@@ -44,7 +42,7 @@ namespace Eu.Teltaza.MilleCommons.Utility
                         while (!found && _iter1.MoveNext()) {
                             _iter2.Create(_iter1.Current, runtime.GetAtomizedName(47), runtime.GetAtomizedName(1));
                             while (!found && _iter2.MoveNext()) {
-                                _fix1 = XmlQueryRuntime.SyncToNavigator(_fix1, _iter2.Current);
+                                _fix1 = SyncToNavigator(_fix1, _iter2.Current);
                                 if (_fix1.MoveToAttribute(runtime.GetAtomizedName(61), runtime.GetAtomizedName(1)) &&
                                     string.Equals(_fix1.Value, io_id_prescrizione.Value)) {
                                     _iter3.Create(_iter2.Current, runtime.GetAtomizedName(64), runtime.GetAtomizedName(1));
@@ -75,7 +73,7 @@ namespace Eu.Teltaza.MilleCommons.Utility
                     XmlQueryRuntime _works_local8 = runtime;
                     System.String descrGruppo = "";
                     found = false;
-                    _fix0 = XmlQueryRuntime.SyncToNavigator(_fix0, d);
+                    _fix0 = SyncToNavigator(_fix0, d);
                     _fix0.MoveToRoot();
                     _iter0.Create(_fix0, runtime.GetAtomizedName(5), runtime.GetAtomizedName(1));
                     while (!found && _iter0.MoveNext()) {
@@ -83,7 +81,7 @@ namespace Eu.Teltaza.MilleCommons.Utility
                         while (!found && _iter1.MoveNext()) {
                             _iter2.Create(_iter1.Current, runtime.GetAtomizedName(47), runtime.GetAtomizedName(1));
                             while (!found && _iter2.MoveNext()) {
-                                _fix1 = XmlQueryRuntime.SyncToNavigator(_fix1, _iter2.Current);
+                                _fix1 = SyncToNavigator(_fix1, _iter2.Current);
                                 if (_fix1.MoveToAttribute(runtime.GetAtomizedName(61), runtime.GetAtomizedName(1)) &&
                                     string.Equals(_fix1.Value, io_id_prescrizione.Value)) {
                                     _iter3.Create(_iter2.Current, runtime.GetAtomizedName(65), runtime.GetAtomizedName(1));
@@ -108,7 +106,7 @@ namespace Eu.Teltaza.MilleCommons.Utility
                     if (_works.Value.Length > 200) {
                         descrText = "";
                         found = false;
-                        _fix0 = XmlQueryRuntime.SyncToNavigator(_fix0, d);
+                        _fix0 = SyncToNavigator(_fix0, d);
                         _fix0.MoveToRoot();
                         _iter0.Create(_fix0, runtime.GetAtomizedName(5), runtime.GetAtomizedName(1));
                         while (!found && _iter0.MoveNext()) {
@@ -116,7 +114,7 @@ namespace Eu.Teltaza.MilleCommons.Utility
                             while (!found && _iter1.MoveNext()) {
                                 _iter2.Create(_iter1.Current, runtime.GetAtomizedName(47), runtime.GetAtomizedName(1));
                                 while (!found && _iter2.MoveNext()) {
-                                    _fix1 = XmlQueryRuntime.SyncToNavigator(_fix1, _iter2.Current);
+                                    _fix1 = SyncToNavigator(_fix1, _iter2.Current);
                                     if (_fix1.MoveToAttribute(runtime.GetAtomizedName(61), runtime.GetAtomizedName(1)) &&
                                         string.Equals(_fix1.Value, io_id_prescrizione.Value)) {
                                         _iter3.Create(_iter2.Current, runtime.GetAtomizedName(66), runtime.GetAtomizedName(1));
@@ -160,7 +158,7 @@ namespace Eu.Teltaza.MilleCommons.Utility
             if (string.Equals(codRegione.Value, "020")) {
                 if (string.Equals(tipo_impegnativa.Value, "A")) {
                     found = false;
-                    _fix0 = XmlQueryRuntime.SyncToNavigator(_fix0, d);
+                    _fix0 = SyncToNavigator(_fix0, d);
                     _fix0.MoveToRoot();
                     _iter0.Create(_fix0, runtime.GetAtomizedName(5), runtime.GetAtomizedName(1));
                     while (!found && _iter0.MoveNext()) {
@@ -168,7 +166,7 @@ namespace Eu.Teltaza.MilleCommons.Utility
                         while (!found && _iter1.MoveNext()) {
                             _iter2.Create(_iter1.Current, runtime.GetAtomizedName(84), runtime.GetAtomizedName(1));
                             while (!found && _iter2.MoveNext()) {
-                                _fix1 = XmlQueryRuntime.SyncToNavigator(_fix1, _iter2.Current);
+                                _fix1 = SyncToNavigator(_fix1, _iter2.Current);
                                 if (_fix1.MoveToAttribute(runtime.GetAtomizedName(61), runtime.GetAtomizedName(1)) &&
                                     string.Equals(_fix1.Value, io_id_prescrizione.Value)) {
                                     _iter3.Create(_iter2.Current, runtime.GetAtomizedName(115), runtime.GetAtomizedName(1));
@@ -187,7 +185,7 @@ namespace Eu.Teltaza.MilleCommons.Utility
                         XmlQueryOutput _works_local1 = _output;
                         System.String catalogValue = "";
                         found = false;
-                        _fix0 = XmlQueryRuntime.SyncToNavigator(_fix0, d);
+                        _fix0 = SyncToNavigator(_fix0, d);
                         _fix0.MoveToRoot();
                         _iter0.Create(_fix0, runtime.GetAtomizedName(5), runtime.GetAtomizedName(1));
                         while (!found && _iter0.MoveNext()) {
@@ -195,7 +193,7 @@ namespace Eu.Teltaza.MilleCommons.Utility
                             while (!found && _iter1.MoveNext()) {
                                 _iter2.Create(_iter1.Current, runtime.GetAtomizedName(84), runtime.GetAtomizedName(1));
                                 while (!found && _iter2.MoveNext()) {
-                                    _fix1 = XmlQueryRuntime.SyncToNavigator(_fix1, _iter2.Current);
+                                    _fix1 = SyncToNavigator(_fix1, _iter2.Current);
                                     if (_fix1.MoveToAttribute(runtime.GetAtomizedName(61), runtime.GetAtomizedName(1)) &&
                                         string.Equals(_fix1.Value, io_id_prescrizione.Value)) {
                                         _iter3.Create(_iter2.Current, runtime.GetAtomizedName(115), runtime.GetAtomizedName(1));
@@ -215,7 +213,7 @@ namespace Eu.Teltaza.MilleCommons.Utility
                 }
                 else if (string.Equals(tipo_impegnativa.Value, "V")) {
                     found = false;
-                    _fix0 = XmlQueryRuntime.SyncToNavigator(_fix0, d);
+                    _fix0 = SyncToNavigator(_fix0, d);
                     _fix0.MoveToRoot();
                     _iter0.Create(_fix0, runtime.GetAtomizedName(5), runtime.GetAtomizedName(1));
                     while (!found && _iter0.MoveNext()) {
@@ -223,7 +221,7 @@ namespace Eu.Teltaza.MilleCommons.Utility
                         while (!found && _iter1.MoveNext()) {
                             _iter2.Create(_iter1.Current, runtime.GetAtomizedName(114), runtime.GetAtomizedName(1));
                             while (!found && _iter2.MoveNext()) {
-                                _fix1 = XmlQueryRuntime.SyncToNavigator(_fix1, _iter2.Current);
+                                _fix1 = SyncToNavigator(_fix1, _iter2.Current);
                                 if (_fix1.MoveToAttribute(runtime.GetAtomizedName(61), runtime.GetAtomizedName(1)) &&
                                     string.Equals(_fix1.Value, io_id_prescrizione.Value)) {
                                     _iter3.Create(_iter2.Current, runtime.GetAtomizedName(115), runtime.GetAtomizedName(1));
@@ -242,7 +240,7 @@ namespace Eu.Teltaza.MilleCommons.Utility
                         XmlQueryOutput _works_local2 = _output;
                         System.String catalogValue = "";
                         found = false;
-                        _fix0 = XmlQueryRuntime.SyncToNavigator(_fix0, d);
+                        _fix0 = SyncToNavigator(_fix0, d);
                         _fix0.MoveToRoot();
                         _iter0.Create(_fix0, runtime.GetAtomizedName(5), runtime.GetAtomizedName(1));
                         while (!found && _iter0.MoveNext()) {
@@ -250,7 +248,7 @@ namespace Eu.Teltaza.MilleCommons.Utility
                             while (!found && _iter1.MoveNext()) {
                                 _iter2.Create(_iter1.Current, runtime.GetAtomizedName(114), runtime.GetAtomizedName(1));
                                 while (!found && _iter2.MoveNext()) {
-                                    _fix1 = XmlQueryRuntime.SyncToNavigator(_fix1, _iter2.Current);
+                                    _fix1 = SyncToNavigator(_fix1, _iter2.Current);
                                     if (_fix1.MoveToAttribute(runtime.GetAtomizedName(61), runtime.GetAtomizedName(1)) &&
                                         string.Equals(_fix1.Value, io_id_prescrizione.Value)) {
                                         _iter3.Create(_iter2.Current, runtime.GetAtomizedName(115), runtime.GetAtomizedName(1));
@@ -297,7 +295,7 @@ namespace Eu.Teltaza.MilleCommons.Utility
                 XmlQueryOutput _works_local7 = _output;
                 System.String codiceRiga = "";
                 found = false;
-                _fix0 = XmlQueryRuntime.SyncToNavigator(_fix0, d);
+                _fix0 = SyncToNavigator(_fix0, d);
                 _fix0.MoveToRoot();
                 _iter0.Create(_fix0, runtime.GetAtomizedName(5), runtime.GetAtomizedName(1));
                 while (!found && _iter0.MoveNext()) {
@@ -305,7 +303,7 @@ namespace Eu.Teltaza.MilleCommons.Utility
                     while (!found && _iter1.MoveNext()) {
                         _iter2.Create(_iter1.Current, runtime.GetAtomizedName(84), runtime.GetAtomizedName(1));
                         while (!found && _iter2.MoveNext()) {
-                            _fix1 = XmlQueryRuntime.SyncToNavigator(_fix1, _iter2.Current);
+                            _fix1 = SyncToNavigator(_fix1, _iter2.Current);
                             if (_fix1.MoveToAttribute(runtime.GetAtomizedName(61), runtime.GetAtomizedName(1)) &&
                                 string.Equals(_fix1.Value, io_id_prescrizione.Value)) {
                                 _iter3.Create(_iter2.Current, runtime.GetAtomizedName(123), runtime.GetAtomizedName(1));
@@ -323,7 +321,7 @@ namespace Eu.Teltaza.MilleCommons.Utility
                 XmlQueryOutput _works_local8 = _output;
                 System.String codiceRiga = "";
                 found = false;
-                _fix0 = XmlQueryRuntime.SyncToNavigator(_fix0, d);
+                _fix0 = SyncToNavigator(_fix0, d);
                 _fix0.MoveToRoot();
                 _iter0.Create(_fix0, runtime.GetAtomizedName(5), runtime.GetAtomizedName(1));
                 while (!found && _iter0.MoveNext()) {
@@ -331,7 +329,7 @@ namespace Eu.Teltaza.MilleCommons.Utility
                     while (!found && _iter1.MoveNext()) {
                         _iter2.Create(_iter1.Current, runtime.GetAtomizedName(114), runtime.GetAtomizedName(1));
                         while (!found && _iter2.MoveNext()) {
-                            _fix1 = XmlQueryRuntime.SyncToNavigator(_fix1, _iter2.Current);
+                            _fix1 = SyncToNavigator(_fix1, _iter2.Current);
                             if (_fix1.MoveToAttribute(runtime.GetAtomizedName(61), runtime.GetAtomizedName(1)) &&
                                 string.Equals(_fix1.Value, io_id_prescrizione.Value)) {
                                 _iter3.Create(_iter2.Current, runtime.GetAtomizedName(123), runtime.GetAtomizedName(1));
@@ -347,5 +345,51 @@ namespace Eu.Teltaza.MilleCommons.Utility
             }
             ce(_works_local4, _works_local5, _sedute, runtime.EndRtfConstruction(out _output), _works, marca_urg_u, marca_urg_p, marca_urg_d, marca_urg_b, marca_sra, marca_sra_r, marca_sra_s, urgenza, farmaci_stampa_icd9, farmaci_lista_antibiotici, farmaci_lista_56, opzione_icd9, codEsenzione, referring_doctor_contratto, io_id_paziente, codRegione, motivo, codice_pacc, testata_2, piano_AIFA, tipo_indirizzo, tipo_impegnativa, marca_non_esente, marca_r, diagnosi, marca_urg, nota_cuf_1, nota_cuf_2, num_riga, nota_cuf, io_id_prescrizione, codice_nomenclatore_tariffario, nome_prescrizione, non_sostituibile, motivo_per_non_sostituibile, solo_principio_attivo);
         }
+
+        private static void ce(XmlQueryRuntime runtime, XPathNavigator d, XPathNavigator numero_sedute, XPathNavigator numero_nota, XPathNavigator catalog, XPathNavigator marca_urg_u, XPathNavigator marca_urg_p, XPathNavigator marca_urg_d, XPathNavigator marca_urg_b, XPathNavigator marca_sra, XPathNavigator marca_sra_r, XPathNavigator marca_sra_s, XPathNavigator urgenza, XPathNavigator farmaci_stampa_icd9, XPathNavigator farmaci_lista_antibiotici, XPathNavigator farmaci_lista_56, XPathNavigator opzione_icd9, XPathNavigator codEsenzione, XPathNavigator referring_doctor_contratto, XPathNavigator io_id_paziente, XPathNavigator codRegione, XPathNavigator motivo, XPathNavigator codice_pacc, XPathNavigator testata_2, XPathNavigator piano_AIFA, XPathNavigator tipo_indirizzo, XPathNavigator tipo_impegnativa, XPathNavigator marca_non_esente, XPathNavigator marca_r, XPathNavigator diagnosi, XPathNavigator marca_urg, XPathNavigator nota_cuf_1, XPathNavigator nota_cuf_2, System.Double num_riga, XPathNavigator nota_cuf, XPathNavigator io_id_prescrizione, XPathNavigator codice_nomenclatore_tariffario, IList<XPathNavigator> nome_prescrizione, XPathNavigator non_sostituibile, XPathNavigator motivo_per_non_sostituibile, XPathNavigator solo_principio_attivo) {
+            XPathNavigator informazioni_aggiuntive = ChildText(runtime, d, 74);
+            XPathNavigator nota_insulina = ChildText(runtime, d, 73);
+            XPathNavigator codice_atc = ChildText(runtime, d, 51);
+            XPathNavigator farmaco_continuazione = ChildText(runtime, d, 72);
+            XPathNavigator informazioni_aggiuntive_1 = ChildText(runtime, d, 71);
+            XPathNavigator codice_ter = ChildText(runtime, d, 70);
+            XPathNavigator motivazione = ChildText(runtime, d, 68);
+            XPathNavigator descrizione = ChildText(runtime, d, 63);
+            XPathNavigator nota_accertamento = ChildText(runtime, d, 67);
+            XPathNavigator nota_accertamento_qta = ChildText(runtime, d, 45);
+            XPathNavigator motivazioneSostituibile = ChildText(runtime, d, 38);
+            XPathNavigator posologia = ChildText(runtime, d, 39);
+            XPathNavigator dpp_dopo2 = ChildText(runtime, d, 40);
+            XPathNavigator dpp_dopo3 = ChildText(runtime, d, 44);
+            XmlQueryOutput _output = runtime.Output;
+            _output.WriteStartElementLocalName("DescrizioneSpecialistica");
+            _output.StartElementContentUnchecked();
+            _output.WriteStringUnchecked(descrizione.Value);
+            _output.WriteEndElement();
+            _output.WriteStartElementLocalName("TestoLibero");
+            _output.StartElementContentUnchecked();
+            _output.WriteStringUnchecked(informazioni_aggiuntive.Value);
+            _output.WriteEndElement();
+            _output.WriteStartElementLocalName("DescrTestoLiberoNote");
+            _output.StartElementContentUnchecked();
+            _output.WriteStringUnchecked(string.Concat(numero_sedute.Value, nota_accertamento.Value));
+            _output.WriteEndElement();
+            _output.WriteStartElementLocalName("NonSost");
+            _output.StartElementContentUnchecked();
+            _output.WriteStringUnchecked(non_sostituibile.Value);
+            _output.WriteEndElement();
+            _output.WriteStartElementLocalName("MotivazNote");
+            _output.StartElementContentUnchecked();
+            _output.WriteStringUnchecked(motivazione.Value);
+            _output.WriteEndElement();
+            _output.WriteStartElementLocalName("CodMotivazione");
+            _output.StartElementContentUnchecked();
+            _output.WriteStringUnchecked(motivo_per_non_sostituibile.Value);
+            _output.WriteEndElement();
+            _output.WriteStartElementLocalName("NotaProd");
+            _output.StartElementContentUnchecked();
+            _output.WriteStringUnchecked(nota_cuf.Value);
+            _output.WriteEndElement();
+            cj(runtime, d, informazioni_aggiuntive, nota_insulina, codice_atc, farmaco_continuazione, informazioni_aggiuntive_1, codice_ter, motivazione, descrizione, nota_accertamento, nota_accertamento_qta, solo_principio_attivo, motivo_per_non_sostituibile, non_sostituibile, nome_prescrizione, codice_nomenclatore_tariffario, io_id_prescrizione, nota_cuf, num_riga, nota_cuf_2, nota_cuf_1, marca_urg, diagnosi, marca_r, marca_non_esente, tipo_impegnativa, tipo_indirizzo, piano_AIFA, testata_2, codice_pacc, motivo, codRegione, io_id_paziente, referring_doctor_contratto, codEsenzione, opzione_icd9, farmaci_lista_56, farmaci_lista_antibiotici, farmaci_stampa_icd9, urgenza, marca_sra_s, marca_sra_r, marca_sra, marca_urg_b, marca_urg_d, marca_urg_p, marca_urg_u, catalog, numero_nota, numero_sedute, motivazioneSostituibile, posologia, dpp_dopo2, dpp_dopo3);
+        }
     }
-}

@@ -60,6 +60,18 @@ public static partial class MW_PUBL_IMPEGNATIVA_to_DEMAT_MEF {
         cm(runtime, _0prescrizioni_elettroniche_soleil, TipoAccesso, runtime.TextRtfConstruction(validoFino, "file:///c:/My_Projects_GIT/MilleCommons/Eu.Teltaza.MilleCommons.Utility/Sources/MW_PUBL_IMPEGNATIVA_to_DEMAT_MEF.xsl"), statoPrescrizione, dpp_dopo3, dpp_dopo2, posologia, motivazioneSostituibile, numero_sedute, numero_nota, catalog, marca_urg_u, marca_urg_p, marca_urg_d, marca_urg_b, marca_sra, marca_sra_r, marca_sra_s, urgenza, farmaci_stampa_icd9, farmaci_lista_antibiotici, farmaci_lista_56, opzione_icd9, codEsenzione, referring_doctor_contratto, io_id_paziente, codRegione, motivo, codice_pacc, testata_2, piano_AIFA, tipo_indirizzo, tipo_impegnativa, marca_non_esente, marca_r, diagnosi, marca_urg, nota_cuf_1, nota_cuf_2, num_riga, nota_cuf, io_id_prescrizione, codice_nomenclatore_tariffario, nome_prescrizione, non_sostituibile, motivo_per_non_sostituibile, solo_principio_attivo, nota_accertamento_qta, nota_accertamento, descrizione, motivazione, codice_ter, informazioni_aggiuntive_1, farmaco_continuazione, codice_atc, nota_insulina, informazioni_aggiuntive);
     }
 
+    private static void cm(XmlQueryRuntime runtime, XPathNavigator root, XPathNavigator TipoAccesso, XPathNavigator validoFino, XPathNavigator statoPrescrizione, XPathNavigator dpp_dopo3, XPathNavigator dpp_dopo2, XPathNavigator posologia, XPathNavigator motivazioneSostituibile, XPathNavigator numero_sedute, XPathNavigator numero_nota, XPathNavigator catalog, XPathNavigator marca_urg_u, XPathNavigator marca_urg_p, XPathNavigator marca_urg_d, XPathNavigator marca_urg_b, XPathNavigator marca_sra, XPathNavigator marca_sra_r, XPathNavigator marca_sra_s, XPathNavigator urgenza, XPathNavigator farmaci_stampa_icd9, XPathNavigator farmaci_lista_antibiotici, XPathNavigator farmaci_lista_56, XPathNavigator opzione_icd9, XPathNavigator codEsenzione, XPathNavigator referring_doctor_contratto, XPathNavigator io_id_paziente, XPathNavigator codRegione, XPathNavigator motivo, XPathNavigator codice_pacc, XPathNavigator testata_2, XPathNavigator piano_AIFA, XPathNavigator tipo_indirizzo, XPathNavigator tipo_impegnativa, XPathNavigator marca_non_esente, XPathNavigator marca_r, XPathNavigator diagnosi, XPathNavigator marca_urg, XPathNavigator nota_cuf_1, XPathNavigator nota_cuf_2, double num_riga, XPathNavigator nota_cuf, XPathNavigator io_id_prescrizione, XPathNavigator codice_nomenclatore_tariffario, global::System.Collections.Generic.IList<XPathNavigator> nome_prescrizione, XPathNavigator non_sostituibile, XPathNavigator motivo_per_non_sostituibile, XPathNavigator solo_principio_attivo, XPathNavigator nota_accertamento_qta, XPathNavigator nota_accertamento, XPathNavigator descrizione, XPathNavigator motivazione, XPathNavigator codice_ter, XPathNavigator informazioni_aggiuntive_1, XPathNavigator farmaco_continuazione, XPathNavigator codice_atc, XPathNavigator nota_insulina, XPathNavigator informazioni_aggiuntive) {
+        XmlQueryOutput output = runtime.Output;
+        output.WriteStartElementLocalName("NumeroNota");
+        output.StartElementContentUnchecked();
+        output.WriteStringUnchecked(numero_nota.Value);
+        output.WriteEndElement();
+        output.WriteStartElementLocalName("ValidoFino");
+        output.StartElementContentUnchecked();
+        output.WriteStringUnchecked(validoFino.Value);
+        output.WriteEndElement();
+    }
+
     private static void WriteAccessMark(XmlQueryRuntime runtime, XPathNavigator prescrizioni, XmlQueryOutput output) {
         if (HasPrescriptionMark(runtime, prescrizioni, 102, "2")) {
             output.WriteStringUnchecked("0");

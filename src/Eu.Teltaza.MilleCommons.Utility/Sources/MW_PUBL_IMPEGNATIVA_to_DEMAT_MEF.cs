@@ -393,4 +393,15 @@ public static partial class MW_PUBL_IMPEGNATIVA_to_DEMAT_MEF {
 		}
 		output.WriteEndElement();
 	}
+	private static void ap(XmlQueryRuntime runtime, XPathNavigator context, XPathNavigator non_sostituibile, XPathNavigator solo_principio_attivo, XPathNavigator io_id_prescrizione, double num_riga, XPathNavigator opzione_icd9, XPathNavigator diagnosi, XPathNavigator motivo, XPathNavigator testata_2, XPathNavigator referring_doctor_contratto, XPathNavigator codRegioneAppartenenza, XPathNavigator codRegione, XPathNavigator io_id_paziente, XPathNavigator farmaci_lista_56, XPathNavigator farmaci_lista_antibiotici, XPathNavigator farmaci_stampa_icd9) {
+		XmlQueryOutput output = runtime.Output;
+		output.WriteStartElementLocalName("Quantita");
+		output.StartElementContentUnchecked();
+		output.WriteStringUnchecked(ChildText(runtime, context, 69).Value);
+		output.WriteEndElement();
+		output.WriteStartElementLocalName("NonSost");
+		output.StartElementContentUnchecked();
+		output.WriteStringUnchecked(non_sostituibile.Value);
+		output.WriteEndElement();
+	}
 }

@@ -1,7 +1,5 @@
 #pragma warning disable 1591
 
-namespace Eu.Teltaza.MilleCommons.Utility.Sources.StyleSheet.UtilityXSLT
-{
     using System;
     using System.Xml.XPath;
     using System.Xml.Xsl;
@@ -40,9 +38,9 @@ namespace Eu.Teltaza.MilleCommons.Utility.Sources.StyleSheet.UtilityXSLT
             while (_cur_2.MoveNext()) {
                 if (string.Equals(_cur_2.Current.Value, "1")) {
                     int count = 0;
-                    _iter4 = XmlQueryRuntime.SyncToNavigator(_iter4, current);
+                    _iter4 = SyncToNavigator(_iter4, current);
                     if (_iter4.MoveToParent()) {
-                        _iter5 = XmlQueryRuntime.SyncToNavigator(_iter5, _iter4);
+                        _iter5 = SyncToNavigator(_iter5, _iter4);
                         if (_iter5.MoveToParent()) {
                             _cur_3.Create(_iter5, runtime.GetAtomizedName(52), runtime.GetAtomizedName(1));
                             while (count <= 1 && _cur_3.MoveNext()) {
@@ -55,9 +53,9 @@ namespace Eu.Teltaza.MilleCommons.Utility.Sources.StyleSheet.UtilityXSLT
                     }
                     if (count > 1) {
                         diagnosiSequence = XmlQueryNodeSequence.CreateOrReuse(diagnosiSequence);
-                        _iter3 = XmlQueryRuntime.SyncToNavigator(_iter3, current);
+                        _iter3 = SyncToNavigator(_iter3, current);
                         if (_iter3.MoveToParent()) {
-                            _iter6 = XmlQueryRuntime.SyncToNavigator(_iter6, _iter3);
+                            _iter6 = SyncToNavigator(_iter6, _iter3);
                             if (_iter6.MoveToParent()) {
                                 _cur_5.Create(_iter6, runtime.GetAtomizedName(52), runtime.GetAtomizedName(1));
                                 while (_cur_5.MoveNext()) {
@@ -185,7 +183,7 @@ namespace Eu.Teltaza.MilleCommons.Utility.Sources.StyleSheet.UtilityXSLT
                 output.WriteEndElement();
             } else {
                 bool descrizionePresente = false;
-                _iter1 = XmlQueryRuntime.SyncToNavigator(_iter1, current);
+                _iter1 = SyncToNavigator(_iter1, current);
                 _iter1.MoveToRoot();
                 _cur_5.Create(_iter1, runtime.GetAtomizedName(5), runtime.GetAtomizedName(1));
                 while (!descrizionePresente && _cur_5.MoveNext()) {
@@ -193,7 +191,7 @@ namespace Eu.Teltaza.MilleCommons.Utility.Sources.StyleSheet.UtilityXSLT
                     while (!descrizionePresente && _cur_6.MoveNext()) {
                         _cur_7.Create(_cur_6.Current, runtime.GetAtomizedName(7), runtime.GetAtomizedName(1));
                         while (!descrizionePresente && _cur_7.MoveNext()) {
-                            _iter2 = XmlQueryRuntime.SyncToNavigator(_iter2, _cur_7.Current);
+                            _iter2 = SyncToNavigator(_iter2, _cur_7.Current);
                             if (!_iter2.MoveToAttribute(runtime.GetAtomizedName(4), runtime.GetAtomizedName(1)) || !string.Equals(_iter2.Value, io_id_paziente.Value)) {
                                 continue;
                             }
@@ -215,7 +213,7 @@ namespace Eu.Teltaza.MilleCommons.Utility.Sources.StyleSheet.UtilityXSLT
                 }
                 int assistitoName = descrizionePresente ? 41 : 43;
                 string provValue = null;
-                _iter1 = XmlQueryRuntime.SyncToNavigator(_iter1, current);
+                _iter1 = SyncToNavigator(_iter1, current);
                 _iter1.MoveToRoot();
                 _cur_5.Create(_iter1, runtime.GetAtomizedName(5), runtime.GetAtomizedName(1));
                 while (provValue == null && _cur_5.MoveNext()) {
@@ -223,7 +221,7 @@ namespace Eu.Teltaza.MilleCommons.Utility.Sources.StyleSheet.UtilityXSLT
                     while (provValue == null && _cur_6.MoveNext()) {
                         _cur_7.Create(_cur_6.Current, runtime.GetAtomizedName(7), runtime.GetAtomizedName(1));
                         while (provValue == null && _cur_7.MoveNext()) {
-                            _iter2 = XmlQueryRuntime.SyncToNavigator(_iter2, _cur_7.Current);
+                            _iter2 = SyncToNavigator(_iter2, _cur_7.Current);
                             if (!_iter2.MoveToAttribute(runtime.GetAtomizedName(4), runtime.GetAtomizedName(1)) || !string.Equals(_iter2.Value, io_id_paziente.Value)) {
                                 continue;
                             }
@@ -242,7 +240,7 @@ namespace Eu.Teltaza.MilleCommons.Utility.Sources.StyleSheet.UtilityXSLT
                 }
                 XPathNavigator provRtf = runtime.TextRtfConstruction(provValue ?? "", "file:///c:/My_Projects_GIT/MilleCommons/Eu.Teltaza.MilleCommons.Utility/Sources/MW_PUBL_IMPEGNATIVA_to_DEMAT_MEF.xsl");
                 string aslValue = null;
-                _iter1 = XmlQueryRuntime.SyncToNavigator(_iter1, current);
+                _iter1 = SyncToNavigator(_iter1, current);
                 _iter1.MoveToRoot();
                 _cur_5.Create(_iter1, runtime.GetAtomizedName(5), runtime.GetAtomizedName(1));
                 while (aslValue == null && _cur_5.MoveNext()) {
@@ -250,7 +248,7 @@ namespace Eu.Teltaza.MilleCommons.Utility.Sources.StyleSheet.UtilityXSLT
                     while (aslValue == null && _cur_6.MoveNext()) {
                         _cur_7.Create(_cur_6.Current, runtime.GetAtomizedName(7), runtime.GetAtomizedName(1));
                         while (aslValue == null && _cur_7.MoveNext()) {
-                            _iter2 = XmlQueryRuntime.SyncToNavigator(_iter2, _cur_7.Current);
+                            _iter2 = SyncToNavigator(_iter2, _cur_7.Current);
                             if (!_iter2.MoveToAttribute(runtime.GetAtomizedName(4), runtime.GetAtomizedName(1)) || !string.Equals(_iter2.Value, io_id_paziente.Value)) {
                                 continue;
                             }
@@ -285,5 +283,19 @@ namespace Eu.Teltaza.MilleCommons.Utility.Sources.StyleSheet.UtilityXSLT
             }
             bj(runtime, current, diagnosi, marca_r, marca_non_esente, tipo_impegnativa, tipo_indirizzo, piano_AIFA, testata_2, codice_pacc, motivo, codRegione, io_id_paziente, referring_doctor_contratto, codEsenzione, opzione_icd9, farmaci_lista_56, farmaci_lista_antibiotici, farmaci_stampa_icd9);
         }
+        
+        private static void bj(XmlQueryRuntime runtime, XPathNavigator current, XPathNavigator diagnosi, XPathNavigator marca_r, XPathNavigator marca_non_esente, XPathNavigator tipo_impegnativa, XPathNavigator tipo_indirizzo, XPathNavigator piano_AIFA, XPathNavigator testata_2, XPathNavigator codice_pacc, XPathNavigator motivo, XPathNavigator codRegione, XPathNavigator io_id_paziente, XPathNavigator referring_doctor_contratto, XPathNavigator codEsenzione, XPathNavigator opzione_icd9, XPathNavigator farmaci_lista_56, XPathNavigator farmaci_lista_antibiotici, XPathNavigator farmaci_stampa_icd9) {
+            XPathNavigator nota_cuf_1 = ChildText(runtime, current, 27);
+            XPathNavigator nota_cuf_2 = ChildText(runtime, current, 28);
+            XPathNavigator marca_urg = ChildText(runtime, current, 29);
+            XPathNavigator urgenza = ChildText(runtime, current, 30);
+            XPathNavigator marca_sra = ChildText(runtime, current, 31);
+            XPathNavigator marca_sra_r = ChildText(runtime, current, 32);
+            XPathNavigator marca_sra_s = ChildText(runtime, current, 33);
+            XPathNavigator marca_urg_b = ChildText(runtime, current, 34);
+            XPathNavigator marca_urg_d = ChildText(runtime, current, 35);
+            XPathNavigator marca_urg_p = ChildText(runtime, current, 36);
+            XPathNavigator marca_urg_u = ChildText(runtime, current, 37);
+            bn(runtime, current, nota_cuf_2, nota_cuf_1, marca_urg, diagnosi, marca_r, marca_non_esente, tipo_impegnativa, tipo_indirizzo, piano_AIFA, testata_2, codice_pacc, motivo, codRegione, io_id_paziente, referring_doctor_contratto, codEsenzione, opzione_icd9, farmaci_lista_56, farmaci_lista_antibiotici, farmaci_stampa_icd9, urgenza, marca_sra_s, marca_sra_r, marca_sra, marca_urg_b, marca_urg_d, marca_urg_p, marca_urg_u);
+        }
     }
-}
