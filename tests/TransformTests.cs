@@ -179,4 +179,12 @@ public class TransformTests {
         XElement result = Run(Impegnativa("A", "090", ""), Paziente.Replace("<provincia>VR</provincia>", ""));
         Assert.Equal("PD 160", result.Element("ProvAssistito").Value + " " + result.Element("AslAssistito").Value);
     }
+
+    [Theory]
+    [InlineData("<residenza><comune><provincia>VR</provincia></comune></residenza>", "VR ")]
+    [InlineData("<domicilio><comune><asl>160</asl></comune></domicilio>", " 160")]
+    public void ProvinceAndAslAreEachWrittenWithoutTheOther(string indirizzo, string expected) {
+        XElement result = Run(Impegnativa("A", "090", ""), "<pazienti><paziente io_id='P1'>" + indirizzo + "</paziente></pazienti>");
+        Assert.Equal(expected, result.Element("ProvAssistito").Value + " " + result.Element("AslAssistito").Value);
+    }
 }

@@ -268,14 +268,14 @@
                 XPathNavigator aslRtf = runtime.TextRtfConstruction(aslValue ?? "", "file:///c:/My_Projects_GIT/MilleCommons/Eu.Teltaza.MilleCommons.Utility/Sources/MW_PUBL_IMPEGNATIVA_to_DEMAT_MEF.xsl");
                 output.WriteStartElementLocalName("ProvAssistito");
                 output.WriteNamespaceDeclarationUnchecked("tool", "http://www.sylenor.it/xslt-tools");
-                if (!string.Equals(aslRtf.Value, "")) {
+                if (!string.Equals(provRtf.Value, "")) {
                     output.StartElementContentUnchecked();
                     output.WriteStringUnchecked(provRtf.Value);
                 }
                 output.WriteEndElement();
                 output.WriteStartElementLocalName("AslAssistito");
                 output.WriteNamespaceDeclarationUnchecked("tool", "http://www.sylenor.it/xslt-tools");
-                if (!string.Equals(provRtf.Value, "")) {
+                if (!string.Equals(aslRtf.Value, "")) {
                     output.StartElementContentUnchecked();
                     output.WriteStringUnchecked(aslRtf.Value);
                 }
