@@ -7,7 +7,7 @@ using System.Xml.XPath;
 public static partial class MW_PUBL_IMPEGNATIVA_to_DEMAT_MEF
 {
     
-    private static void publ(XmlQueryRuntime Test, XPathNavigator chunk_in, XPathNavigator marca_urg_u, XPathNavigator marca_urg_p, XPathNavigator marca_urg_d, XPathNavigator marca_urg_b, XPathNavigator marca_sra, XPathNavigator marca_sra_r, XPathNavigator marca_sra_s, XPathNavigator urgenza, XPathNavigator farmaci_stampa_icd9, XPathNavigator farmaci_lista_antibiotici, XPathNavigator farmaci_lista_56, XPathNavigator opzione_icd9, XPathNavigator codEsenzione, XPathNavigator referring_doctor_contratto, XPathNavigator io_id_paziente, XPathNavigator codRegione, XPathNavigator motivo, XPathNavigator codice_pacc, XPathNavigator testata_2, XPathNavigator piano_AIFA, XPathNavigator tipo_indirizzo, XPathNavigator tipo_impegnativa, XPathNavigator marca_non_esente, XPathNavigator marca_r, XPathNavigator diagnosi, XPathNavigator marca_urg, XPathNavigator nota_cuf_1, XPathNavigator nota_cuf_2) {
+    private static void WriteAltrePrestazioni(XmlQueryRuntime Test, XPathNavigator chunk_in, XPathNavigator marca_urg_u, XPathNavigator marca_urg_p, XPathNavigator marca_urg_d, XPathNavigator marca_urg_b, XPathNavigator marca_sra, XPathNavigator marca_sra_r, XPathNavigator marca_sra_s, XPathNavigator urgenza, XPathNavigator farmaci_stampa_icd9, XPathNavigator farmaci_lista_antibiotici, XPathNavigator farmaci_lista_56, XPathNavigator opzione_icd9, XPathNavigator codEsenzione, XPathNavigator referring_doctor_contratto, XPathNavigator io_id_paziente, XPathNavigator codRegione, XPathNavigator motivo, XPathNavigator codice_pacc, XPathNavigator testata_2, XPathNavigator piano_AIFA, XPathNavigator tipo_indirizzo, XPathNavigator tipo_impegnativa, XPathNavigator marca_non_esente, XPathNavigator marca_r, XPathNavigator diagnosi, XPathNavigator marca_urg, XPathNavigator nota_cuf_1, XPathNavigator nota_cuf_2) {
         ElementContentIterator prescrizioneIter = default(ElementContentIterator);
         ElementContentIterator rigaIter = default(ElementContentIterator);
         XPathNavigator rigaNav = default(XPathNavigator);
@@ -114,7 +114,7 @@ public static partial class MW_PUBL_IMPEGNATIVA_to_DEMAT_MEF
                     } else if (string.Equals(codRegione.Value, "160")) {
                         if (codiceNav.Value.Length > 0 && !XsltFunctions.StartsWith(codiceNav.Value, "MW") && !XsltFunctions.StartsWith(codiceNav.Value, "DRG")) {
                             codiceSeq = XmlQueryNodeSequence.CreateOrReuse(codiceSeq, codiceNav);
-                            f(Test, codiceSeq, ".", "");
+                            WriteReplaced(Test, codiceSeq, ".", "");
                         }
                     } else if (codiceNav.Value.Length > 0 && !XsltFunctions.StartsWith(codiceNav.Value, "MW") && !XsltFunctions.StartsWith(codiceNav.Value, "DRG")) {
                         output.StartElementContentUnchecked();
@@ -181,7 +181,7 @@ public static partial class MW_PUBL_IMPEGNATIVA_to_DEMAT_MEF
                     } else if (string.Equals(codRegione.Value, "160")) {
                         if (codiceNav.Value.Length > 0 && !XsltFunctions.StartsWith(codiceNav.Value, "MW") && !XsltFunctions.StartsWith(codiceNav.Value, "DRG")) {
                             codiceSeq = XmlQueryNodeSequence.CreateOrReuse(codiceSeq, codiceNav);
-                            f(Test, codiceSeq, ".", "");
+                            WriteReplaced(Test, codiceSeq, ".", "");
                         }
                     } else if (codiceNav.Value.Length > 0 && !XsltFunctions.StartsWith(codiceNav.Value, "MW") && !XsltFunctions.StartsWith(codiceNav.Value, "DRG")) {
                         output.StartElementContentUnchecked();
@@ -239,7 +239,7 @@ public static partial class MW_PUBL_IMPEGNATIVA_to_DEMAT_MEF
                 }
             }
         }
-        j(Test, descrSeq);
+        WriteStringValue(Test, descrSeq);
         descrOutput.WriteStringUnchecked(Test.EndRtfConstruction(out output).Value);
         output.WriteEndElement();
         output.WriteStartElementLocalName("Quantita");
@@ -334,10 +334,10 @@ public static partial class MW_PUBL_IMPEGNATIVA_to_DEMAT_MEF
                 }
             }
         }
-        bu(Test, chunk_in, Test.TextRtfConstruction(dettaglio, "file:///c:/My_Projects_GIT/MilleCommons/Eu.Teltaza.MilleCommons.Utility/Sources/MW_PUBL_IMPEGNATIVA_to_DEMAT_MEF.xsl"), nota_cuf_2, nota_cuf_1, marca_urg, diagnosi, marca_r, marca_non_esente, tipo_impegnativa, tipo_indirizzo, piano_AIFA, testata_2, codice_pacc, motivo, codRegione, io_id_paziente, referring_doctor_contratto, codEsenzione, opzione_icd9, farmaci_lista_56, farmaci_lista_antibiotici, farmaci_stampa_icd9, urgenza, marca_sra_s, marca_sra_r, marca_sra, marca_urg_b, marca_urg_d, marca_urg_p, marca_urg_u, io_id_prescrizione, codice_nomenclatore_tariffario);
+        WritePrestazioneTipoAccesso(Test, chunk_in, Test.TextRtfConstruction(dettaglio, "file:///c:/My_Projects_GIT/MilleCommons/Eu.Teltaza.MilleCommons.Utility/Sources/MW_PUBL_IMPEGNATIVA_to_DEMAT_MEF.xsl"), nota_cuf_2, nota_cuf_1, marca_urg, diagnosi, marca_r, marca_non_esente, tipo_impegnativa, tipo_indirizzo, piano_AIFA, testata_2, codice_pacc, motivo, codRegione, io_id_paziente, referring_doctor_contratto, codEsenzione, opzione_icd9, farmaci_lista_56, farmaci_lista_antibiotici, farmaci_stampa_icd9, urgenza, marca_sra_s, marca_sra_r, marca_sra, marca_urg_b, marca_urg_d, marca_urg_p, marca_urg_u, io_id_prescrizione, codice_nomenclatore_tariffario);
     }
     
-    private static void bu(XmlQueryRuntime Test, XPathNavigator chunk_in, XPathNavigator dettaglio, XPathNavigator nota_cuf_2, XPathNavigator nota_cuf_1, XPathNavigator marca_urg, XPathNavigator diagnosi, XPathNavigator marca_r, XPathNavigator marca_non_esente, XPathNavigator tipo_impegnativa, XPathNavigator tipo_indirizzo, XPathNavigator piano_AIFA, XPathNavigator testata_2, XPathNavigator codice_pacc, XPathNavigator motivo, XPathNavigator codRegione, XPathNavigator io_id_paziente, XPathNavigator referring_doctor_contratto, XPathNavigator codEsenzione, XPathNavigator opzione_icd9, XPathNavigator farmaci_lista_56, XPathNavigator farmaci_lista_antibiotici, XPathNavigator farmaci_stampa_icd9, XPathNavigator urgenza, XPathNavigator marca_sra_s, XPathNavigator marca_sra_r, XPathNavigator marca_sra, XPathNavigator marca_urg_b, XPathNavigator marca_urg_d, XPathNavigator marca_urg_p, XPathNavigator marca_urg_u, XPathNavigator io_id_prescrizione, XPathNavigator codice_nomenclatore_tariffario) {
+    private static void WritePrestazioneTipoAccesso(XmlQueryRuntime Test, XPathNavigator chunk_in, XPathNavigator dettaglio, XPathNavigator nota_cuf_2, XPathNavigator nota_cuf_1, XPathNavigator marca_urg, XPathNavigator diagnosi, XPathNavigator marca_r, XPathNavigator marca_non_esente, XPathNavigator tipo_impegnativa, XPathNavigator tipo_indirizzo, XPathNavigator piano_AIFA, XPathNavigator testata_2, XPathNavigator codice_pacc, XPathNavigator motivo, XPathNavigator codRegione, XPathNavigator io_id_paziente, XPathNavigator referring_doctor_contratto, XPathNavigator codEsenzione, XPathNavigator opzione_icd9, XPathNavigator farmaci_lista_56, XPathNavigator farmaci_lista_antibiotici, XPathNavigator farmaci_stampa_icd9, XPathNavigator urgenza, XPathNavigator marca_sra_s, XPathNavigator marca_sra_r, XPathNavigator marca_sra, XPathNavigator marca_urg_b, XPathNavigator marca_urg_d, XPathNavigator marca_urg_p, XPathNavigator marca_urg_u, XPathNavigator io_id_prescrizione, XPathNavigator codice_nomenclatore_tariffario) {
         XmlQueryOutput output = Test.Output;
         output.WriteStartElementLocalName("TipoAccesso");
         output.StartElementContentUnchecked();
@@ -346,12 +346,12 @@ public static partial class MW_PUBL_IMPEGNATIVA_to_DEMAT_MEF
     }
     
     // The text with every replace written as by.
-    private static void f(XmlQueryRuntime Test, System.Collections.Generic.IList<XPathNavigator> text, string replace, string by) {
+    private static void WriteReplaced(XmlQueryRuntime Test, System.Collections.Generic.IList<XPathNavigator> text, string replace, string by) {
         Test.Output.WriteString(FirstValue(text).Replace(replace, by));
     }
     
     // The string value of the text.
-    private static void j(XmlQueryRuntime Test, System.Collections.Generic.IList<XPathNavigator> text) {
+    private static void WriteStringValue(XmlQueryRuntime Test, System.Collections.Generic.IList<XPathNavigator> text) {
         Test.Output.WriteString(FirstValue(text));
     }
 }

@@ -6,7 +6,7 @@ using System.Xml.Xsl.Runtime;
 
 public static partial class MW_PUBL_IMPEGNATIVA_to_DEMAT_MEF {
 	
-	private static void an(XmlQueryRuntime runtime, XPathNavigator context, XPathNavigator opzione_icd9, XPathNavigator diagnosi, XPathNavigator motivo, XPathNavigator testata_2, XPathNavigator referring_doctor_contratto, XPathNavigator codRegioneAppartenenza, XPathNavigator codRegione, XPathNavigator io_id_paziente) {
+	private static void WriteCodDiagnosi(XmlQueryRuntime runtime, XPathNavigator context, XPathNavigator opzione_icd9, XPathNavigator diagnosi, XPathNavigator motivo, XPathNavigator testata_2, XPathNavigator referring_doctor_contratto, XPathNavigator codRegioneAppartenenza, XPathNavigator codRegione, XPathNavigator io_id_paziente) {
 		XmlQueryOutput output = runtime.Output;
 
 		// "true" when the first or, failing that, the second key of an imported row holds "true"
@@ -179,9 +179,9 @@ public static partial class MW_PUBL_IMPEGNATIVA_to_DEMAT_MEF {
 
 		elementOutput.WriteStringUnchecked(runtime.EndRtfConstruction(out output).Value);
 		output.WriteEndElement();
-		ao(runtime, context, runtime.TextRtfConstruction((!string.Equals(farmaciLista56.Value, "true") && !string.Equals(farmaciListaAntibiotici.Value, "true")) ? "false" : "true", "file:///c:/My_Projects_GIT/MilleCommons/Eu.Teltaza.MilleCommons.Utility/Sources/MW_PUBL_IMPEGNATIVA_to_DEMAT_MEF.xsl"), farmaciListaAntibiotici, farmaciLista56, io_id_paziente, codRegione, codRegioneAppartenenza, referring_doctor_contratto, testata_2, motivo, diagnosi, opzione_icd9);
+		WriteFarmaci(runtime, context, runtime.TextRtfConstruction((!string.Equals(farmaciLista56.Value, "true") && !string.Equals(farmaciListaAntibiotici.Value, "true")) ? "false" : "true", "file:///c:/My_Projects_GIT/MilleCommons/Eu.Teltaza.MilleCommons.Utility/Sources/MW_PUBL_IMPEGNATIVA_to_DEMAT_MEF.xsl"), farmaciListaAntibiotici, farmaciLista56, io_id_paziente, codRegione, codRegioneAppartenenza, referring_doctor_contratto, testata_2, motivo, diagnosi, opzione_icd9);
 	}
-	private static void ao(XmlQueryRuntime runtime, XPathNavigator context, XPathNavigator farmaci_stampa_icd9, XPathNavigator farmaci_lista_antibiotici, XPathNavigator farmaci_lista_56, XPathNavigator io_id_paziente, XPathNavigator codRegione, XPathNavigator codRegioneAppartenenza, XPathNavigator referring_doctor_contratto, XPathNavigator testata_2, XPathNavigator motivo, XPathNavigator diagnosi, XPathNavigator opzione_icd9) {
+	private static void WriteFarmaci(XmlQueryRuntime runtime, XPathNavigator context, XPathNavigator farmaci_stampa_icd9, XPathNavigator farmaci_lista_antibiotici, XPathNavigator farmaci_lista_56, XPathNavigator io_id_paziente, XPathNavigator codRegione, XPathNavigator codRegioneAppartenenza, XPathNavigator referring_doctor_contratto, XPathNavigator testata_2, XPathNavigator motivo, XPathNavigator diagnosi, XPathNavigator opzione_icd9) {
 		XmlQueryOutput output = runtime.Output;
 		output.WriteStartElementLocalName("DescrizioneDiagnosi");
 		output.WriteNamespaceDeclarationUnchecked("tool", "http://tools.example/xslt-tools");
@@ -351,7 +351,7 @@ public static partial class MW_PUBL_IMPEGNATIVA_to_DEMAT_MEF {
 							}
 						}
 					}
-					j(runtime, descriptions);
+					WriteStringValue(runtime, descriptions);
 					descriptionOutput.WriteStringUnchecked(runtime.EndRtfConstruction(out output).Value);
 				}
 				output.WriteEndElement();
@@ -387,13 +387,13 @@ public static partial class MW_PUBL_IMPEGNATIVA_to_DEMAT_MEF {
 				if (XsltFunctions.Contains(productDescription, "®")) {
 					output.WriteStringUnchecked("si");
 				}
-				ap(runtime, prescription, runtime.EndRtfConstruction(out output), varIdEsenzioneFarmaco_nn5, varIdEsenzioneFarmaco4, XsltConvert.ToDouble(prescriptionPosition), opzione_icd9, diagnosi, motivo, testata_2, referring_doctor_contratto, codRegioneAppartenenza, codRegione, io_id_paziente, farmaci_lista_56, farmaci_lista_antibiotici, farmaci_stampa_icd9);
+				WriteQuantitaNonSost(runtime, prescription, runtime.EndRtfConstruction(out output), varIdEsenzioneFarmaco_nn5, varIdEsenzioneFarmaco4, XsltConvert.ToDouble(prescriptionPosition), opzione_icd9, diagnosi, motivo, testata_2, referring_doctor_contratto, codRegioneAppartenenza, codRegione, io_id_paziente, farmaci_lista_56, farmaci_lista_antibiotici, farmaci_stampa_icd9);
 				output.WriteEndElement();
 			}
 		}
 		output.WriteEndElement();
 	}
-	private static void ap(XmlQueryRuntime runtime, XPathNavigator context, XPathNavigator non_sostituibile, XPathNavigator solo_principio_attivo, XPathNavigator io_id_prescrizione, double num_riga, XPathNavigator opzione_icd9, XPathNavigator diagnosi, XPathNavigator motivo, XPathNavigator testata_2, XPathNavigator referring_doctor_contratto, XPathNavigator codRegioneAppartenenza, XPathNavigator codRegione, XPathNavigator io_id_paziente, XPathNavigator farmaci_lista_56, XPathNavigator farmaci_lista_antibiotici, XPathNavigator farmaci_stampa_icd9) {
+	private static void WriteQuantitaNonSost(XmlQueryRuntime runtime, XPathNavigator context, XPathNavigator non_sostituibile, XPathNavigator solo_principio_attivo, XPathNavigator io_id_prescrizione, double num_riga, XPathNavigator opzione_icd9, XPathNavigator diagnosi, XPathNavigator motivo, XPathNavigator testata_2, XPathNavigator referring_doctor_contratto, XPathNavigator codRegioneAppartenenza, XPathNavigator codRegione, XPathNavigator io_id_paziente, XPathNavigator farmaci_lista_56, XPathNavigator farmaci_lista_antibiotici, XPathNavigator farmaci_stampa_icd9) {
 		XmlQueryOutput output = runtime.Output;
 		output.WriteStartElementLocalName("Quantita");
 		output.StartElementContentUnchecked();

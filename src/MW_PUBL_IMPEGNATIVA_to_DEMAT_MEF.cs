@@ -85,9 +85,9 @@ public static partial class MW_PUBL_IMPEGNATIVA_to_DEMAT_MEF {
         XPathNavigator codEsenzione = ChildText(runtime, impegnativa, 26);
         XPathNavigator opzione_icd9 = ChildText(runtime, impegnativa, 56);
         if (string.Equals(tipo_impegnativa.Value, "F")) {
-          an(runtime, impegnativa, opzione_icd9, diagnosi, motivo, testata_2, referring_doctor_contratto, codRegioneAppartenenza, codRegione, io_id_paziente);
+          WriteCodDiagnosi(runtime, impegnativa, opzione_icd9, diagnosi, motivo, testata_2, referring_doctor_contratto, codRegioneAppartenenza, codRegione, io_id_paziente);
         } else {
-          // as an: lista_56 "true", or a codice_atc J01, under the first or the second farmaco of a farmaci row
+          // as WriteCodDiagnosi: lista_56 "true", or a codice_atc J01, under the first or the second farmaco of a farmaci row
           bool lista56 = false;
           bool antibiotici = false;
           for (int keyPosition = 0; keyPosition < 2; keyPosition++) {
@@ -101,14 +101,14 @@ public static partial class MW_PUBL_IMPEGNATIVA_to_DEMAT_MEF {
             lista56 = lista56 || ContainsValue(SelectChildElements(runtime, keys, 50), "true");
             antibiotici = antibiotici || XsltFunctions.StartsWith(FirstValue(SelectChildElements(runtime, keys, 51)), "J01");
           }
-          bh(runtime, impegnativa, diagnosi, marca_r, marca_non_esente, tipo_impegnativa, tipo_indirizzo, piano_AIFA, testata_2, codice_pacc, motivo, codRegione, io_id_paziente, referring_doctor_contratto, codEsenzione, opzione_icd9, runtime.TextRtfConstruction(lista56 ? "true" : "false", baseUri), runtime.TextRtfConstruction(antibiotici ? "true" : "false", baseUri), runtime.TextRtfConstruction(lista56 || antibiotici ? "true" : "false", baseUri));
+          WriteHeader(runtime, impegnativa, diagnosi, marca_r, marca_non_esente, tipo_impegnativa, tipo_indirizzo, piano_AIFA, testata_2, codice_pacc, motivo, codRegione, io_id_paziente, referring_doctor_contratto, codEsenzione, opzione_icd9, runtime.TextRtfConstruction(lista56 ? "true" : "false", baseUri), runtime.TextRtfConstruction(antibiotici ? "true" : "false", baseUri), runtime.TextRtfConstruction(lista56 || antibiotici ? "true" : "false", baseUri));
         }
         output.WriteEndElement();
       }
       output.WriteEndElement();
     }
 
-    private static void bn(XmlQueryRuntime runtime, XPathNavigator contextNode, XPathNavigator nota_cuf_2, XPathNavigator nota_cuf_1, XPathNavigator marca_urg, XPathNavigator diagnosi, XPathNavigator marca_r, XPathNavigator marca_non_esente, XPathNavigator tipo_impegnativa, XPathNavigator tipo_indirizzo, XPathNavigator piano_AIFA, XPathNavigator testata_2, XPathNavigator codice_pacc, XPathNavigator motivo, XPathNavigator codRegione, XPathNavigator io_id_paziente, XPathNavigator referring_doctor_contratto, XPathNavigator codEsenzione, XPathNavigator opzione_icd9, XPathNavigator farmaci_lista_56, XPathNavigator farmaci_lista_antibiotici, XPathNavigator farmaci_stampa_icd9, XPathNavigator urgenza, XPathNavigator marca_sra_s, XPathNavigator marca_sra_r, XPathNavigator marca_sra, XPathNavigator marca_urg_b, XPathNavigator marca_urg_d, XPathNavigator marca_urg_p, XPathNavigator marca_urg_u) {
+    private static void WriteElencoPrescrizioni(XmlQueryRuntime runtime, XPathNavigator contextNode, XPathNavigator nota_cuf_2, XPathNavigator nota_cuf_1, XPathNavigator marca_urg, XPathNavigator diagnosi, XPathNavigator marca_r, XPathNavigator marca_non_esente, XPathNavigator tipo_impegnativa, XPathNavigator tipo_indirizzo, XPathNavigator piano_AIFA, XPathNavigator testata_2, XPathNavigator codice_pacc, XPathNavigator motivo, XPathNavigator codRegione, XPathNavigator io_id_paziente, XPathNavigator referring_doctor_contratto, XPathNavigator codEsenzione, XPathNavigator opzione_icd9, XPathNavigator farmaci_lista_56, XPathNavigator farmaci_lista_antibiotici, XPathNavigator farmaci_stampa_icd9, XPathNavigator urgenza, XPathNavigator marca_sra_s, XPathNavigator marca_sra_r, XPathNavigator marca_sra, XPathNavigator marca_urg_b, XPathNavigator marca_urg_d, XPathNavigator marca_urg_p, XPathNavigator marca_urg_u) {
       string baseUri = "file:///c:/My_Projects_GIT/MilleCommons/Eu.Teltaza.MilleCommons.Utility/Sources/MW_PUBL_IMPEGNATIVA_to_DEMAT_MEF.xsl";
       ElementContentIterator outerIterator = default(ElementContentIterator);
       ElementContentIterator prescriptionIterator = default(ElementContentIterator);
@@ -204,11 +204,11 @@ public static partial class MW_PUBL_IMPEGNATIVA_to_DEMAT_MEF {
           }
           XPathNavigator notaCuf = runtime.EndRtfConstruction(out output);
 
-          bp(runtime, prescription, typeANav, classNav, markedNav, noteSequence, codiceNav, tipoRicetta, notaCuf, positionNumber, marca_urg_u, marca_urg_p, marca_urg_d, marca_urg_b, marca_sra, marca_sra_r, marca_sra_s, urgenza, farmaci_stampa_icd9, farmaci_lista_antibiotici, farmaci_lista_56, opzione_icd9, codEsenzione, referring_doctor_contratto, io_id_paziente, codRegione, motivo, codice_pacc, testata_2, piano_AIFA, tipo_indirizzo, tipo_impegnativa, marca_non_esente, marca_r, diagnosi, marca_urg, nota_cuf_1, nota_cuf_2);
+          WriteRowDetails(runtime, prescription, typeANav, classNav, markedNav, noteSequence, codiceNav, tipoRicetta, notaCuf, positionNumber, marca_urg_u, marca_urg_p, marca_urg_d, marca_urg_b, marca_sra, marca_sra_r, marca_sra_s, urgenza, farmaci_stampa_icd9, farmaci_lista_antibiotici, farmaci_lista_56, opzione_icd9, codEsenzione, referring_doctor_contratto, io_id_paziente, codRegione, motivo, codice_pacc, testata_2, piano_AIFA, tipo_indirizzo, tipo_impegnativa, marca_non_esente, marca_r, diagnosi, marca_urg, nota_cuf_1, nota_cuf_2);
           output.WriteEndElement();
         }
       }
-      bo(runtime, contextNode, marca_urg_u, marca_urg_p, marca_urg_d, marca_urg_b, marca_sra, marca_sra_r, marca_sra_s, urgenza, farmaci_stampa_icd9, farmaci_lista_antibiotici, farmaci_lista_56, opzione_icd9, codEsenzione, referring_doctor_contratto, io_id_paziente, codRegione, motivo, codice_pacc, testata_2, piano_AIFA, tipo_indirizzo, tipo_impegnativa, marca_non_esente, marca_r, diagnosi, marca_urg, nota_cuf_1, nota_cuf_2);
+      WriteOtherRows(runtime, contextNode, marca_urg_u, marca_urg_p, marca_urg_d, marca_urg_b, marca_sra, marca_sra_r, marca_sra_s, urgenza, farmaci_stampa_icd9, farmaci_lista_antibiotici, farmaci_lista_56, opzione_icd9, codEsenzione, referring_doctor_contratto, io_id_paziente, codRegione, motivo, codice_pacc, testata_2, piano_AIFA, tipo_indirizzo, tipo_impegnativa, marca_non_esente, marca_r, diagnosi, marca_urg, nota_cuf_1, nota_cuf_2);
       output.WriteEndElement();
     }
 
