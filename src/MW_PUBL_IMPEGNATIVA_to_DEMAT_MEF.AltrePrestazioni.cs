@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Xml.Schema;
 using System.Xml.Xsl;
 using System.Xml.Xsl.Runtime;
@@ -346,12 +347,12 @@ public static partial class MW_PUBL_IMPEGNATIVA_to_DEMAT_MEF
     }
     
     // The text with every replace written as by.
-    private static void WriteReplaced(XmlQueryRuntime Test, System.Collections.Generic.IList<XPathNavigator> text, string replace, string by) {
+    private static void WriteReplaced(XmlQueryRuntime Test, IList<XPathNavigator> text, string replace, string by) {
         Test.Output.WriteString(FirstValue(text).Replace(replace, by));
     }
     
     // The string value of the text.
-    private static void WriteStringValue(XmlQueryRuntime Test, System.Collections.Generic.IList<XPathNavigator> text) {
+    private static void WriteStringValue(XmlQueryRuntime Test, IList<XPathNavigator> text) {
         Test.Output.WriteString(FirstValue(text));
     }
 }

@@ -32,7 +32,7 @@
                     _output.WriteNamespaceDeclarationUnchecked("tool", "http://www.millewin.it/xslt-tools");
                     _output.StartElementContentUnchecked();
                     XmlQueryOutput _works = _output;
-                    System.String codGruppo = "";
+                    string codGruppo = "";
                     found = false;
                     _fix0 = SyncToNavigator(_fix0, d);
                     _fix0.MoveToRoot();
@@ -71,7 +71,7 @@
                 }
                 else {
                     XmlQueryRuntime _works_local8 = runtime;
-                    System.String descrGruppo = "";
+                    string descrGruppo = "";
                     found = false;
                     _fix0 = SyncToNavigator(_fix0, d);
                     _fix0.MoveToRoot();
@@ -102,7 +102,7 @@
                     XmlQueryRuntime _works_local18 = runtime;
                     XmlQueryNodeSequence _works_local19 = _seq0;
                     XmlQueryRuntime _works_local20 = runtime;
-                    System.String descrText;
+                    string descrText;
                     if (_works.Value.Length > 200) {
                         descrText = "";
                         found = false;
@@ -183,7 +183,7 @@
                     }
                     if (found) {
                         XmlQueryOutput _works_local1 = _output;
-                        System.String catalogValue = "";
+                        string catalogValue = "";
                         found = false;
                         _fix0 = SyncToNavigator(_fix0, d);
                         _fix0.MoveToRoot();
@@ -238,7 +238,7 @@
                     }
                     if (found) {
                         XmlQueryOutput _works_local2 = _output;
-                        System.String catalogValue = "";
+                        string catalogValue = "";
                         found = false;
                         _fix0 = SyncToNavigator(_fix0, d);
                         _fix0.MoveToRoot();
@@ -293,7 +293,7 @@
             runtime.StartRtfConstruction("file:///c:/My_Projects_GIT/MilleCommons/Eu.Teltaza.MilleCommons.Utility/Sources/MW_PUBL_IMPEGNATIVA_to_DEMAT_MEF.xsl", out _output);
             if (string.Equals(tipo_impegnativa.Value, "A")) {
                 XmlQueryOutput _works_local7 = _output;
-                System.String codiceRiga = "";
+                string codiceRiga = "";
                 found = false;
                 _fix0 = SyncToNavigator(_fix0, d);
                 _fix0.MoveToRoot();
@@ -319,7 +319,7 @@
             }
             else if (string.Equals(tipo_impegnativa.Value, "V")) {
                 XmlQueryOutput _works_local8 = _output;
-                System.String codiceRiga = "";
+                string codiceRiga = "";
                 found = false;
                 _fix0 = SyncToNavigator(_fix0, d);
                 _fix0.MoveToRoot();
