@@ -9,7 +9,7 @@ public static partial class MW_PUBL_IMPEGNATIVA_to_DEMAT_MEF {
 	private static void WriteCodDiagnosi(XmlQueryRuntime runtime, XPathNavigator context, XPathNavigator opzione_icd9, XPathNavigator diagnosi, XPathNavigator motivo, XPathNavigator testata_2, XPathNavigator referring_doctor_contratto, XPathNavigator codRegioneAppartenenza, XPathNavigator codRegione, XPathNavigator io_id_paziente) {
 		XmlQueryOutput output = runtime.Output;
 
-		// "true" when the first or, failing that, the second key of an imported row holds "true"
+		// "true" when the first or, failing that, the second farmaco of a farmaci row has lista_56 "true"
 		bool keyFound = false;
 		for (int keyPosition = 1; keyPosition <= 2 && !keyFound; keyPosition++) {
 			XPathNavigator keyRoot = SyncToNavigator(null, context);
@@ -42,7 +42,7 @@ public static partial class MW_PUBL_IMPEGNATIVA_to_DEMAT_MEF {
 		}
 		XPathNavigator farmaciLista56 = runtime.TextRtfConstruction(keyFound ? "true" : "false", "file:///c:/My_Projects_GIT/MilleCommons/Eu.Teltaza.MilleCommons.Utility/Sources/MW_PUBL_IMPEGNATIVA_to_DEMAT_MEF.xsl");
 
-		// "true" when the code under the first or, failing that, the second key starts with J01
+		// "true" when the codice_atc of the first or, failing that, the second farmaco starts with J01
 		bool antibioticFound = false;
 		for (int codePosition = 1; codePosition <= 2 && !antibioticFound; codePosition++) {
 			string productCode = "";
@@ -82,30 +82,30 @@ public static partial class MW_PUBL_IMPEGNATIVA_to_DEMAT_MEF {
 		output.StartElementContentUnchecked();
 		XmlQueryOutput elementOutput = output;
 
-		string segnaturaValue = "";
-		XPathNavigator segnaturaParent = SyncToNavigator(null, context);
-		if (segnaturaParent.MoveToParent()) {
-			XPathNavigator segnaturaGrandParent = SyncToNavigator(null, segnaturaParent);
-			if (segnaturaGrandParent.MoveToParent()) {
-				bool segnaturaFound = false;
-				ElementContentIterator segnaturaHeaders = default(ElementContentIterator);
-				segnaturaHeaders.Create(segnaturaGrandParent, runtime.GetAtomizedName(52), runtime.GetAtomizedName(1));
-				while (!segnaturaFound && segnaturaHeaders.MoveNext()) {
-					ElementContentIterator segnaturaSections = default(ElementContentIterator);
-					segnaturaSections.Create(segnaturaHeaders.Current, runtime.GetAtomizedName(53), runtime.GetAtomizedName(1));
-					while (segnaturaSections.MoveNext()) {
-						ElementContentIterator segnaturaFields = default(ElementContentIterator);
-						segnaturaFields.Create(segnaturaSections.Current, runtime.GetAtomizedName(54), runtime.GetAtomizedName(1));
-						if (segnaturaFields.MoveNext()) {
-							segnaturaValue = segnaturaFields.Current.Value;
-							segnaturaFound = true;
+		string icd9Value = "";
+		XPathNavigator icd9Parent = SyncToNavigator(null, context);
+		if (icd9Parent.MoveToParent()) {
+			XPathNavigator icd9GrandParent = SyncToNavigator(null, icd9Parent);
+			if (icd9GrandParent.MoveToParent()) {
+				bool icd9Found = false;
+				ElementContentIterator icd9Headers = default(ElementContentIterator);
+				icd9Headers.Create(icd9GrandParent, runtime.GetAtomizedName(52), runtime.GetAtomizedName(1));
+				while (!icd9Found && icd9Headers.MoveNext()) {
+					ElementContentIterator icd9Sections = default(ElementContentIterator);
+					icd9Sections.Create(icd9Headers.Current, runtime.GetAtomizedName(53), runtime.GetAtomizedName(1));
+					while (icd9Sections.MoveNext()) {
+						ElementContentIterator icd9Fields = default(ElementContentIterator);
+						icd9Fields.Create(icd9Sections.Current, runtime.GetAtomizedName(54), runtime.GetAtomizedName(1));
+						if (icd9Fields.MoveNext()) {
+							icd9Value = icd9Fields.Current.Value;
+							icd9Found = true;
 							break;
 						}
 					}
 				}
 			}
 		}
-		XPathNavigator varIdFsegnetura2 = runtime.TextRtfConstruction(XsltFunctions.NormalizeSpace(segnaturaValue), "file:///c:/My_Projects_GIT/MilleCommons/Eu.Teltaza.MilleCommons.Utility/Sources/MW_PUBL_IMPEGNATIVA_to_DEMAT_MEF.xsl");
+		XPathNavigator codiceIcd9 = runtime.TextRtfConstruction(XsltFunctions.NormalizeSpace(icd9Value), "file:///c:/My_Projects_GIT/MilleCommons/Eu.Teltaza.MilleCommons.Utility/Sources/MW_PUBL_IMPEGNATIVA_to_DEMAT_MEF.xsl");
 
 		string tipoEsenzioneValue = "";
 		XPathNavigator esenzioneParent = SyncToNavigator(null, context);
@@ -130,7 +130,7 @@ public static partial class MW_PUBL_IMPEGNATIVA_to_DEMAT_MEF {
 				}
 			}
 		}
-		XPathNavigator varIdTipoEsenzione2 = runtime.TextRtfConstruction(XsltFunctions.NormalizeSpace(tipoEsenzioneValue), "file:///c:/My_Projects_GIT/MilleCommons/Eu.Teltaza.MilleCommons.Utility/Sources/MW_PUBL_IMPEGNATIVA_to_DEMAT_MEF.xsl");
+		XPathNavigator tipoEsenzione = runtime.TextRtfConstruction(XsltFunctions.NormalizeSpace(tipoEsenzioneValue), "file:///c:/My_Projects_GIT/MilleCommons/Eu.Teltaza.MilleCommons.Utility/Sources/MW_PUBL_IMPEGNATIVA_to_DEMAT_MEF.xsl");
 
 		runtime.StartRtfConstruction("file:///c:/My_Projects_GIT/MilleCommons/Eu.Teltaza.MilleCommons.Utility/Sources/MW_PUBL_IMPEGNATIVA_to_DEMAT_MEF.xsl", out output);
 
@@ -146,13 +146,13 @@ public static partial class MW_PUBL_IMPEGNATIVA_to_DEMAT_MEF {
 
 		if (string.Equals(codRegione.Value, "160")) {
 			if (optionSelected) {
-				output.WriteStringUnchecked(varIdFsegnetura2.Value);
+				output.WriteStringUnchecked(codiceIcd9.Value);
 			}
 		}
 		else if (optionSelected) {
 			string exemptionCode = "";
 			if (XsltFunctions.NormalizeSpace(diagnosi.Value).Length > 0) {
-				if (string.Equals(varIdTipoEsenzione2.Value, diagnosi.Value) || string.Equals(diagnosi.Value, string.Concat(varIdFsegnetura2.Value, " ", varIdTipoEsenzione2.Value))) {
+				if (string.Equals(tipoEsenzione.Value, diagnosi.Value) || string.Equals(diagnosi.Value, string.Concat(codiceIcd9.Value, " ", tipoEsenzione.Value))) {
 					int sectionCount = 0;
 					XPathNavigator countParent = SyncToNavigator(null, context);
 					if (countParent.MoveToParent()) {
@@ -170,7 +170,7 @@ public static partial class MW_PUBL_IMPEGNATIVA_to_DEMAT_MEF {
 						}
 					}
 					if (sectionCount == 1) {
-						exemptionCode = varIdFsegnetura2.Value;
+						exemptionCode = codiceIcd9.Value;
 					}
 				}
 			}
@@ -253,7 +253,7 @@ public static partial class MW_PUBL_IMPEGNATIVA_to_DEMAT_MEF {
 				XPathNavigator prescription = prescriptions.Current;
 				output.WriteStartElementLocalName("Prescrizione");
 				attributeNavigator = SyncToNavigator(attributeNavigator, prescription);
-				XPathNavigator varIdEsenzioneFarmaco4 = runtime.TextRtfConstruction((!attributeNavigator.MoveToAttribute(runtime.GetAtomizedName(61), runtime.GetAtomizedName(1))) ? "" : (attributeNavigator.Value), "file:///c:/My_Projects_GIT/MilleCommons/Eu.Teltaza.MilleCommons.Utility/Sources/MW_PUBL_IMPEGNATIVA_to_DEMAT_MEF.xsl");
+				XPathNavigator idFarmaco = runtime.TextRtfConstruction((!attributeNavigator.MoveToAttribute(runtime.GetAtomizedName(61), runtime.GetAtomizedName(1))) ? "" : (attributeNavigator.Value), "file:///c:/My_Projects_GIT/MilleCommons/Eu.Teltaza.MilleCommons.Utility/Sources/MW_PUBL_IMPEGNATIVA_to_DEMAT_MEF.xsl");
 
 				runtime.StartRtfConstruction("file:///c:/My_Projects_GIT/MilleCommons/Eu.Teltaza.MilleCommons.Utility/Sources/MW_PUBL_IMPEGNATIVA_to_DEMAT_MEF.xsl", out output);
 				bool typeFound = false;
@@ -270,7 +270,7 @@ public static partial class MW_PUBL_IMPEGNATIVA_to_DEMAT_MEF {
 						typeKeys.Create(typeRows.Current, runtime.GetAtomizedName(47), runtime.GetAtomizedName(1));
 						while (!typeFound && typeKeys.MoveNext()) {
 							typeKeyNavigator = SyncToNavigator(typeKeyNavigator, typeKeys.Current);
-							if (typeKeyNavigator.MoveToAttribute(runtime.GetAtomizedName(61), runtime.GetAtomizedName(1)) && string.Equals(typeKeyNavigator.Value, varIdEsenzioneFarmaco4.Value)) {
+							if (typeKeyNavigator.MoveToAttribute(runtime.GetAtomizedName(61), runtime.GetAtomizedName(1)) && string.Equals(typeKeyNavigator.Value, idFarmaco.Value)) {
 								ElementContentIterator productTypes = default(ElementContentIterator);
 								productTypes.Create(typeKeys.Current, runtime.GetAtomizedName(62), runtime.GetAtomizedName(1));
 								while (productTypes.MoveNext()) {
@@ -286,10 +286,10 @@ public static partial class MW_PUBL_IMPEGNATIVA_to_DEMAT_MEF {
 				if (typeFound) {
 					output.WriteStringUnchecked("si");
 				}
-				XPathNavigator varIdEsenzioneFarmaco_nn5 = runtime.EndRtfConstruction(out output);
+				XPathNavigator farmacoTipoA = runtime.EndRtfConstruction(out output);
 
 				output.WriteStartElementLocalName("CodProdPrest");
-				if (!string.Equals(varIdEsenzioneFarmaco_nn5.Value, "si")) {
+				if (!string.Equals(farmacoTipoA.Value, "si")) {
 					output.StartElementContentUnchecked();
 					string productCode = "";
 					bool codeFound = false;
@@ -306,7 +306,7 @@ public static partial class MW_PUBL_IMPEGNATIVA_to_DEMAT_MEF {
 							codeKeys.Create(codeRows.Current, runtime.GetAtomizedName(47), runtime.GetAtomizedName(1));
 							while (codeKeys.MoveNext()) {
 								codeKeyNavigator = SyncToNavigator(codeKeyNavigator, codeKeys.Current);
-								if (codeKeyNavigator.MoveToAttribute(runtime.GetAtomizedName(61), runtime.GetAtomizedName(1)) && string.Equals(codeKeyNavigator.Value, varIdEsenzioneFarmaco4.Value)) {
+								if (codeKeyNavigator.MoveToAttribute(runtime.GetAtomizedName(61), runtime.GetAtomizedName(1)) && string.Equals(codeKeyNavigator.Value, idFarmaco.Value)) {
 									ElementContentIterator codes = default(ElementContentIterator);
 									codes.Create(codeKeys.Current, runtime.GetAtomizedName(48), runtime.GetAtomizedName(1));
 									if (codes.MoveNext()) {
@@ -323,7 +323,7 @@ public static partial class MW_PUBL_IMPEGNATIVA_to_DEMAT_MEF {
 				output.WriteEndElement();
 
 				output.WriteStartElementLocalName("DescrProdPrest");
-				if (!string.Equals(varIdEsenzioneFarmaco_nn5.Value, "si")) {
+				if (!string.Equals(farmacoTipoA.Value, "si")) {
 					output.StartElementContentUnchecked();
 					XmlQueryOutput descriptionOutput = output;
 					runtime.StartRtfConstruction("file:///c:/My_Projects_GIT/MilleCommons/Eu.Teltaza.MilleCommons.Utility/Sources/MW_PUBL_IMPEGNATIVA_to_DEMAT_MEF.xsl", out output);
@@ -341,7 +341,7 @@ public static partial class MW_PUBL_IMPEGNATIVA_to_DEMAT_MEF {
 							descriptionKeys.Create(descriptionRows.Current, runtime.GetAtomizedName(47), runtime.GetAtomizedName(1));
 							while (descriptionKeys.MoveNext()) {
 								descriptionKeyNavigator = SyncToNavigator(descriptionKeyNavigator, descriptionKeys.Current);
-								if (descriptionKeyNavigator.MoveToAttribute(runtime.GetAtomizedName(61), runtime.GetAtomizedName(1)) && string.Equals(descriptionKeyNavigator.Value, varIdEsenzioneFarmaco4.Value)) {
+								if (descriptionKeyNavigator.MoveToAttribute(runtime.GetAtomizedName(61), runtime.GetAtomizedName(1)) && string.Equals(descriptionKeyNavigator.Value, idFarmaco.Value)) {
 									ElementContentIterator descriptionTexts = default(ElementContentIterator);
 									descriptionTexts.Create(descriptionKeys.Current, runtime.GetAtomizedName(63), runtime.GetAtomizedName(1));
 									while (descriptionTexts.MoveNext()) {
@@ -372,7 +372,7 @@ public static partial class MW_PUBL_IMPEGNATIVA_to_DEMAT_MEF {
 						markKeys.Create(markRows.Current, runtime.GetAtomizedName(47), runtime.GetAtomizedName(1));
 						while (markKeys.MoveNext()) {
 							markKeyNavigator = SyncToNavigator(markKeyNavigator, markKeys.Current);
-							if (markKeyNavigator.MoveToAttribute(runtime.GetAtomizedName(61), runtime.GetAtomizedName(1)) && string.Equals(markKeyNavigator.Value, varIdEsenzioneFarmaco4.Value)) {
+							if (markKeyNavigator.MoveToAttribute(runtime.GetAtomizedName(61), runtime.GetAtomizedName(1)) && string.Equals(markKeyNavigator.Value, idFarmaco.Value)) {
 								ElementContentIterator markTexts = default(ElementContentIterator);
 								markTexts.Create(markKeys.Current, runtime.GetAtomizedName(63), runtime.GetAtomizedName(1));
 								if (markTexts.MoveNext()) {
@@ -387,7 +387,7 @@ public static partial class MW_PUBL_IMPEGNATIVA_to_DEMAT_MEF {
 				if (XsltFunctions.Contains(productDescription, "®")) {
 					output.WriteStringUnchecked("si");
 				}
-				WriteQuantitaNonSost(runtime, prescription, runtime.EndRtfConstruction(out output), varIdEsenzioneFarmaco_nn5, varIdEsenzioneFarmaco4, XsltConvert.ToDouble(prescriptionPosition), opzione_icd9, diagnosi, motivo, testata_2, referring_doctor_contratto, codRegioneAppartenenza, codRegione, io_id_paziente, farmaci_lista_56, farmaci_lista_antibiotici, farmaci_stampa_icd9);
+				WriteQuantitaNonSost(runtime, prescription, runtime.EndRtfConstruction(out output), farmacoTipoA, idFarmaco, XsltConvert.ToDouble(prescriptionPosition), opzione_icd9, diagnosi, motivo, testata_2, referring_doctor_contratto, codRegioneAppartenenza, codRegione, io_id_paziente, farmaci_lista_56, farmaci_lista_antibiotici, farmaci_stampa_icd9);
 				output.WriteEndElement();
 			}
 		}

@@ -9,7 +9,7 @@
     
     public static partial class MW_PUBL_IMPEGNATIVA_to_DEMAT_MEF
     {
-        private static void WriteGruppoEquival(XmlQueryRuntime runtime, XPathNavigator d, XPathNavigator marca_urg_u, XPathNavigator marca_urg_p, XPathNavigator marca_urg_d, XPathNavigator marca_urg_b, XPathNavigator marca_sra, XPathNavigator marca_sra_r, XPathNavigator marca_sra_s, XPathNavigator urgenza, XPathNavigator farmaci_stampa_icd9, XPathNavigator farmaci_lista_antibiotici, XPathNavigator farmaci_lista_56, XPathNavigator opzione_icd9, XPathNavigator codEsenzione, XPathNavigator referring_doctor_contratto, XPathNavigator io_id_paziente, XPathNavigator codRegione, XPathNavigator motivo, XPathNavigator codice_pacc, XPathNavigator testata_2, XPathNavigator piano_AIFA, XPathNavigator tipo_indirizzo, XPathNavigator tipo_impegnativa, XPathNavigator marca_non_esente, XPathNavigator marca_r, XPathNavigator diagnosi, XPathNavigator marca_urg, XPathNavigator nota_cuf_1, XPathNavigator nota_cuf_2, System.Double num_riga, XPathNavigator nota_cuf, XPathNavigator io_id_prescrizione, XPathNavigator codice_nomenclatore_tariffario, IList<XPathNavigator> nome_prescrizione, XPathNavigator non_sostituibile, XPathNavigator motivo_per_non_sostituibile, XPathNavigator solo_principio_attivo)
+        private static void WriteGruppoEquival(XmlQueryRuntime runtime, XPathNavigator prescription, XPathNavigator marca_urg_u, XPathNavigator marca_urg_p, XPathNavigator marca_urg_d, XPathNavigator marca_urg_b, XPathNavigator marca_sra, XPathNavigator marca_sra_r, XPathNavigator marca_sra_s, XPathNavigator urgenza, XPathNavigator farmaci_stampa_icd9, XPathNavigator farmaci_lista_antibiotici, XPathNavigator farmaci_lista_56, XPathNavigator opzione_icd9, XPathNavigator codEsenzione, XPathNavigator referring_doctor_contratto, XPathNavigator io_id_paziente, XPathNavigator codRegione, XPathNavigator motivo, XPathNavigator codice_pacc, XPathNavigator testata_2, XPathNavigator piano_AIFA, XPathNavigator tipo_indirizzo, XPathNavigator tipo_impegnativa, XPathNavigator marca_non_esente, XPathNavigator marca_r, XPathNavigator diagnosi, XPathNavigator marca_urg, XPathNavigator nota_cuf_1, XPathNavigator nota_cuf_2, System.Double num_riga, XPathNavigator nota_cuf, XPathNavigator io_id_prescrizione, XPathNavigator codice_nomenclatore_tariffario, IList<XPathNavigator> nome_prescrizione, XPathNavigator non_sostituibile, XPathNavigator motivo_per_non_sostituibile, XPathNavigator solo_principio_attivo)
         {
             ElementContentIterator _iter0 = default(ElementContentIterator);
             ElementContentIterator _iter1 = default(ElementContentIterator);
@@ -34,7 +34,7 @@
                     XmlQueryOutput _works = _output;
                     string codGruppo = "";
                     found = false;
-                    _fix0 = SyncToNavigator(_fix0, d);
+                    _fix0 = SyncToNavigator(_fix0, prescription);
                     _fix0.MoveToRoot();
                     _iter0.Create(_fix0, runtime.GetAtomizedName(5), runtime.GetAtomizedName(1));
                     while (!found && _iter0.MoveNext()) {
@@ -73,7 +73,7 @@
                     XmlQueryRuntime _works_local8 = runtime;
                     string descrGruppo = "";
                     found = false;
-                    _fix0 = SyncToNavigator(_fix0, d);
+                    _fix0 = SyncToNavigator(_fix0, prescription);
                     _fix0.MoveToRoot();
                     _iter0.Create(_fix0, runtime.GetAtomizedName(5), runtime.GetAtomizedName(1));
                     while (!found && _iter0.MoveNext()) {
@@ -106,7 +106,7 @@
                     if (_works.Value.Length > 200) {
                         descrText = "";
                         found = false;
-                        _fix0 = SyncToNavigator(_fix0, d);
+                        _fix0 = SyncToNavigator(_fix0, prescription);
                         _fix0.MoveToRoot();
                         _iter0.Create(_fix0, runtime.GetAtomizedName(5), runtime.GetAtomizedName(1));
                         while (!found && _iter0.MoveNext()) {
@@ -140,10 +140,10 @@
                 _output.WriteNamespaceDeclarationUnchecked("tool", "http://www.millewin.it/xslt-tools");
                 _output.WriteEndElement();
             }
-            WriteCatalog(runtime, d, solo_principio_attivo, motivo_per_non_sostituibile, non_sostituibile, nome_prescrizione, codice_nomenclatore_tariffario, io_id_prescrizione, nota_cuf, num_riga, nota_cuf_2, nota_cuf_1, marca_urg, diagnosi, marca_r, marca_non_esente, tipo_impegnativa, tipo_indirizzo, piano_AIFA, testata_2, codice_pacc, motivo, codRegione, io_id_paziente, referring_doctor_contratto, codEsenzione, opzione_icd9, farmaci_lista_56, farmaci_lista_antibiotici, farmaci_stampa_icd9, urgenza, marca_sra_s, marca_sra_r, marca_sra, marca_urg_b, marca_urg_d, marca_urg_p, marca_urg_u);
+            WriteCatalog(runtime, prescription, solo_principio_attivo, motivo_per_non_sostituibile, non_sostituibile, nome_prescrizione, codice_nomenclatore_tariffario, io_id_prescrizione, nota_cuf, num_riga, nota_cuf_2, nota_cuf_1, marca_urg, diagnosi, marca_r, marca_non_esente, tipo_impegnativa, tipo_indirizzo, piano_AIFA, testata_2, codice_pacc, motivo, codRegione, io_id_paziente, referring_doctor_contratto, codEsenzione, opzione_icd9, farmaci_lista_56, farmaci_lista_antibiotici, farmaci_stampa_icd9, urgenza, marca_sra_s, marca_sra_r, marca_sra, marca_urg_b, marca_urg_d, marca_urg_p, marca_urg_u);
         }
 
-        private static void WriteCatalog(XmlQueryRuntime runtime, XPathNavigator d, XPathNavigator solo_principio_attivo, XPathNavigator motivo_per_non_sostituibile, XPathNavigator non_sostituibile, IList<XPathNavigator> nome_prescrizione, XPathNavigator codice_nomenclatore_tariffario, XPathNavigator io_id_prescrizione, XPathNavigator nota_cuf, System.Double num_riga, XPathNavigator nota_cuf_2, XPathNavigator nota_cuf_1, XPathNavigator marca_urg, XPathNavigator diagnosi, XPathNavigator marca_r, XPathNavigator marca_non_esente, XPathNavigator tipo_impegnativa, XPathNavigator tipo_indirizzo, XPathNavigator piano_AIFA, XPathNavigator testata_2, XPathNavigator codice_pacc, XPathNavigator motivo, XPathNavigator codRegione, XPathNavigator io_id_paziente, XPathNavigator referring_doctor_contratto, XPathNavigator codEsenzione, XPathNavigator opzione_icd9, XPathNavigator farmaci_lista_56, XPathNavigator farmaci_lista_antibiotici, XPathNavigator farmaci_stampa_icd9, XPathNavigator urgenza, XPathNavigator marca_sra_s, XPathNavigator marca_sra_r, XPathNavigator marca_sra, XPathNavigator marca_urg_b, XPathNavigator marca_urg_d, XPathNavigator marca_urg_p, XPathNavigator marca_urg_u) {
+        private static void WriteCatalog(XmlQueryRuntime runtime, XPathNavigator prescription, XPathNavigator solo_principio_attivo, XPathNavigator motivo_per_non_sostituibile, XPathNavigator non_sostituibile, IList<XPathNavigator> nome_prescrizione, XPathNavigator codice_nomenclatore_tariffario, XPathNavigator io_id_prescrizione, XPathNavigator nota_cuf, System.Double num_riga, XPathNavigator nota_cuf_2, XPathNavigator nota_cuf_1, XPathNavigator marca_urg, XPathNavigator diagnosi, XPathNavigator marca_r, XPathNavigator marca_non_esente, XPathNavigator tipo_impegnativa, XPathNavigator tipo_indirizzo, XPathNavigator piano_AIFA, XPathNavigator testata_2, XPathNavigator codice_pacc, XPathNavigator motivo, XPathNavigator codRegione, XPathNavigator io_id_paziente, XPathNavigator referring_doctor_contratto, XPathNavigator codEsenzione, XPathNavigator opzione_icd9, XPathNavigator farmaci_lista_56, XPathNavigator farmaci_lista_antibiotici, XPathNavigator farmaci_stampa_icd9, XPathNavigator urgenza, XPathNavigator marca_sra_s, XPathNavigator marca_sra_r, XPathNavigator marca_sra, XPathNavigator marca_urg_b, XPathNavigator marca_urg_d, XPathNavigator marca_urg_p, XPathNavigator marca_urg_u) {
             ElementContentIterator _iter0 = default(ElementContentIterator);
             ElementContentIterator _iter1 = default(ElementContentIterator);
             ElementContentIterator _iter2 = default(ElementContentIterator);
@@ -158,7 +158,7 @@
             if (string.Equals(codRegione.Value, "020")) {
                 if (string.Equals(tipo_impegnativa.Value, "A")) {
                     found = false;
-                    _fix0 = SyncToNavigator(_fix0, d);
+                    _fix0 = SyncToNavigator(_fix0, prescription);
                     _fix0.MoveToRoot();
                     _iter0.Create(_fix0, runtime.GetAtomizedName(5), runtime.GetAtomizedName(1));
                     while (!found && _iter0.MoveNext()) {
@@ -185,7 +185,7 @@
                         XmlQueryOutput _works_local1 = _output;
                         string catalogValue = "";
                         found = false;
-                        _fix0 = SyncToNavigator(_fix0, d);
+                        _fix0 = SyncToNavigator(_fix0, prescription);
                         _fix0.MoveToRoot();
                         _iter0.Create(_fix0, runtime.GetAtomizedName(5), runtime.GetAtomizedName(1));
                         while (!found && _iter0.MoveNext()) {
@@ -213,7 +213,7 @@
                 }
                 else if (string.Equals(tipo_impegnativa.Value, "V")) {
                     found = false;
-                    _fix0 = SyncToNavigator(_fix0, d);
+                    _fix0 = SyncToNavigator(_fix0, prescription);
                     _fix0.MoveToRoot();
                     _iter0.Create(_fix0, runtime.GetAtomizedName(5), runtime.GetAtomizedName(1));
                     while (!found && _iter0.MoveNext()) {
@@ -240,7 +240,7 @@
                         XmlQueryOutput _works_local2 = _output;
                         string catalogValue = "";
                         found = false;
-                        _fix0 = SyncToNavigator(_fix0, d);
+                        _fix0 = SyncToNavigator(_fix0, prescription);
                         _fix0.MoveToRoot();
                         _iter0.Create(_fix0, runtime.GetAtomizedName(5), runtime.GetAtomizedName(1));
                         while (!found && _iter0.MoveNext()) {
@@ -274,18 +274,18 @@
             _output.WriteStringUnchecked(_works.Value);
             _output.WriteEndElement();
             XmlQueryRuntime _works_local4 = runtime;
-            XPathNavigator _works_local5 = d;
+            XPathNavigator _works_local5 = prescription;
             runtime.StartRtfConstruction("file:///c:/My_Projects_GIT/MilleCommons/Eu.Teltaza.MilleCommons.Utility/Sources/MW_PUBL_IMPEGNATIVA_to_DEMAT_MEF.xsl", out _output);
             if (string.Equals(codRegione.Value, "010") || string.Equals(codRegione.Value, "041") || string.Equals(codRegione.Value, "060") || string.Equals(codRegione.Value, "070") || string.Equals(codRegione.Value, "160")) {
                 found = false;
-                _iter0.Create(d, runtime.GetAtomizedName(127), runtime.GetAtomizedName(1));
+                _iter0.Create(prescription, runtime.GetAtomizedName(127), runtime.GetAtomizedName(1));
                 while (!found && _iter0.MoveNext()) {
                     if (XsltConvert.ToDouble(_iter0.Current.Value) > 0d)
                         found = true;
                 }
                 if (found) {
                     XmlQueryOutput _works_local6 = _output;
-                    _iter1.Create(d, runtime.GetAtomizedName(127), runtime.GetAtomizedName(1));
+                    _iter1.Create(prescription, runtime.GetAtomizedName(127), runtime.GetAtomizedName(1));
                     _works_local6.WriteStringUnchecked(string.Concat("N.SEDUTE: ", _iter1.MoveNext() ? _iter1.Current.Value : "", " "));
                 }
             }
@@ -295,7 +295,7 @@
                 XmlQueryOutput _works_local7 = _output;
                 string codiceRiga = "";
                 found = false;
-                _fix0 = SyncToNavigator(_fix0, d);
+                _fix0 = SyncToNavigator(_fix0, prescription);
                 _fix0.MoveToRoot();
                 _iter0.Create(_fix0, runtime.GetAtomizedName(5), runtime.GetAtomizedName(1));
                 while (!found && _iter0.MoveNext()) {
@@ -321,7 +321,7 @@
                 XmlQueryOutput _works_local8 = _output;
                 string codiceRiga = "";
                 found = false;
-                _fix0 = SyncToNavigator(_fix0, d);
+                _fix0 = SyncToNavigator(_fix0, prescription);
                 _fix0.MoveToRoot();
                 _iter0.Create(_fix0, runtime.GetAtomizedName(5), runtime.GetAtomizedName(1));
                 while (!found && _iter0.MoveNext()) {
@@ -346,21 +346,21 @@
             WriteRowNotes(_works_local4, _works_local5, _sedute, runtime.EndRtfConstruction(out _output), _works, marca_urg_u, marca_urg_p, marca_urg_d, marca_urg_b, marca_sra, marca_sra_r, marca_sra_s, urgenza, farmaci_stampa_icd9, farmaci_lista_antibiotici, farmaci_lista_56, opzione_icd9, codEsenzione, referring_doctor_contratto, io_id_paziente, codRegione, motivo, codice_pacc, testata_2, piano_AIFA, tipo_indirizzo, tipo_impegnativa, marca_non_esente, marca_r, diagnosi, marca_urg, nota_cuf_1, nota_cuf_2, num_riga, nota_cuf, io_id_prescrizione, codice_nomenclatore_tariffario, nome_prescrizione, non_sostituibile, motivo_per_non_sostituibile, solo_principio_attivo);
         }
 
-        private static void WriteRowNotes(XmlQueryRuntime runtime, XPathNavigator d, XPathNavigator numero_sedute, XPathNavigator numero_nota, XPathNavigator catalog, XPathNavigator marca_urg_u, XPathNavigator marca_urg_p, XPathNavigator marca_urg_d, XPathNavigator marca_urg_b, XPathNavigator marca_sra, XPathNavigator marca_sra_r, XPathNavigator marca_sra_s, XPathNavigator urgenza, XPathNavigator farmaci_stampa_icd9, XPathNavigator farmaci_lista_antibiotici, XPathNavigator farmaci_lista_56, XPathNavigator opzione_icd9, XPathNavigator codEsenzione, XPathNavigator referring_doctor_contratto, XPathNavigator io_id_paziente, XPathNavigator codRegione, XPathNavigator motivo, XPathNavigator codice_pacc, XPathNavigator testata_2, XPathNavigator piano_AIFA, XPathNavigator tipo_indirizzo, XPathNavigator tipo_impegnativa, XPathNavigator marca_non_esente, XPathNavigator marca_r, XPathNavigator diagnosi, XPathNavigator marca_urg, XPathNavigator nota_cuf_1, XPathNavigator nota_cuf_2, System.Double num_riga, XPathNavigator nota_cuf, XPathNavigator io_id_prescrizione, XPathNavigator codice_nomenclatore_tariffario, IList<XPathNavigator> nome_prescrizione, XPathNavigator non_sostituibile, XPathNavigator motivo_per_non_sostituibile, XPathNavigator solo_principio_attivo) {
-            XPathNavigator informazioni_aggiuntive = ChildText(runtime, d, 74);
-            XPathNavigator nota_insulina = ChildText(runtime, d, 73);
-            XPathNavigator codice_atc = ChildText(runtime, d, 51);
-            XPathNavigator farmaco_continuazione = ChildText(runtime, d, 72);
-            XPathNavigator informazioni_aggiuntive_1 = ChildText(runtime, d, 71);
-            XPathNavigator codice_ter = ChildText(runtime, d, 70);
-            XPathNavigator motivazione = ChildText(runtime, d, 68);
-            XPathNavigator descrizione = ChildText(runtime, d, 63);
-            XPathNavigator nota_accertamento = ChildText(runtime, d, 67);
-            XPathNavigator nota_accertamento_qta = ChildText(runtime, d, 45);
-            XPathNavigator motivazioneSostituibile = ChildText(runtime, d, 38);
-            XPathNavigator posologia = ChildText(runtime, d, 39);
-            XPathNavigator dpp_dopo2 = ChildText(runtime, d, 40);
-            XPathNavigator dpp_dopo3 = ChildText(runtime, d, 44);
+        private static void WriteRowNotes(XmlQueryRuntime runtime, XPathNavigator prescription, XPathNavigator numero_sedute, XPathNavigator numero_nota, XPathNavigator catalog, XPathNavigator marca_urg_u, XPathNavigator marca_urg_p, XPathNavigator marca_urg_d, XPathNavigator marca_urg_b, XPathNavigator marca_sra, XPathNavigator marca_sra_r, XPathNavigator marca_sra_s, XPathNavigator urgenza, XPathNavigator farmaci_stampa_icd9, XPathNavigator farmaci_lista_antibiotici, XPathNavigator farmaci_lista_56, XPathNavigator opzione_icd9, XPathNavigator codEsenzione, XPathNavigator referring_doctor_contratto, XPathNavigator io_id_paziente, XPathNavigator codRegione, XPathNavigator motivo, XPathNavigator codice_pacc, XPathNavigator testata_2, XPathNavigator piano_AIFA, XPathNavigator tipo_indirizzo, XPathNavigator tipo_impegnativa, XPathNavigator marca_non_esente, XPathNavigator marca_r, XPathNavigator diagnosi, XPathNavigator marca_urg, XPathNavigator nota_cuf_1, XPathNavigator nota_cuf_2, System.Double num_riga, XPathNavigator nota_cuf, XPathNavigator io_id_prescrizione, XPathNavigator codice_nomenclatore_tariffario, IList<XPathNavigator> nome_prescrizione, XPathNavigator non_sostituibile, XPathNavigator motivo_per_non_sostituibile, XPathNavigator solo_principio_attivo) {
+            XPathNavigator informazioni_aggiuntive = ChildText(runtime, prescription, 74);
+            XPathNavigator nota_insulina = ChildText(runtime, prescription, 73);
+            XPathNavigator codice_atc = ChildText(runtime, prescription, 51);
+            XPathNavigator farmaco_continuazione = ChildText(runtime, prescription, 72);
+            XPathNavigator informazioni_aggiuntive_1 = ChildText(runtime, prescription, 71);
+            XPathNavigator codice_ter = ChildText(runtime, prescription, 70);
+            XPathNavigator motivazione = ChildText(runtime, prescription, 68);
+            XPathNavigator descrizione = ChildText(runtime, prescription, 63);
+            XPathNavigator nota_accertamento = ChildText(runtime, prescription, 67);
+            XPathNavigator nota_accertamento_qta = ChildText(runtime, prescription, 45);
+            XPathNavigator motivazioneSostituibile = ChildText(runtime, prescription, 38);
+            XPathNavigator posologia = ChildText(runtime, prescription, 39);
+            XPathNavigator dpp_dopo2 = ChildText(runtime, prescription, 40);
+            XPathNavigator dpp_dopo3 = ChildText(runtime, prescription, 44);
             XmlQueryOutput _output = runtime.Output;
             _output.WriteStartElementLocalName("DescrizioneSpecialistica");
             _output.StartElementContentUnchecked();
@@ -390,6 +390,6 @@
             _output.StartElementContentUnchecked();
             _output.WriteStringUnchecked(nota_cuf.Value);
             _output.WriteEndElement();
-            WritePrescrizione1And2(runtime, d, informazioni_aggiuntive, nota_insulina, codice_atc, farmaco_continuazione, informazioni_aggiuntive_1, codice_ter, motivazione, descrizione, nota_accertamento, nota_accertamento_qta, solo_principio_attivo, motivo_per_non_sostituibile, non_sostituibile, nome_prescrizione, codice_nomenclatore_tariffario, io_id_prescrizione, nota_cuf, num_riga, nota_cuf_2, nota_cuf_1, marca_urg, diagnosi, marca_r, marca_non_esente, tipo_impegnativa, tipo_indirizzo, piano_AIFA, testata_2, codice_pacc, motivo, codRegione, io_id_paziente, referring_doctor_contratto, codEsenzione, opzione_icd9, farmaci_lista_56, farmaci_lista_antibiotici, farmaci_stampa_icd9, urgenza, marca_sra_s, marca_sra_r, marca_sra, marca_urg_b, marca_urg_d, marca_urg_p, marca_urg_u, catalog, numero_nota, numero_sedute, motivazioneSostituibile, posologia, dpp_dopo2, dpp_dopo3);
+            WritePrescrizione1And2(runtime, prescription, informazioni_aggiuntive, nota_insulina, codice_atc, farmaco_continuazione, informazioni_aggiuntive_1, codice_ter, motivazione, descrizione, nota_accertamento, nota_accertamento_qta, solo_principio_attivo, motivo_per_non_sostituibile, non_sostituibile, nome_prescrizione, codice_nomenclatore_tariffario, io_id_prescrizione, nota_cuf, num_riga, nota_cuf_2, nota_cuf_1, marca_urg, diagnosi, marca_r, marca_non_esente, tipo_impegnativa, tipo_indirizzo, piano_AIFA, testata_2, codice_pacc, motivo, codRegione, io_id_paziente, referring_doctor_contratto, codEsenzione, opzione_icd9, farmaci_lista_56, farmaci_lista_antibiotici, farmaci_stampa_icd9, urgenza, marca_sra_s, marca_sra_r, marca_sra, marca_urg_b, marca_urg_d, marca_urg_p, marca_urg_u, catalog, numero_nota, numero_sedute, motivazioneSostituibile, posologia, dpp_dopo2, dpp_dopo3);
         }
     }

@@ -4,7 +4,7 @@ using System.Xml.Xsl.Runtime;
 
 public static partial class MW_PUBL_IMPEGNATIVA_to_DEMAT_MEF {
 
-    private static void WritePrescrizione1And2(XmlQueryRuntime runtime, XPathNavigator root, XPathNavigator informazioni_aggiuntive, XPathNavigator nota_insulina, XPathNavigator codice_atc, XPathNavigator farmaco_continuazione, XPathNavigator informazioni_aggiuntive_1, XPathNavigator codice_ter, XPathNavigator motivazione, XPathNavigator descrizione, XPathNavigator nota_accertamento, XPathNavigator nota_accertamento_qta, XPathNavigator solo_principio_attivo, XPathNavigator motivo_per_non_sostituibile, XPathNavigator non_sostituibile, IList<XPathNavigator> nome_prescrizione, XPathNavigator codice_nomenclatore_tariffario, XPathNavigator io_id_prescrizione, XPathNavigator nota_cuf, double num_riga, XPathNavigator nota_cuf_2, XPathNavigator nota_cuf_1, XPathNavigator marca_urg, XPathNavigator diagnosi, XPathNavigator marca_r, XPathNavigator marca_non_esente, XPathNavigator tipo_impegnativa, XPathNavigator tipo_indirizzo, XPathNavigator piano_AIFA, XPathNavigator testata_2, XPathNavigator codice_pacc, XPathNavigator motivo, XPathNavigator codRegione, XPathNavigator io_id_paziente, XPathNavigator referring_doctor_contratto, XPathNavigator codEsenzione, XPathNavigator opzione_icd9, XPathNavigator farmaci_lista_56, XPathNavigator farmaci_lista_antibiotici, XPathNavigator farmaci_stampa_icd9, XPathNavigator urgenza, XPathNavigator marca_sra_s, XPathNavigator marca_sra_r, XPathNavigator marca_sra, XPathNavigator marca_urg_b, XPathNavigator marca_urg_d, XPathNavigator marca_urg_p, XPathNavigator marca_urg_u, XPathNavigator catalog, XPathNavigator numero_nota, XPathNavigator numero_sedute, XPathNavigator motivazioneSostituibile, XPathNavigator posologia, XPathNavigator dpp_dopo2, XPathNavigator dpp_dopo3) {
+    private static void WritePrescrizione1And2(XmlQueryRuntime runtime, XPathNavigator prescription, XPathNavigator informazioni_aggiuntive, XPathNavigator nota_insulina, XPathNavigator codice_atc, XPathNavigator farmaco_continuazione, XPathNavigator informazioni_aggiuntive_1, XPathNavigator codice_ter, XPathNavigator motivazione, XPathNavigator descrizione, XPathNavigator nota_accertamento, XPathNavigator nota_accertamento_qta, XPathNavigator solo_principio_attivo, XPathNavigator motivo_per_non_sostituibile, XPathNavigator non_sostituibile, IList<XPathNavigator> nome_prescrizione, XPathNavigator codice_nomenclatore_tariffario, XPathNavigator io_id_prescrizione, XPathNavigator nota_cuf, double num_riga, XPathNavigator nota_cuf_2, XPathNavigator nota_cuf_1, XPathNavigator marca_urg, XPathNavigator diagnosi, XPathNavigator marca_r, XPathNavigator marca_non_esente, XPathNavigator tipo_impegnativa, XPathNavigator tipo_indirizzo, XPathNavigator piano_AIFA, XPathNavigator testata_2, XPathNavigator codice_pacc, XPathNavigator motivo, XPathNavigator codRegione, XPathNavigator io_id_paziente, XPathNavigator referring_doctor_contratto, XPathNavigator codEsenzione, XPathNavigator opzione_icd9, XPathNavigator farmaci_lista_56, XPathNavigator farmaci_lista_antibiotici, XPathNavigator farmaci_stampa_icd9, XPathNavigator urgenza, XPathNavigator marca_sra_s, XPathNavigator marca_sra_r, XPathNavigator marca_sra, XPathNavigator marca_urg_b, XPathNavigator marca_urg_d, XPathNavigator marca_urg_p, XPathNavigator marca_urg_u, XPathNavigator catalog, XPathNavigator numero_nota, XPathNavigator numero_sedute, XPathNavigator motivazioneSostituibile, XPathNavigator posologia, XPathNavigator dpp_dopo2, XPathNavigator dpp_dopo3) {
       XmlQueryOutput output = runtime.Output;
       output.WriteStartElementLocalName("Prescrizione1");
       output.WriteNamespaceDeclarationUnchecked("tool", "http://www.millewin.it/xslt-tools");
@@ -12,7 +12,7 @@ public static partial class MW_PUBL_IMPEGNATIVA_to_DEMAT_MEF {
       {
         XmlQueryOutput _output_variable = output;
         string prescrizione1Text = "";
-        foreach (XPathNavigator priorityFlag in CollectPrescriptionNodes(runtime, root, 83, 84, io_id_prescrizione.Value, 134, -1)) {
+        foreach (XPathNavigator priorityFlag in CollectPrescriptionNodes(runtime, prescription, 83, 84, io_id_prescrizione.Value, 134, -1)) {
           if (string.Equals(priorityFlag.Value, "true")) {
             prescrizione1Text = "TV;";
             break;
@@ -34,7 +34,7 @@ public static partial class MW_PUBL_IMPEGNATIVA_to_DEMAT_MEF {
         ElementContentIterator iterId = new ElementContentIterator();
         string firstIdText = "";
         bool found = false;
-        copyRoot = SyncToNavigator(copyRoot, root);
+        copyRoot = SyncToNavigator(copyRoot, prescription);
         copyRoot.MoveToRoot();
         iterLista.Create(copyRoot, runtime.GetAtomizedName(5), runtime.GetAtomizedName(1));
         while (!found && iterLista.MoveNext()) {
@@ -54,13 +54,13 @@ public static partial class MW_PUBL_IMPEGNATIVA_to_DEMAT_MEF {
         StringConcat _sconcat_0 = new StringConcat();
         _sconcat_0.Clear();
         string prestazioniText = FirstUnionValue(runtime,
-          CollectPrescriptionNodes(runtime, root, 83, 84, io_id_prescrizione.Value, 115, 117),
-          CollectPrescriptionNodes(runtime, root, 113, 114, io_id_prescrizione.Value, 115, 117));
+          CollectPrescriptionNodes(runtime, prescription, 83, 84, io_id_prescrizione.Value, 115, 117),
+          CollectPrescriptionNodes(runtime, prescription, 113, 114, io_id_prescrizione.Value, 115, 117));
         _sconcat_0.Concat(runtime.TextRtfConstruction(prestazioniText, "file:///c:/My_Projects_GIT/MilleCommons/Eu.Teltaza.MilleCommons.Utility/Sources/MW_PUBL_IMPEGNATIVA_to_DEMAT_MEF.xsl").Value);
         _sconcat_0.Concat("#");
         string mefText = FirstUnionValue(runtime,
-          CollectPrescriptionNodes(runtime, root, 83, 84, io_id_prescrizione.Value, 129, -1),
-          CollectPrescriptionNodes(runtime, root, 113, 114, io_id_prescrizione.Value, 129, -1));
+          CollectPrescriptionNodes(runtime, prescription, 83, 84, io_id_prescrizione.Value, 129, -1),
+          CollectPrescriptionNodes(runtime, prescription, 113, 114, io_id_prescrizione.Value, 129, -1));
         _sconcat_0.Concat(runtime.TextRtfConstruction(mefText, "file:///c:/My_Projects_GIT/MilleCommons/Eu.Teltaza.MilleCommons.Utility/Sources/MW_PUBL_IMPEGNATIVA_to_DEMAT_MEF.xsl").Value);
         _sconcat_0.Concat("^");
         runtime.StartRtfConstruction("file:///c:/My_Projects_GIT/MilleCommons/Eu.Teltaza.MilleCommons.Utility/Sources/MW_PUBL_IMPEGNATIVA_to_DEMAT_MEF.xsl", out output);
@@ -71,11 +71,11 @@ public static partial class MW_PUBL_IMPEGNATIVA_to_DEMAT_MEF {
         _output_variable.WriteStringUnchecked(_sconcat_0.GetResult());
       }
       output.WriteEndElement();
-      WriteCodCatalogoPrescr(runtime, root, dpp_dopo3, dpp_dopo2, posologia, motivazioneSostituibile, numero_sedute, numero_nota, catalog, marca_urg_u, marca_urg_p, marca_urg_d, marca_urg_b, marca_sra, marca_sra_r, marca_sra_s, urgenza, farmaci_stampa_icd9, farmaci_lista_antibiotici, farmaci_lista_56, opzione_icd9, codEsenzione, referring_doctor_contratto, io_id_paziente, codRegione, motivo, codice_pacc, testata_2, piano_AIFA, tipo_indirizzo, tipo_impegnativa, marca_non_esente, marca_r, diagnosi, marca_urg, nota_cuf_1, nota_cuf_2, num_riga, nota_cuf, io_id_prescrizione, codice_nomenclatore_tariffario, nome_prescrizione, non_sostituibile, motivo_per_non_sostituibile, solo_principio_attivo, nota_accertamento_qta, nota_accertamento, descrizione, motivazione, codice_ter, informazioni_aggiuntive_1, farmaco_continuazione, codice_atc, nota_insulina, informazioni_aggiuntive);
+      WriteCodCatalogoPrescr(runtime, prescription, dpp_dopo3, dpp_dopo2, posologia, motivazioneSostituibile, numero_sedute, numero_nota, catalog, marca_urg_u, marca_urg_p, marca_urg_d, marca_urg_b, marca_sra, marca_sra_r, marca_sra_s, urgenza, farmaci_stampa_icd9, farmaci_lista_antibiotici, farmaci_lista_56, opzione_icd9, codEsenzione, referring_doctor_contratto, io_id_paziente, codRegione, motivo, codice_pacc, testata_2, piano_AIFA, tipo_indirizzo, tipo_impegnativa, marca_non_esente, marca_r, diagnosi, marca_urg, nota_cuf_1, nota_cuf_2, num_riga, nota_cuf, io_id_prescrizione, codice_nomenclatore_tariffario, nome_prescrizione, non_sostituibile, motivo_per_non_sostituibile, solo_principio_attivo, nota_accertamento_qta, nota_accertamento, descrizione, motivazione, codice_ter, informazioni_aggiuntive_1, farmaco_continuazione, codice_atc, nota_insulina, informazioni_aggiuntive);
     }
 
 
-    private static void WriteCodCatalogoPrescr(XmlQueryRuntime runtime, XPathNavigator root, XPathNavigator dpp_dopo3, XPathNavigator dpp_dopo2, XPathNavigator posologia, XPathNavigator motivazioneSostituibile, XPathNavigator numero_sedute, XPathNavigator numero_nota, XPathNavigator catalog, XPathNavigator marca_urg_u, XPathNavigator marca_urg_p, XPathNavigator marca_urg_d, XPathNavigator marca_urg_b, XPathNavigator marca_sra, XPathNavigator marca_sra_r, XPathNavigator marca_sra_s, XPathNavigator urgenza, XPathNavigator farmaci_stampa_icd9, XPathNavigator farmaci_lista_antibiotici, XPathNavigator farmaci_lista_56, XPathNavigator opzione_icd9, XPathNavigator codEsenzione, XPathNavigator referring_doctor_contratto, XPathNavigator io_id_paziente, XPathNavigator codRegione, XPathNavigator motivo, XPathNavigator codice_pacc, XPathNavigator testata_2, XPathNavigator piano_AIFA, XPathNavigator tipo_indirizzo, XPathNavigator tipo_impegnativa, XPathNavigator marca_non_esente, XPathNavigator marca_r, XPathNavigator diagnosi, XPathNavigator marca_urg, XPathNavigator nota_cuf_1, XPathNavigator nota_cuf_2, double num_riga, XPathNavigator nota_cuf, XPathNavigator io_id_prescrizione, XPathNavigator codice_nomenclatore_tariffario, IList<XPathNavigator> nome_prescrizione, XPathNavigator non_sostituibile, XPathNavigator motivo_per_non_sostituibile, XPathNavigator solo_principio_attivo, XPathNavigator nota_accertamento_qta, XPathNavigator nota_accertamento, XPathNavigator descrizione, XPathNavigator motivazione, XPathNavigator codice_ter, XPathNavigator informazioni_aggiuntive_1, XPathNavigator farmaco_continuazione, XPathNavigator codice_atc, XPathNavigator nota_insulina, XPathNavigator informazioni_aggiuntive) {
+    private static void WriteCodCatalogoPrescr(XmlQueryRuntime runtime, XPathNavigator prescription, XPathNavigator dpp_dopo3, XPathNavigator dpp_dopo2, XPathNavigator posologia, XPathNavigator motivazioneSostituibile, XPathNavigator numero_sedute, XPathNavigator numero_nota, XPathNavigator catalog, XPathNavigator marca_urg_u, XPathNavigator marca_urg_p, XPathNavigator marca_urg_d, XPathNavigator marca_urg_b, XPathNavigator marca_sra, XPathNavigator marca_sra_r, XPathNavigator marca_sra_s, XPathNavigator urgenza, XPathNavigator farmaci_stampa_icd9, XPathNavigator farmaci_lista_antibiotici, XPathNavigator farmaci_lista_56, XPathNavigator opzione_icd9, XPathNavigator codEsenzione, XPathNavigator referring_doctor_contratto, XPathNavigator io_id_paziente, XPathNavigator codRegione, XPathNavigator motivo, XPathNavigator codice_pacc, XPathNavigator testata_2, XPathNavigator piano_AIFA, XPathNavigator tipo_indirizzo, XPathNavigator tipo_impegnativa, XPathNavigator marca_non_esente, XPathNavigator marca_r, XPathNavigator diagnosi, XPathNavigator marca_urg, XPathNavigator nota_cuf_1, XPathNavigator nota_cuf_2, double num_riga, XPathNavigator nota_cuf, XPathNavigator io_id_prescrizione, XPathNavigator codice_nomenclatore_tariffario, IList<XPathNavigator> nome_prescrizione, XPathNavigator non_sostituibile, XPathNavigator motivo_per_non_sostituibile, XPathNavigator solo_principio_attivo, XPathNavigator nota_accertamento_qta, XPathNavigator nota_accertamento, XPathNavigator descrizione, XPathNavigator motivazione, XPathNavigator codice_ter, XPathNavigator informazioni_aggiuntive_1, XPathNavigator farmaco_continuazione, XPathNavigator codice_atc, XPathNavigator nota_insulina, XPathNavigator informazioni_aggiuntive) {
       XmlQueryOutput output = runtime.Output;
       output.WriteStartElementLocalName("CodCatalogoPrescr");
       output.WriteNamespaceDeclarationUnchecked("tool", "http://www.millewin.it/xslt-tools");
@@ -84,10 +84,10 @@ public static partial class MW_PUBL_IMPEGNATIVA_to_DEMAT_MEF {
         XmlQueryOutput _output_variable = output;
         string catalogoText;
         if (string.Equals(tipo_impegnativa.Value, "A")) {
-          List<XPathNavigator> catalogoNodes = CollectPrescriptionNodes(runtime, root, 83, 84, io_id_prescrizione.Value, 115, 117);
+          List<XPathNavigator> catalogoNodes = CollectPrescriptionNodes(runtime, prescription, 83, 84, io_id_prescrizione.Value, 115, 117);
           catalogoText = catalogoNodes.Count > 0 ? catalogoNodes[0].Value : "";
         } else if (string.Equals(tipo_impegnativa.Value, "V")) {
-          List<XPathNavigator> catalogoNodes = CollectPrescriptionNodes(runtime, root, 113, 114, io_id_prescrizione.Value, 115, 117);
+          List<XPathNavigator> catalogoNodes = CollectPrescriptionNodes(runtime, prescription, 113, 114, io_id_prescrizione.Value, 115, 117);
           catalogoText = catalogoNodes.Count > 0 ? catalogoNodes[0].Value : "";
         } else {
           catalogoText = "";
@@ -100,16 +100,16 @@ public static partial class MW_PUBL_IMPEGNATIVA_to_DEMAT_MEF {
       if (string.Equals(tipo_impegnativa.Value, "A")) {
         output.StartElementContentUnchecked();
         XmlQueryOutput _output_variable = output;
-        List<XPathNavigator> prioritaNodes = CollectPrescriptionNodes(runtime, root, 83, 84, io_id_prescrizione.Value, 137, -1);
+        List<XPathNavigator> prioritaNodes = CollectPrescriptionNodes(runtime, prescription, 83, 84, io_id_prescrizione.Value, 137, -1);
         _output_variable.WriteStringUnchecked(prioritaNodes.Count > 0 ? prioritaNodes[0].Value : "");
       } else if (string.Equals(tipo_impegnativa.Value, "V")) {
         output.StartElementContentUnchecked();
         XmlQueryOutput _output_variable = output;
-        List<XPathNavigator> prioritaNodes = CollectPrescriptionNodes(runtime, root, 113, 114, io_id_prescrizione.Value, 137, -1);
+        List<XPathNavigator> prioritaNodes = CollectPrescriptionNodes(runtime, prescription, 113, 114, io_id_prescrizione.Value, 137, -1);
         _output_variable.WriteStringUnchecked(prioritaNodes.Count > 0 ? prioritaNodes[0].Value : "");
       }
       output.WriteEndElement();
-      WriteTipoAccesso(runtime, root, informazioni_aggiuntive, nota_insulina, codice_atc, farmaco_continuazione, informazioni_aggiuntive_1, codice_ter, motivazione, descrizione, nota_accertamento, nota_accertamento_qta, solo_principio_attivo, motivo_per_non_sostituibile, non_sostituibile, nome_prescrizione, codice_nomenclatore_tariffario, io_id_prescrizione, nota_cuf, num_riga, nota_cuf_2, nota_cuf_1, marca_urg, diagnosi, marca_r, marca_non_esente, tipo_impegnativa, tipo_indirizzo, piano_AIFA, testata_2, codice_pacc, motivo, codRegione, io_id_paziente, referring_doctor_contratto, codEsenzione, opzione_icd9, farmaci_lista_56, farmaci_lista_antibiotici, farmaci_stampa_icd9, urgenza, marca_sra_s, marca_sra_r, marca_sra, marca_urg_b, marca_urg_d, marca_urg_p, marca_urg_u, catalog, numero_nota, numero_sedute, motivazioneSostituibile, posologia, dpp_dopo2, dpp_dopo3);
+      WriteTipoAccesso(runtime, prescription, informazioni_aggiuntive, nota_insulina, codice_atc, farmaco_continuazione, informazioni_aggiuntive_1, codice_ter, motivazione, descrizione, nota_accertamento, nota_accertamento_qta, solo_principio_attivo, motivo_per_non_sostituibile, non_sostituibile, nome_prescrizione, codice_nomenclatore_tariffario, io_id_prescrizione, nota_cuf, num_riga, nota_cuf_2, nota_cuf_1, marca_urg, diagnosi, marca_r, marca_non_esente, tipo_impegnativa, tipo_indirizzo, piano_AIFA, testata_2, codice_pacc, motivo, codRegione, io_id_paziente, referring_doctor_contratto, codEsenzione, opzione_icd9, farmaci_lista_56, farmaci_lista_antibiotici, farmaci_stampa_icd9, urgenza, marca_sra_s, marca_sra_r, marca_sra, marca_urg_b, marca_urg_d, marca_urg_p, marca_urg_u, catalog, numero_nota, numero_sedute, motivazioneSostituibile, posologia, dpp_dopo2, dpp_dopo3);
     }
 
 

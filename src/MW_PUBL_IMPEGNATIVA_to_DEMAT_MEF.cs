@@ -124,16 +124,16 @@ public static partial class MW_PUBL_IMPEGNATIVA_to_DEMAT_MEF {
           double positionNumber = XsltConvert.ToDouble(position);
           output.WriteStartElementLocalName("Prescrizione");
 
-          // Code of the prescription type
-          XPathNavigator codeAttribute = prescription.Clone();
-          XPathNavigator tipoRicetta = runtime.TextRtfConstruction(codeAttribute.MoveToAttribute(runtime.GetAtomizedName(61), runtime.GetAtomizedName(1)) ? codeAttribute.Value : "", baseUri);
+          // The prescrizione's id, which names its farmaco, accertamento or visita
+          XPathNavigator idAttribute = prescription.Clone();
+          XPathNavigator idPrescrizione = runtime.TextRtfConstruction(idAttribute.MoveToAttribute(runtime.GetAtomizedName(61), runtime.GetAtomizedName(1)) ? idAttribute.Value : "", baseUri);
 
           XPathNavigator root = prescription.Clone();
           root.MoveToRoot();
           List<XPathNavigator> documents = SelectChildElements(runtime, new List<XPathNavigator> { root }, 5);
-          List<XPathNavigator> itemsA = SelectByCode(runtime, SelectChildElements(runtime, SelectChildElements(runtime, documents, 83), 84), tipoRicetta.Value);
-          List<XPathNavigator> itemsV = SelectByCode(runtime, SelectChildElements(runtime, SelectChildElements(runtime, documents, 113), 114), tipoRicetta.Value);
-          List<XPathNavigator> itemsF = SelectByCode(runtime, SelectChildElements(runtime, SelectChildElements(runtime, documents, 46), 47), tipoRicetta.Value);
+          List<XPathNavigator> itemsA = SelectById(runtime, SelectChildElements(runtime, SelectChildElements(runtime, documents, 83), 84), idPrescrizione.Value);
+          List<XPathNavigator> itemsV = SelectById(runtime, SelectChildElements(runtime, SelectChildElements(runtime, documents, 113), 114), idPrescrizione.Value);
+          List<XPathNavigator> itemsF = SelectById(runtime, SelectChildElements(runtime, SelectChildElements(runtime, documents, 46), 47), idPrescrizione.Value);
 
           string codice;
           if (string.Equals(tipo_impegnativa.Value, "A")) {
@@ -204,7 +204,7 @@ public static partial class MW_PUBL_IMPEGNATIVA_to_DEMAT_MEF {
           }
           XPathNavigator notaCuf = runtime.EndRtfConstruction(out output);
 
-          WriteRowDetails(runtime, prescription, typeANav, classNav, markedNav, noteSequence, codiceNav, tipoRicetta, notaCuf, positionNumber, marca_urg_u, marca_urg_p, marca_urg_d, marca_urg_b, marca_sra, marca_sra_r, marca_sra_s, urgenza, farmaci_stampa_icd9, farmaci_lista_antibiotici, farmaci_lista_56, opzione_icd9, codEsenzione, referring_doctor_contratto, io_id_paziente, codRegione, motivo, codice_pacc, testata_2, piano_AIFA, tipo_indirizzo, tipo_impegnativa, marca_non_esente, marca_r, diagnosi, marca_urg, nota_cuf_1, nota_cuf_2);
+          WriteRowDetails(runtime, prescription, typeANav, classNav, markedNav, noteSequence, codiceNav, idPrescrizione, notaCuf, positionNumber, marca_urg_u, marca_urg_p, marca_urg_d, marca_urg_b, marca_sra, marca_sra_r, marca_sra_s, urgenza, farmaci_stampa_icd9, farmaci_lista_antibiotici, farmaci_lista_56, opzione_icd9, codEsenzione, referring_doctor_contratto, io_id_paziente, codRegione, motivo, codice_pacc, testata_2, piano_AIFA, tipo_indirizzo, tipo_impegnativa, marca_non_esente, marca_r, diagnosi, marca_urg, nota_cuf_1, nota_cuf_2);
           output.WriteEndElement();
         }
       }
@@ -240,7 +240,7 @@ public static partial class MW_PUBL_IMPEGNATIVA_to_DEMAT_MEF {
       return children;
     }
 
-    private static List<XPathNavigator> SelectByCode(XmlQueryRuntime runtime, IList<XPathNavigator> nodes, string code) {
+    private static List<XPathNavigator> SelectById(XmlQueryRuntime runtime, IList<XPathNavigator> nodes, string code) {
       List<XPathNavigator> matches = new List<XPathNavigator>();
       foreach (XPathNavigator node in nodes) {
         XPathNavigator attribute = node.Clone();
