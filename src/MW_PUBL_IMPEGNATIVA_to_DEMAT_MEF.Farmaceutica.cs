@@ -191,7 +191,6 @@ public static partial class MW_PUBL_IMPEGNATIVA_to_DEMAT_MEF {
 		output.WriteStartElementLocalName("DataCompilazione");
 		output.WriteNamespaceDeclarationUnchecked("tool", "http://tools.example/xslt-tools");
 		output.StartElementContentUnchecked();
-		XmlQueryOutput dateOutput = output;
 
 		string creationDate = "";
 		bool dateFound = false;
@@ -232,7 +231,7 @@ public static partial class MW_PUBL_IMPEGNATIVA_to_DEMAT_MEF {
 				}
 			}
 		}
-		dateOutput.WriteStringUnchecked(string.Concat(XsltFunctions.NormalizeSpace(creationDate), " ", XsltFunctions.NormalizeSpace(creationTime)));
+		output.WriteStringUnchecked(string.Concat(XsltFunctions.NormalizeSpace(creationDate), " ", XsltFunctions.NormalizeSpace(creationTime)));
 		output.WriteEndElement();
 		output.WriteStartElementLocalName("OpzioniRequest");
 		output.WriteNamespaceDeclarationUnchecked("tool", "http://tools.example/xslt-tools");
@@ -387,7 +386,7 @@ public static partial class MW_PUBL_IMPEGNATIVA_to_DEMAT_MEF {
 				if (XsltFunctions.Contains(productDescription, "®")) {
 					output.WriteStringUnchecked("si");
 				}
-				WriteQuantitaNonSost(runtime, prescription, runtime.EndRtfConstruction(out output), farmacoTipoA, idFarmaco, XsltConvert.ToDouble(prescriptionPosition), opzione_icd9, diagnosi, motivo, testata_2, referring_doctor_contratto, codRegioneAppartenenza, codRegione, io_id_paziente, farmaci_lista_56, farmaci_lista_antibiotici, farmaci_stampa_icd9);
+				WriteQuantitaNonSost(runtime, prescription, runtime.EndRtfConstruction(out output), farmacoTipoA, idFarmaco, prescriptionPosition, opzione_icd9, diagnosi, motivo, testata_2, referring_doctor_contratto, codRegioneAppartenenza, codRegione, io_id_paziente, farmaci_lista_56, farmaci_lista_antibiotici, farmaci_stampa_icd9);
 				output.WriteEndElement();
 			}
 		}

@@ -9,7 +9,7 @@
     
     public static partial class MW_PUBL_IMPEGNATIVA_to_DEMAT_MEF
     {
-        private static void WriteGruppoEquival(XmlQueryRuntime runtime, XPathNavigator prescription, XPathNavigator marca_urg_u, XPathNavigator marca_urg_p, XPathNavigator marca_urg_d, XPathNavigator marca_urg_b, XPathNavigator marca_sra, XPathNavigator marca_sra_r, XPathNavigator marca_sra_s, XPathNavigator urgenza, XPathNavigator farmaci_stampa_icd9, XPathNavigator farmaci_lista_antibiotici, XPathNavigator farmaci_lista_56, XPathNavigator opzione_icd9, XPathNavigator codEsenzione, XPathNavigator referring_doctor_contratto, XPathNavigator io_id_paziente, XPathNavigator codRegione, XPathNavigator motivo, XPathNavigator codice_pacc, XPathNavigator testata_2, XPathNavigator piano_AIFA, XPathNavigator tipo_indirizzo, XPathNavigator tipo_impegnativa, XPathNavigator marca_non_esente, XPathNavigator marca_r, XPathNavigator diagnosi, XPathNavigator marca_urg, XPathNavigator nota_cuf_1, XPathNavigator nota_cuf_2, System.Double num_riga, XPathNavigator nota_cuf, XPathNavigator io_id_prescrizione, XPathNavigator codice_nomenclatore_tariffario, IList<XPathNavigator> nome_prescrizione, XPathNavigator non_sostituibile, XPathNavigator motivo_per_non_sostituibile, XPathNavigator solo_principio_attivo)
+        private static void WriteGruppoEquival(XmlQueryRuntime runtime, XPathNavigator prescription, XPathNavigator marca_urg_u, XPathNavigator marca_urg_p, XPathNavigator marca_urg_d, XPathNavigator marca_urg_b, XPathNavigator marca_sra, XPathNavigator marca_sra_r, XPathNavigator marca_sra_s, XPathNavigator urgenza, XPathNavigator farmaci_stampa_icd9, XPathNavigator farmaci_lista_antibiotici, XPathNavigator farmaci_lista_56, XPathNavigator opzione_icd9, XPathNavigator codEsenzione, XPathNavigator referring_doctor_contratto, XPathNavigator io_id_paziente, XPathNavigator codRegione, XPathNavigator motivo, XPathNavigator codice_pacc, XPathNavigator testata_2, XPathNavigator piano_AIFA, XPathNavigator tipo_indirizzo, XPathNavigator tipo_impegnativa, XPathNavigator marca_non_esente, XPathNavigator marca_r, XPathNavigator diagnosi, XPathNavigator marca_urg, XPathNavigator nota_cuf_1, XPathNavigator nota_cuf_2, double num_riga, XPathNavigator nota_cuf, XPathNavigator io_id_prescrizione, XPathNavigator codice_nomenclatore_tariffario, IList<XPathNavigator> nome_prescrizione, XPathNavigator non_sostituibile, XPathNavigator motivo_per_non_sostituibile, XPathNavigator solo_principio_attivo)
         {
             ElementContentIterator _iter0 = default(ElementContentIterator);
             ElementContentIterator _iter1 = default(ElementContentIterator);
@@ -17,7 +17,7 @@
             ElementContentIterator _iter3 = default(ElementContentIterator);
             XPathNavigator _fix0 = default(XPathNavigator);
             XPathNavigator _fix1 = default(XPathNavigator);
-            XmlQueryNodeSequence _seq0 = default(XmlQueryNodeSequence);
+            XmlQueryNodeSequence descrSeq = default(XmlQueryNodeSequence);
             bool found;
             
             XmlQueryOutput _output = runtime.Output;
@@ -31,7 +31,6 @@
                     _output.WriteStartElementLocalName("CodGruppoEquival");
                     _output.WriteNamespaceDeclarationUnchecked("tool", "http://www.millewin.it/xslt-tools");
                     _output.StartElementContentUnchecked();
-                    XmlQueryOutput _works = _output;
                     string codGruppo = "";
                     found = false;
                     _fix0 = SyncToNavigator(_fix0, prescription);
@@ -54,7 +53,7 @@
                             }
                         }
                     }
-                    _works.WriteStringUnchecked(codGruppo);
+                    _output.WriteStringUnchecked(codGruppo);
                     _output.WriteEndElement();
                 }
             }
@@ -70,7 +69,6 @@
                     _output.WriteEndElement();
                 }
                 else {
-                    XmlQueryRuntime _works_local8 = runtime;
                     string descrGruppo = "";
                     found = false;
                     _fix0 = SyncToNavigator(_fix0, prescription);
@@ -93,17 +91,14 @@
                             }
                         }
                     }
-                    XPathNavigator _works = _works_local8.TextRtfConstruction(descrGruppo, "file:///c:/My_Projects_GIT/MilleCommons/Eu.Teltaza.MilleCommons.Utility/Sources/MW_PUBL_IMPEGNATIVA_to_DEMAT_MEF.xsl");
+                    XPathNavigator descrGruppoNav = runtime.TextRtfConstruction(descrGruppo, "file:///c:/My_Projects_GIT/MilleCommons/Eu.Teltaza.MilleCommons.Utility/Sources/MW_PUBL_IMPEGNATIVA_to_DEMAT_MEF.xsl");
                     _output.WriteStartElementLocalName("DescrGruppoEquival");
                     _output.WriteNamespaceDeclarationUnchecked("tool", "http://www.millewin.it/xslt-tools");
                     _output.StartElementContentUnchecked();
-                    XmlQueryOutput _works_local17 = _output;
+                    XmlQueryOutput descrOutput = _output;
                     runtime.StartRtfConstruction("file:///c:/My_Projects_GIT/MilleCommons/Eu.Teltaza.MilleCommons.Utility/Sources/MW_PUBL_IMPEGNATIVA_to_DEMAT_MEF.xsl", out _output);
-                    XmlQueryRuntime _works_local18 = runtime;
-                    XmlQueryNodeSequence _works_local19 = _seq0;
-                    XmlQueryRuntime _works_local20 = runtime;
                     string descrText;
-                    if (_works.Value.Length > 200) {
+                    if (descrGruppoNav.Value.Length > 200) {
                         descrText = "";
                         found = false;
                         _fix0 = SyncToNavigator(_fix0, prescription);
@@ -128,10 +123,10 @@
                         }
                     }
                     else
-                        descrText = _works.Value;
-                    _seq0 = XmlQueryNodeSequence.CreateOrReuse(_works_local19, _works_local20.TextRtfConstruction(descrText, "file:///c:/My_Projects_GIT/MilleCommons/Eu.Teltaza.MilleCommons.Utility/Sources/MW_PUBL_IMPEGNATIVA_to_DEMAT_MEF.xsl"));
-                    WriteStringValue(_works_local18, _seq0);
-                    _works_local17.WriteStringUnchecked(runtime.EndRtfConstruction(out _output).Value);
+                        descrText = descrGruppoNav.Value;
+                    descrSeq = XmlQueryNodeSequence.CreateOrReuse(descrSeq, runtime.TextRtfConstruction(descrText, "file:///c:/My_Projects_GIT/MilleCommons/Eu.Teltaza.MilleCommons.Utility/Sources/MW_PUBL_IMPEGNATIVA_to_DEMAT_MEF.xsl"));
+                    WriteStringValue(runtime, descrSeq);
+                    descrOutput.WriteStringUnchecked(runtime.EndRtfConstruction(out _output).Value);
                     _output.WriteEndElement();
                 }
             }
@@ -143,7 +138,7 @@
             WriteCatalog(runtime, prescription, solo_principio_attivo, motivo_per_non_sostituibile, non_sostituibile, nome_prescrizione, codice_nomenclatore_tariffario, io_id_prescrizione, nota_cuf, num_riga, nota_cuf_2, nota_cuf_1, marca_urg, diagnosi, marca_r, marca_non_esente, tipo_impegnativa, tipo_indirizzo, piano_AIFA, testata_2, codice_pacc, motivo, codRegione, io_id_paziente, referring_doctor_contratto, codEsenzione, opzione_icd9, farmaci_lista_56, farmaci_lista_antibiotici, farmaci_stampa_icd9, urgenza, marca_sra_s, marca_sra_r, marca_sra, marca_urg_b, marca_urg_d, marca_urg_p, marca_urg_u);
         }
 
-        private static void WriteCatalog(XmlQueryRuntime runtime, XPathNavigator prescription, XPathNavigator solo_principio_attivo, XPathNavigator motivo_per_non_sostituibile, XPathNavigator non_sostituibile, IList<XPathNavigator> nome_prescrizione, XPathNavigator codice_nomenclatore_tariffario, XPathNavigator io_id_prescrizione, XPathNavigator nota_cuf, System.Double num_riga, XPathNavigator nota_cuf_2, XPathNavigator nota_cuf_1, XPathNavigator marca_urg, XPathNavigator diagnosi, XPathNavigator marca_r, XPathNavigator marca_non_esente, XPathNavigator tipo_impegnativa, XPathNavigator tipo_indirizzo, XPathNavigator piano_AIFA, XPathNavigator testata_2, XPathNavigator codice_pacc, XPathNavigator motivo, XPathNavigator codRegione, XPathNavigator io_id_paziente, XPathNavigator referring_doctor_contratto, XPathNavigator codEsenzione, XPathNavigator opzione_icd9, XPathNavigator farmaci_lista_56, XPathNavigator farmaci_lista_antibiotici, XPathNavigator farmaci_stampa_icd9, XPathNavigator urgenza, XPathNavigator marca_sra_s, XPathNavigator marca_sra_r, XPathNavigator marca_sra, XPathNavigator marca_urg_b, XPathNavigator marca_urg_d, XPathNavigator marca_urg_p, XPathNavigator marca_urg_u) {
+        private static void WriteCatalog(XmlQueryRuntime runtime, XPathNavigator prescription, XPathNavigator solo_principio_attivo, XPathNavigator motivo_per_non_sostituibile, XPathNavigator non_sostituibile, IList<XPathNavigator> nome_prescrizione, XPathNavigator codice_nomenclatore_tariffario, XPathNavigator io_id_prescrizione, XPathNavigator nota_cuf, double num_riga, XPathNavigator nota_cuf_2, XPathNavigator nota_cuf_1, XPathNavigator marca_urg, XPathNavigator diagnosi, XPathNavigator marca_r, XPathNavigator marca_non_esente, XPathNavigator tipo_impegnativa, XPathNavigator tipo_indirizzo, XPathNavigator piano_AIFA, XPathNavigator testata_2, XPathNavigator codice_pacc, XPathNavigator motivo, XPathNavigator codRegione, XPathNavigator io_id_paziente, XPathNavigator referring_doctor_contratto, XPathNavigator codEsenzione, XPathNavigator opzione_icd9, XPathNavigator farmaci_lista_56, XPathNavigator farmaci_lista_antibiotici, XPathNavigator farmaci_stampa_icd9, XPathNavigator urgenza, XPathNavigator marca_sra_s, XPathNavigator marca_sra_r, XPathNavigator marca_sra, XPathNavigator marca_urg_b, XPathNavigator marca_urg_d, XPathNavigator marca_urg_p, XPathNavigator marca_urg_u) {
             ElementContentIterator _iter0 = default(ElementContentIterator);
             ElementContentIterator _iter1 = default(ElementContentIterator);
             ElementContentIterator _iter2 = default(ElementContentIterator);
@@ -182,7 +177,6 @@
                         }
                     }
                     if (found) {
-                        XmlQueryOutput _works_local1 = _output;
                         string catalogValue = "";
                         found = false;
                         _fix0 = SyncToNavigator(_fix0, prescription);
@@ -208,7 +202,7 @@
                                 }
                             }
                         }
-                        _works_local1.WriteStringUnchecked(catalogValue);
+                        _output.WriteStringUnchecked(catalogValue);
                     }
                 }
                 else if (string.Equals(tipo_impegnativa.Value, "V")) {
@@ -237,7 +231,6 @@
                         }
                     }
                     if (found) {
-                        XmlQueryOutput _works_local2 = _output;
                         string catalogValue = "";
                         found = false;
                         _fix0 = SyncToNavigator(_fix0, prescription);
@@ -263,18 +256,16 @@
                                 }
                             }
                         }
-                        _works_local2.WriteStringUnchecked(catalogValue);
+                        _output.WriteStringUnchecked(catalogValue);
                     }
                 }
             }
-            XPathNavigator _works = runtime.EndRtfConstruction(out _output);
+            XPathNavigator catalog = runtime.EndRtfConstruction(out _output);
             _output.WriteStartElementLocalName("Catalog");
             _output.WriteNamespaceDeclarationUnchecked("tool", "http://www.millewin.it/xslt-tools");
             _output.StartElementContentUnchecked();
-            _output.WriteStringUnchecked(_works.Value);
+            _output.WriteStringUnchecked(catalog.Value);
             _output.WriteEndElement();
-            XmlQueryRuntime _works_local4 = runtime;
-            XPathNavigator _works_local5 = prescription;
             runtime.StartRtfConstruction("file:///c:/My_Projects_GIT/MilleCommons/Eu.Teltaza.MilleCommons.Utility/Sources/MW_PUBL_IMPEGNATIVA_to_DEMAT_MEF.xsl", out _output);
             if (string.Equals(codRegione.Value, "010") || string.Equals(codRegione.Value, "041") || string.Equals(codRegione.Value, "060") || string.Equals(codRegione.Value, "070") || string.Equals(codRegione.Value, "160")) {
                 found = false;
@@ -284,15 +275,13 @@
                         found = true;
                 }
                 if (found) {
-                    XmlQueryOutput _works_local6 = _output;
                     _iter1.Create(prescription, runtime.GetAtomizedName(127), runtime.GetAtomizedName(1));
-                    _works_local6.WriteStringUnchecked(string.Concat("N.SEDUTE: ", _iter1.MoveNext() ? _iter1.Current.Value : "", " "));
+                    _output.WriteStringUnchecked(string.Concat("N.SEDUTE: ", _iter1.MoveNext() ? _iter1.Current.Value : "", " "));
                 }
             }
-            XPathNavigator _sedute = runtime.EndRtfConstruction(out _output);
+            XPathNavigator sedute = runtime.EndRtfConstruction(out _output);
             runtime.StartRtfConstruction("file:///c:/My_Projects_GIT/MilleCommons/Eu.Teltaza.MilleCommons.Utility/Sources/MW_PUBL_IMPEGNATIVA_to_DEMAT_MEF.xsl", out _output);
             if (string.Equals(tipo_impegnativa.Value, "A")) {
-                XmlQueryOutput _works_local7 = _output;
                 string codiceRiga = "";
                 found = false;
                 _fix0 = SyncToNavigator(_fix0, prescription);
@@ -315,10 +304,9 @@
                         }
                     }
                 }
-                _works_local7.WriteStringUnchecked(codiceRiga);
+                _output.WriteStringUnchecked(codiceRiga);
             }
             else if (string.Equals(tipo_impegnativa.Value, "V")) {
-                XmlQueryOutput _works_local8 = _output;
                 string codiceRiga = "";
                 found = false;
                 _fix0 = SyncToNavigator(_fix0, prescription);
@@ -341,12 +329,12 @@
                         }
                     }
                 }
-                _works_local8.WriteStringUnchecked(codiceRiga);
+                _output.WriteStringUnchecked(codiceRiga);
             }
-            WriteRowNotes(_works_local4, _works_local5, _sedute, runtime.EndRtfConstruction(out _output), _works, marca_urg_u, marca_urg_p, marca_urg_d, marca_urg_b, marca_sra, marca_sra_r, marca_sra_s, urgenza, farmaci_stampa_icd9, farmaci_lista_antibiotici, farmaci_lista_56, opzione_icd9, codEsenzione, referring_doctor_contratto, io_id_paziente, codRegione, motivo, codice_pacc, testata_2, piano_AIFA, tipo_indirizzo, tipo_impegnativa, marca_non_esente, marca_r, diagnosi, marca_urg, nota_cuf_1, nota_cuf_2, num_riga, nota_cuf, io_id_prescrizione, codice_nomenclatore_tariffario, nome_prescrizione, non_sostituibile, motivo_per_non_sostituibile, solo_principio_attivo);
+            WriteRowNotes(runtime, prescription, sedute, runtime.EndRtfConstruction(out _output), catalog, marca_urg_u, marca_urg_p, marca_urg_d, marca_urg_b, marca_sra, marca_sra_r, marca_sra_s, urgenza, farmaci_stampa_icd9, farmaci_lista_antibiotici, farmaci_lista_56, opzione_icd9, codEsenzione, referring_doctor_contratto, io_id_paziente, codRegione, motivo, codice_pacc, testata_2, piano_AIFA, tipo_indirizzo, tipo_impegnativa, marca_non_esente, marca_r, diagnosi, marca_urg, nota_cuf_1, nota_cuf_2, num_riga, nota_cuf, io_id_prescrizione, codice_nomenclatore_tariffario, nome_prescrizione, non_sostituibile, motivo_per_non_sostituibile, solo_principio_attivo);
         }
 
-        private static void WriteRowNotes(XmlQueryRuntime runtime, XPathNavigator prescription, XPathNavigator numero_sedute, XPathNavigator numero_nota, XPathNavigator catalog, XPathNavigator marca_urg_u, XPathNavigator marca_urg_p, XPathNavigator marca_urg_d, XPathNavigator marca_urg_b, XPathNavigator marca_sra, XPathNavigator marca_sra_r, XPathNavigator marca_sra_s, XPathNavigator urgenza, XPathNavigator farmaci_stampa_icd9, XPathNavigator farmaci_lista_antibiotici, XPathNavigator farmaci_lista_56, XPathNavigator opzione_icd9, XPathNavigator codEsenzione, XPathNavigator referring_doctor_contratto, XPathNavigator io_id_paziente, XPathNavigator codRegione, XPathNavigator motivo, XPathNavigator codice_pacc, XPathNavigator testata_2, XPathNavigator piano_AIFA, XPathNavigator tipo_indirizzo, XPathNavigator tipo_impegnativa, XPathNavigator marca_non_esente, XPathNavigator marca_r, XPathNavigator diagnosi, XPathNavigator marca_urg, XPathNavigator nota_cuf_1, XPathNavigator nota_cuf_2, System.Double num_riga, XPathNavigator nota_cuf, XPathNavigator io_id_prescrizione, XPathNavigator codice_nomenclatore_tariffario, IList<XPathNavigator> nome_prescrizione, XPathNavigator non_sostituibile, XPathNavigator motivo_per_non_sostituibile, XPathNavigator solo_principio_attivo) {
+        private static void WriteRowNotes(XmlQueryRuntime runtime, XPathNavigator prescription, XPathNavigator numero_sedute, XPathNavigator numero_nota, XPathNavigator catalog, XPathNavigator marca_urg_u, XPathNavigator marca_urg_p, XPathNavigator marca_urg_d, XPathNavigator marca_urg_b, XPathNavigator marca_sra, XPathNavigator marca_sra_r, XPathNavigator marca_sra_s, XPathNavigator urgenza, XPathNavigator farmaci_stampa_icd9, XPathNavigator farmaci_lista_antibiotici, XPathNavigator farmaci_lista_56, XPathNavigator opzione_icd9, XPathNavigator codEsenzione, XPathNavigator referring_doctor_contratto, XPathNavigator io_id_paziente, XPathNavigator codRegione, XPathNavigator motivo, XPathNavigator codice_pacc, XPathNavigator testata_2, XPathNavigator piano_AIFA, XPathNavigator tipo_indirizzo, XPathNavigator tipo_impegnativa, XPathNavigator marca_non_esente, XPathNavigator marca_r, XPathNavigator diagnosi, XPathNavigator marca_urg, XPathNavigator nota_cuf_1, XPathNavigator nota_cuf_2, double num_riga, XPathNavigator nota_cuf, XPathNavigator io_id_prescrizione, XPathNavigator codice_nomenclatore_tariffario, IList<XPathNavigator> nome_prescrizione, XPathNavigator non_sostituibile, XPathNavigator motivo_per_non_sostituibile, XPathNavigator solo_principio_attivo) {
             XPathNavigator informazioni_aggiuntive = ChildText(runtime, prescription, 74);
             XPathNavigator nota_insulina = ChildText(runtime, prescription, 73);
             XPathNavigator codice_atc = ChildText(runtime, prescription, 51);

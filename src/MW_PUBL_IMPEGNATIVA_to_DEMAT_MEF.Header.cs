@@ -75,7 +75,7 @@
                             }
                             _cur_11.Create(navigator, runtime.GetAtomizedName(54), runtime.GetAtomizedName(1));
                             output.WriteStringUnchecked(_cur_11.MoveNext() ? _cur_11.Current.Value : "");
-                            if (XsltConvert.ToDouble(position) != XsltConvert.ToDouble(diagnosiSequence.Count)) {
+                            if (position != diagnosiSequence.Count) {
                                 output.WriteStringUnchecked("-");
                             }
                         }

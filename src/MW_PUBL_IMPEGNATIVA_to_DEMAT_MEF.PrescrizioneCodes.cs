@@ -10,7 +10,6 @@ public static partial class MW_PUBL_IMPEGNATIVA_to_DEMAT_MEF {
       output.WriteNamespaceDeclarationUnchecked("tool", "http://www.millewin.it/xslt-tools");
       output.StartElementContentUnchecked();
       {
-        XmlQueryOutput _output_variable = output;
         string prescrizione1Text = "";
         foreach (XPathNavigator priorityFlag in CollectPrescriptionNodes(runtime, prescription, 83, 84, io_id_prescrizione.Value, 134, -1)) {
           if (string.Equals(priorityFlag.Value, "true")) {
@@ -18,15 +17,14 @@ public static partial class MW_PUBL_IMPEGNATIVA_to_DEMAT_MEF {
             break;
           }
         }
-        _output_variable.WriteStringUnchecked(prescrizione1Text);
+        output.WriteStringUnchecked(prescrizione1Text);
       }
       output.WriteEndElement();
       output.WriteStartElementLocalName("Prescrizione2");
       output.WriteNamespaceDeclarationUnchecked("tool", "http://www.millewin.it/xslt-tools");
       if (string.Equals(codRegione.Value, "050") && !string.Equals(tipo_impegnativa.Value, "F")) {
         output.StartElementContentUnchecked();
-        XmlQueryOutput _output_variable = output;
-        XmlQueryRuntime _runtime_variable = runtime;
+        XmlQueryOutput prescrizione2Output = output;
         ElementContentIterator iterLista = new ElementContentIterator();
         XPathNavigator copyRoot = null;
         ElementContentIterator iterArray = new ElementContentIterator();
@@ -50,25 +48,25 @@ public static partial class MW_PUBL_IMPEGNATIVA_to_DEMAT_MEF {
             }
           }
         }
-        XPathNavigator _rtf_navigator_0 = _runtime_variable.TextRtfConstruction(firstIdText, "file:///c:/My_Projects_GIT/MilleCommons/Eu.Teltaza.MilleCommons.Utility/Sources/MW_PUBL_IMPEGNATIVA_to_DEMAT_MEF.xsl");
-        StringConcat _sconcat_0 = new StringConcat();
-        _sconcat_0.Clear();
+        XPathNavigator identificativo = runtime.TextRtfConstruction(firstIdText, "file:///c:/My_Projects_GIT/MilleCommons/Eu.Teltaza.MilleCommons.Utility/Sources/MW_PUBL_IMPEGNATIVA_to_DEMAT_MEF.xsl");
+        StringConcat prescrizione2 = new StringConcat();
+        prescrizione2.Clear();
         string prestazioniText = FirstUnionValue(runtime,
           CollectPrescriptionNodes(runtime, prescription, 83, 84, io_id_prescrizione.Value, 115, 117),
           CollectPrescriptionNodes(runtime, prescription, 113, 114, io_id_prescrizione.Value, 115, 117));
-        _sconcat_0.Concat(runtime.TextRtfConstruction(prestazioniText, "file:///c:/My_Projects_GIT/MilleCommons/Eu.Teltaza.MilleCommons.Utility/Sources/MW_PUBL_IMPEGNATIVA_to_DEMAT_MEF.xsl").Value);
-        _sconcat_0.Concat("#");
+        prescrizione2.Concat(runtime.TextRtfConstruction(prestazioniText, "file:///c:/My_Projects_GIT/MilleCommons/Eu.Teltaza.MilleCommons.Utility/Sources/MW_PUBL_IMPEGNATIVA_to_DEMAT_MEF.xsl").Value);
+        prescrizione2.Concat("#");
         string mefText = FirstUnionValue(runtime,
           CollectPrescriptionNodes(runtime, prescription, 83, 84, io_id_prescrizione.Value, 129, -1),
           CollectPrescriptionNodes(runtime, prescription, 113, 114, io_id_prescrizione.Value, 129, -1));
-        _sconcat_0.Concat(runtime.TextRtfConstruction(mefText, "file:///c:/My_Projects_GIT/MilleCommons/Eu.Teltaza.MilleCommons.Utility/Sources/MW_PUBL_IMPEGNATIVA_to_DEMAT_MEF.xsl").Value);
-        _sconcat_0.Concat("^");
+        prescrizione2.Concat(runtime.TextRtfConstruction(mefText, "file:///c:/My_Projects_GIT/MilleCommons/Eu.Teltaza.MilleCommons.Utility/Sources/MW_PUBL_IMPEGNATIVA_to_DEMAT_MEF.xsl").Value);
+        prescrizione2.Concat("^");
         runtime.StartRtfConstruction("file:///c:/My_Projects_GIT/MilleCommons/Eu.Teltaza.MilleCommons.Utility/Sources/MW_PUBL_IMPEGNATIVA_to_DEMAT_MEF.xsl", out output);
-        if (XsltFunctions.StartsWith(_rtf_navigator_0.Value, "VENETO-")) {
-          output.WriteStringUnchecked(XsltFunctions.SubstringAfter(_rtf_navigator_0.Value, "VENETO-"));
+        if (XsltFunctions.StartsWith(identificativo.Value, "VENETO-")) {
+          output.WriteStringUnchecked(XsltFunctions.SubstringAfter(identificativo.Value, "VENETO-"));
         }
-        _sconcat_0.Concat(runtime.EndRtfConstruction(out output).Value);
-        _output_variable.WriteStringUnchecked(_sconcat_0.GetResult());
+        prescrizione2.Concat(runtime.EndRtfConstruction(out output).Value);
+        prescrizione2Output.WriteStringUnchecked(prescrizione2.GetResult());
       }
       output.WriteEndElement();
       WriteCodCatalogoPrescr(runtime, prescription, dpp_dopo3, dpp_dopo2, posologia, motivazioneSostituibile, numero_sedute, numero_nota, catalog, marca_urg_u, marca_urg_p, marca_urg_d, marca_urg_b, marca_sra, marca_sra_r, marca_sra_s, urgenza, farmaci_stampa_icd9, farmaci_lista_antibiotici, farmaci_lista_56, opzione_icd9, codEsenzione, referring_doctor_contratto, io_id_paziente, codRegione, motivo, codice_pacc, testata_2, piano_AIFA, tipo_indirizzo, tipo_impegnativa, marca_non_esente, marca_r, diagnosi, marca_urg, nota_cuf_1, nota_cuf_2, num_riga, nota_cuf, io_id_prescrizione, codice_nomenclatore_tariffario, nome_prescrizione, non_sostituibile, motivo_per_non_sostituibile, solo_principio_attivo, nota_accertamento_qta, nota_accertamento, descrizione, motivazione, codice_ter, informazioni_aggiuntive_1, farmaco_continuazione, codice_atc, nota_insulina, informazioni_aggiuntive);
@@ -81,7 +79,6 @@ public static partial class MW_PUBL_IMPEGNATIVA_to_DEMAT_MEF {
       output.WriteNamespaceDeclarationUnchecked("tool", "http://www.millewin.it/xslt-tools");
       output.StartElementContentUnchecked();
       {
-        XmlQueryOutput _output_variable = output;
         string catalogoText;
         if (string.Equals(tipo_impegnativa.Value, "A")) {
           List<XPathNavigator> catalogoNodes = CollectPrescriptionNodes(runtime, prescription, 83, 84, io_id_prescrizione.Value, 115, 117);
@@ -92,21 +89,19 @@ public static partial class MW_PUBL_IMPEGNATIVA_to_DEMAT_MEF {
         } else {
           catalogoText = "";
         }
-        _output_variable.WriteStringUnchecked(catalogoText);
+        output.WriteStringUnchecked(catalogoText);
       }
       output.WriteEndElement();
       output.WriteStartElementLocalName("ListaPriorita");
       output.WriteNamespaceDeclarationUnchecked("tool", "http://www.millewin.it/xslt-tools");
       if (string.Equals(tipo_impegnativa.Value, "A")) {
         output.StartElementContentUnchecked();
-        XmlQueryOutput _output_variable = output;
         List<XPathNavigator> prioritaNodes = CollectPrescriptionNodes(runtime, prescription, 83, 84, io_id_prescrizione.Value, 137, -1);
-        _output_variable.WriteStringUnchecked(prioritaNodes.Count > 0 ? prioritaNodes[0].Value : "");
+        output.WriteStringUnchecked(prioritaNodes.Count > 0 ? prioritaNodes[0].Value : "");
       } else if (string.Equals(tipo_impegnativa.Value, "V")) {
         output.StartElementContentUnchecked();
-        XmlQueryOutput _output_variable = output;
         List<XPathNavigator> prioritaNodes = CollectPrescriptionNodes(runtime, prescription, 113, 114, io_id_prescrizione.Value, 137, -1);
-        _output_variable.WriteStringUnchecked(prioritaNodes.Count > 0 ? prioritaNodes[0].Value : "");
+        output.WriteStringUnchecked(prioritaNodes.Count > 0 ? prioritaNodes[0].Value : "");
       }
       output.WriteEndElement();
       WriteTipoAccesso(runtime, prescription, informazioni_aggiuntive, nota_insulina, codice_atc, farmaco_continuazione, informazioni_aggiuntive_1, codice_ter, motivazione, descrizione, nota_accertamento, nota_accertamento_qta, solo_principio_attivo, motivo_per_non_sostituibile, non_sostituibile, nome_prescrizione, codice_nomenclatore_tariffario, io_id_prescrizione, nota_cuf, num_riga, nota_cuf_2, nota_cuf_1, marca_urg, diagnosi, marca_r, marca_non_esente, tipo_impegnativa, tipo_indirizzo, piano_AIFA, testata_2, codice_pacc, motivo, codRegione, io_id_paziente, referring_doctor_contratto, codEsenzione, opzione_icd9, farmaci_lista_56, farmaci_lista_antibiotici, farmaci_stampa_icd9, urgenza, marca_sra_s, marca_sra_r, marca_sra, marca_urg_b, marca_urg_d, marca_urg_p, marca_urg_u, catalog, numero_nota, numero_sedute, motivazioneSostituibile, posologia, dpp_dopo2, dpp_dopo3);
@@ -156,13 +151,13 @@ public static partial class MW_PUBL_IMPEGNATIVA_to_DEMAT_MEF {
 
     // Value of the first node, in document order, of the union of both node sequences.
     private static string FirstUnionValue(XmlQueryRuntime runtime, List<XPathNavigator> leftNodes, List<XPathNavigator> rightNodes) {
-      UnionIterator _union_0 = new UnionIterator();
-      _union_0.Create(runtime);
+      UnionIterator union = new UnionIterator();
+      union.Create(runtime);
       int leftIndex = 0;
       int rightIndex = 0;
       XPathNavigator nextNode = leftIndex < leftNodes.Count ? leftNodes[leftIndex++] : null;
       while (true) {
-        switch (_union_0.MoveNext(nextNode)) {
+        switch (union.MoveNext(nextNode)) {
           case SetIteratorResult.NeedLeftNode:
             nextNode = leftIndex < leftNodes.Count ? leftNodes[leftIndex++] : null;
             break;
@@ -173,7 +168,7 @@ public static partial class MW_PUBL_IMPEGNATIVA_to_DEMAT_MEF {
           case SetIteratorResult.NoMoreNodes:
             return "";
           default:
-            return _union_0.Current.Value;
+            return union.Current.Value;
         }
       }
     }

@@ -121,7 +121,7 @@ public static partial class MW_PUBL_IMPEGNATIVA_to_DEMAT_MEF {
         for (prescriptionIterator.Create(outerIterator.Current, runtime.GetAtomizedName(60), runtime.GetAtomizedName(1)); prescriptionIterator.MoveNext(); ) {
           XPathNavigator prescription = prescriptionIterator.Current;
           position++;
-          double positionNumber = XsltConvert.ToDouble(position);
+          double positionNumber = position;
           output.WriteStartElementLocalName("Prescrizione");
 
           // The prescrizione's id, which names its farmaco, accertamento or visita
