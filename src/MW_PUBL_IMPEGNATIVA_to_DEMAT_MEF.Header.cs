@@ -9,23 +9,23 @@
     public static partial class MW_PUBL_IMPEGNATIVA_to_DEMAT_MEF
     {
         private static void WriteHeader(XmlQueryRuntime runtime, XPathNavigator current, XPathNavigator diagnosi, XPathNavigator marca_r, XPathNavigator marca_non_esente, XPathNavigator tipo_impegnativa, XPathNavigator tipo_indirizzo, XPathNavigator piano_AIFA, XPathNavigator testata_2, XPathNavigator codice_pacc, XPathNavigator motivo, XPathNavigator codRegione, XPathNavigator io_id_paziente, XPathNavigator referring_doctor_contratto, XPathNavigator codEsenzione, XPathNavigator opzione_icd9, XPathNavigator farmaci_lista_56, XPathNavigator farmaci_lista_antibiotici, XPathNavigator farmaci_stampa_icd9) {
-            XPathNavigator _iter4 = null;
-            XPathNavigator _iter5 = null;
-            ElementContentIterator _cur_2 = default(ElementContentIterator);
-            ElementContentIterator _cur_3 = default(ElementContentIterator);
+            XPathNavigator countParent = null;
+            XPathNavigator countGrandParent = null;
+            ElementContentIterator options = default(ElementContentIterator);
+            ElementContentIterator countProblemi = default(ElementContentIterator);
             XmlQueryNodeSequence diagnosiSequence = null;
-            XPathNavigator _iter3 = null;
-            XPathNavigator _iter6 = null;
-            ElementContentIterator _cur_4 = default(ElementContentIterator);
-            ElementContentIterator _cur_5 = default(ElementContentIterator);
-            ElementContentIterator _cur_10 = default(ElementContentIterator);
-            ElementContentIterator _cur_11 = default(ElementContentIterator);
-            ElementContentIterator _cur_12 = default(ElementContentIterator);
-            ElementContentIterator _cur_13 = default(ElementContentIterator);
-            ElementContentIterator _cur_14 = default(ElementContentIterator);
-            ElementContentIterator _cur_15 = default(ElementContentIterator);
-            ElementContentIterator _cur_16 = default(ElementContentIterator);
-            ElementContentIterator _cur_17 = default(ElementContentIterator);
+            XPathNavigator listParent = null;
+            XPathNavigator listGrandParent = null;
+            ElementContentIterator countProblema = default(ElementContentIterator);
+            ElementContentIterator listProblemi = default(ElementContentIterator);
+            ElementContentIterator listProblema = default(ElementContentIterator);
+            ElementContentIterator icd9Codes = default(ElementContentIterator);
+            ElementContentIterator dates = default(ElementContentIterator);
+            ElementContentIterator dispRegs = default(ElementContentIterator);
+            ElementContentIterator dispRegCode = default(ElementContentIterator);
+            ElementContentIterator dispRegDot = default(ElementContentIterator);
+            ElementContentIterator dispReg150 = default(ElementContentIterator);
+            ElementContentIterator dispReg = default(ElementContentIterator);
             XmlQueryOutput output = runtime.Output;
             output.WriteStartElementLocalName("DescrizioneDiagnosi");
             output.WriteNamespaceDeclarationUnchecked("tool", "http://www.sylenor.it/xslt-tools");
@@ -34,18 +34,18 @@
             string diagnosiText = diagnosi.Value;
             string separator = " ";
             runtime.StartRtfConstruction("file:///c:/My_Projects_GIT/MilleCommons/Eu.Teltaza.MilleCommons.Utility/Sources/MW_PUBL_IMPEGNATIVA_to_DEMAT_MEF.xsl", out output);
-            _cur_2.Create(current, runtime.GetAtomizedName(56), runtime.GetAtomizedName(1));
-            while (_cur_2.MoveNext()) {
-                if (string.Equals(_cur_2.Current.Value, "1")) {
+            options.Create(current, runtime.GetAtomizedName(56), runtime.GetAtomizedName(1));
+            while (options.MoveNext()) {
+                if (string.Equals(options.Current.Value, "1")) {
                     int count = 0;
-                    _iter4 = SyncToNavigator(_iter4, current);
-                    if (_iter4.MoveToParent()) {
-                        _iter5 = SyncToNavigator(_iter5, _iter4);
-                        if (_iter5.MoveToParent()) {
-                            _cur_3.Create(_iter5, runtime.GetAtomizedName(52), runtime.GetAtomizedName(1));
-                            while (count <= 1 && _cur_3.MoveNext()) {
-                                _cur_4.Create(_cur_3.Current, runtime.GetAtomizedName(53), runtime.GetAtomizedName(1));
-                                while (count <= 1 && _cur_4.MoveNext()) {
+                    countParent = SyncToNavigator(countParent, current);
+                    if (countParent.MoveToParent()) {
+                        countGrandParent = SyncToNavigator(countGrandParent, countParent);
+                        if (countGrandParent.MoveToParent()) {
+                            countProblemi.Create(countGrandParent, runtime.GetAtomizedName(52), runtime.GetAtomizedName(1));
+                            while (count <= 1 && countProblemi.MoveNext()) {
+                                countProblema.Create(countProblemi.Current, runtime.GetAtomizedName(53), runtime.GetAtomizedName(1));
+                                while (count <= 1 && countProblema.MoveNext()) {
                                     count++;
                                 }
                             }
@@ -53,15 +53,15 @@
                     }
                     if (count > 1) {
                         diagnosiSequence = XmlQueryNodeSequence.CreateOrReuse(diagnosiSequence);
-                        _iter3 = SyncToNavigator(_iter3, current);
-                        if (_iter3.MoveToParent()) {
-                            _iter6 = SyncToNavigator(_iter6, _iter3);
-                            if (_iter6.MoveToParent()) {
-                                _cur_5.Create(_iter6, runtime.GetAtomizedName(52), runtime.GetAtomizedName(1));
-                                while (_cur_5.MoveNext()) {
-                                    _cur_10.Create(_cur_5.Current, runtime.GetAtomizedName(53), runtime.GetAtomizedName(1));
-                                    while (_cur_10.MoveNext()) {
-                                        diagnosiSequence.AddClone(_cur_10.Current);
+                        listParent = SyncToNavigator(listParent, current);
+                        if (listParent.MoveToParent()) {
+                            listGrandParent = SyncToNavigator(listGrandParent, listParent);
+                            if (listGrandParent.MoveToParent()) {
+                                listProblemi.Create(listGrandParent, runtime.GetAtomizedName(52), runtime.GetAtomizedName(1));
+                                while (listProblemi.MoveNext()) {
+                                    listProblema.Create(listProblemi.Current, runtime.GetAtomizedName(53), runtime.GetAtomizedName(1));
+                                    while (listProblema.MoveNext()) {
+                                        diagnosiSequence.AddClone(listProblema.Current);
                                     }
                                 }
                             }
@@ -73,8 +73,8 @@
                             if (position == 1) {
                                 output.WriteStringUnchecked("COD.DIAGNOSI:");
                             }
-                            _cur_11.Create(navigator, runtime.GetAtomizedName(54), runtime.GetAtomizedName(1));
-                            output.WriteStringUnchecked(_cur_11.MoveNext() ? _cur_11.Current.Value : "");
+                            icd9Codes.Create(navigator, runtime.GetAtomizedName(54), runtime.GetAtomizedName(1));
+                            output.WriteStringUnchecked(icd9Codes.MoveNext() ? icd9Codes.Current.Value : "");
                             if (position != diagnosiSequence.Count) {
                                 output.WriteStringUnchecked("-");
                             }
@@ -88,8 +88,8 @@
             output.WriteStartElementLocalName("DataCompilazione");
             output.WriteNamespaceDeclarationUnchecked("tool", "http://www.sylenor.it/xslt-tools");
             output.StartElementContentUnchecked();
-            _cur_12.Create(current, runtime.GetAtomizedName(93), runtime.GetAtomizedName(1));
-            output.WriteStringUnchecked((_cur_12.MoveNext() ? _cur_12.Current.Value : "") + " 00:00:00");
+            dates.Create(current, runtime.GetAtomizedName(93), runtime.GetAtomizedName(1));
+            output.WriteStringUnchecked((dates.MoveNext() ? dates.Current.Value : "") + " 00:00:00");
             output.WriteEndElement();
             output.WriteStartElementLocalName("TipoVisita");
             output.WriteNamespaceDeclarationUnchecked("tool", "http://www.sylenor.it/xslt-tools");
@@ -99,76 +99,76 @@
             output.WriteStartElementLocalName("DispReg");
             output.WriteNamespaceDeclarationUnchecked("tool", "http://www.sylenor.it/xslt-tools");
             if (string.Equals(codRegione.Value, "150")) {
-                _cur_13.Create(current, runtime.GetAtomizedName(94), runtime.GetAtomizedName(1));
-                while (_cur_13.MoveNext()) {
-                    if (string.Equals(_cur_13.Current.Value, codEsenzione.Value)) {
+                dispRegs.Create(current, runtime.GetAtomizedName(94), runtime.GetAtomizedName(1));
+                while (dispRegs.MoveNext()) {
+                    if (string.Equals(dispRegs.Current.Value, codEsenzione.Value)) {
                         continue;
                     }
-                    _cur_14.Create(current, runtime.GetAtomizedName(94), runtime.GetAtomizedName(1));
-                    if (!string.Equals(XsltConvert.ToString(XsltConvert.ToDouble(XsltFunctions.Substring(_cur_14.MoveNext() ? _cur_14.Current.Value : "", 2d, 2d))), "NaN")) {
-                        _cur_15.Create(current, runtime.GetAtomizedName(94), runtime.GetAtomizedName(1));
-                        if (string.Equals(XsltFunctions.Substring(_cur_15.MoveNext() ? _cur_15.Current.Value : "", 4d, 1d), ".")) {
+                    dispRegCode.Create(current, runtime.GetAtomizedName(94), runtime.GetAtomizedName(1));
+                    if (!string.Equals(XsltConvert.ToString(XsltConvert.ToDouble(XsltFunctions.Substring(dispRegCode.MoveNext() ? dispRegCode.Current.Value : "", 2d, 2d))), "NaN")) {
+                        dispRegDot.Create(current, runtime.GetAtomizedName(94), runtime.GetAtomizedName(1));
+                        if (string.Equals(XsltFunctions.Substring(dispRegDot.MoveNext() ? dispRegDot.Current.Value : "", 4d, 1d), ".")) {
                             break;
                         }
                     }
                     output.StartElementContentUnchecked();
-                    _cur_16.Create(current, runtime.GetAtomizedName(94), runtime.GetAtomizedName(1));
-                    output.WriteStringUnchecked(_cur_16.MoveNext() ? _cur_16.Current.Value : "");
+                    dispReg150.Create(current, runtime.GetAtomizedName(94), runtime.GetAtomizedName(1));
+                    output.WriteStringUnchecked(dispReg150.MoveNext() ? dispReg150.Current.Value : "");
                     break;
                 }
             } else {
                 output.StartElementContentUnchecked();
-                _cur_17.Create(current, runtime.GetAtomizedName(94), runtime.GetAtomizedName(1));
-                output.WriteStringUnchecked(_cur_17.MoveNext() ? _cur_17.Current.Value : "");
+                dispReg.Create(current, runtime.GetAtomizedName(94), runtime.GetAtomizedName(1));
+                output.WriteStringUnchecked(dispReg.MoveNext() ? dispReg.Current.Value : "");
             }
             output.WriteEndElement();
             WriteAssistito(runtime, current, farmaci_stampa_icd9, farmaci_lista_antibiotici, farmaci_lista_56, opzione_icd9, codEsenzione, referring_doctor_contratto, io_id_paziente, codRegione, motivo, codice_pacc, testata_2, piano_AIFA, tipo_indirizzo, tipo_impegnativa, marca_non_esente, marca_r, diagnosi);
         }
         
         private static void WriteAssistito(XmlQueryRuntime runtime, XPathNavigator current, XPathNavigator farmaci_stampa_icd9, XPathNavigator farmaci_lista_antibiotici, XPathNavigator farmaci_lista_56, XPathNavigator opzione_icd9, XPathNavigator codEsenzione, XPathNavigator referring_doctor_contratto, XPathNavigator io_id_paziente, XPathNavigator codRegione, XPathNavigator motivo, XPathNavigator codice_pacc, XPathNavigator testata_2, XPathNavigator piano_AIFA, XPathNavigator tipo_indirizzo, XPathNavigator tipo_impegnativa, XPathNavigator marca_non_esente, XPathNavigator marca_r, XPathNavigator diagnosi) {
-            ElementContentIterator _cur_1 = default(ElementContentIterator);
-            ElementContentIterator _cur_2 = default(ElementContentIterator);
-            ElementContentIterator _cur_3 = default(ElementContentIterator);
-            ElementContentIterator _cur_4 = default(ElementContentIterator);
-            ElementContentIterator _cur_5 = default(ElementContentIterator);
-            ElementContentIterator _cur_6 = default(ElementContentIterator);
-            ElementContentIterator _cur_7 = default(ElementContentIterator);
-            ElementContentIterator _cur_8 = default(ElementContentIterator);
-            ElementContentIterator _cur_9 = default(ElementContentIterator);
-            ElementContentIterator _cur_10 = default(ElementContentIterator);
-            XPathNavigator _iter1 = null;
-            XPathNavigator _iter2 = null;
+            ElementContentIterator tipoAssistitoEE = default(ElementContentIterator);
+            ElementContentIterator tipoAssistitoUE = default(ElementContentIterator);
+            ElementContentIterator tipoAssistitoNE = default(ElementContentIterator);
+            ElementContentIterator tipoAssistitoNX = default(ElementContentIterator);
+            ElementContentIterator docIter = default(ElementContentIterator);
+            ElementContentIterator pazientiIter = default(ElementContentIterator);
+            ElementContentIterator pazienteIter = default(ElementContentIterator);
+            ElementContentIterator indirizzoIter = default(ElementContentIterator);
+            ElementContentIterator comuneIter = default(ElementContentIterator);
+            ElementContentIterator valueIter = default(ElementContentIterator);
+            XPathNavigator rootNav = null;
+            XPathNavigator pazienteNav = null;
             XmlQueryOutput output = runtime.Output;
             bool noAslData = false;
-            _cur_1.Create(current, runtime.GetAtomizedName(19), runtime.GetAtomizedName(1));
-            while (_cur_1.MoveNext()) {
-                if (string.Equals(_cur_1.Current.Value, "EE")) {
+            tipoAssistitoEE.Create(current, runtime.GetAtomizedName(19), runtime.GetAtomizedName(1));
+            while (tipoAssistitoEE.MoveNext()) {
+                if (string.Equals(tipoAssistitoEE.Current.Value, "EE")) {
                     noAslData = true;
                     break;
                 }
             }
             if (!noAslData) {
-                _cur_2.Create(current, runtime.GetAtomizedName(19), runtime.GetAtomizedName(1));
-                while (_cur_2.MoveNext()) {
-                    if (string.Equals(_cur_2.Current.Value, "UE")) {
+                tipoAssistitoUE.Create(current, runtime.GetAtomizedName(19), runtime.GetAtomizedName(1));
+                while (tipoAssistitoUE.MoveNext()) {
+                    if (string.Equals(tipoAssistitoUE.Current.Value, "UE")) {
                         noAslData = true;
                         break;
                     }
                 }
             }
             if (!noAslData) {
-                _cur_3.Create(current, runtime.GetAtomizedName(19), runtime.GetAtomizedName(1));
-                while (_cur_3.MoveNext()) {
-                    if (string.Equals(_cur_3.Current.Value, "NE")) {
+                tipoAssistitoNE.Create(current, runtime.GetAtomizedName(19), runtime.GetAtomizedName(1));
+                while (tipoAssistitoNE.MoveNext()) {
+                    if (string.Equals(tipoAssistitoNE.Current.Value, "NE")) {
                         noAslData = true;
                         break;
                     }
                 }
             }
             if (!noAslData) {
-                _cur_4.Create(current, runtime.GetAtomizedName(19), runtime.GetAtomizedName(1));
-                while (_cur_4.MoveNext()) {
-                    if (string.Equals(_cur_4.Current.Value, "NX")) {
+                tipoAssistitoNX.Create(current, runtime.GetAtomizedName(19), runtime.GetAtomizedName(1));
+                while (tipoAssistitoNX.MoveNext()) {
+                    if (string.Equals(tipoAssistitoNX.Current.Value, "NX")) {
                         noAslData = true;
                         break;
                     }
@@ -182,27 +182,27 @@
                 output.WriteNamespaceDeclarationUnchecked("tool", "http://www.sylenor.it/xslt-tools");
                 output.WriteEndElement();
             } else {
-                bool descrizionePresente = false;
-                _iter1 = SyncToNavigator(_iter1, current);
-                _iter1.MoveToRoot();
-                _cur_5.Create(_iter1, runtime.GetAtomizedName(5), runtime.GetAtomizedName(1));
-                while (!descrizionePresente && _cur_5.MoveNext()) {
-                    _cur_6.Create(_cur_5.Current, runtime.GetAtomizedName(6), runtime.GetAtomizedName(1));
-                    while (!descrizionePresente && _cur_6.MoveNext()) {
-                        _cur_7.Create(_cur_6.Current, runtime.GetAtomizedName(7), runtime.GetAtomizedName(1));
-                        while (!descrizionePresente && _cur_7.MoveNext()) {
-                            _iter2 = SyncToNavigator(_iter2, _cur_7.Current);
-                            if (!_iter2.MoveToAttribute(runtime.GetAtomizedName(4), runtime.GetAtomizedName(1)) || !string.Equals(_iter2.Value, io_id_paziente.Value)) {
+                bool hasResidenzaProvincia = false;
+                rootNav = SyncToNavigator(rootNav, current);
+                rootNav.MoveToRoot();
+                docIter.Create(rootNav, runtime.GetAtomizedName(5), runtime.GetAtomizedName(1));
+                while (!hasResidenzaProvincia && docIter.MoveNext()) {
+                    pazientiIter.Create(docIter.Current, runtime.GetAtomizedName(6), runtime.GetAtomizedName(1));
+                    while (!hasResidenzaProvincia && pazientiIter.MoveNext()) {
+                        pazienteIter.Create(pazientiIter.Current, runtime.GetAtomizedName(7), runtime.GetAtomizedName(1));
+                        while (!hasResidenzaProvincia && pazienteIter.MoveNext()) {
+                            pazienteNav = SyncToNavigator(pazienteNav, pazienteIter.Current);
+                            if (!pazienteNav.MoveToAttribute(runtime.GetAtomizedName(4), runtime.GetAtomizedName(1)) || !string.Equals(pazienteNav.Value, io_id_paziente.Value)) {
                                 continue;
                             }
-                            _cur_8.Create(_cur_7.Current, runtime.GetAtomizedName(41), runtime.GetAtomizedName(1));
-                            while (!descrizionePresente && _cur_8.MoveNext()) {
-                                _cur_9.Create(_cur_8.Current, runtime.GetAtomizedName(17), runtime.GetAtomizedName(1));
-                                while (!descrizionePresente && _cur_9.MoveNext()) {
-                                    _cur_10.Create(_cur_9.Current, runtime.GetAtomizedName(42), runtime.GetAtomizedName(1));
-                                    while (_cur_10.MoveNext()) {
-                                        if (!string.Equals(_cur_10.Current.Value, "")) {
-                                            descrizionePresente = true;
+                            indirizzoIter.Create(pazienteIter.Current, runtime.GetAtomizedName(41), runtime.GetAtomizedName(1));
+                            while (!hasResidenzaProvincia && indirizzoIter.MoveNext()) {
+                                comuneIter.Create(indirizzoIter.Current, runtime.GetAtomizedName(17), runtime.GetAtomizedName(1));
+                                while (!hasResidenzaProvincia && comuneIter.MoveNext()) {
+                                    valueIter.Create(comuneIter.Current, runtime.GetAtomizedName(42), runtime.GetAtomizedName(1));
+                                    while (valueIter.MoveNext()) {
+                                        if (!string.Equals(valueIter.Current.Value, "")) {
+                                            hasResidenzaProvincia = true;
                                             break;
                                         }
                                     }
@@ -211,27 +211,27 @@
                         }
                     }
                 }
-                int assistitoName = descrizionePresente ? 41 : 43;
+                int indirizzoName = hasResidenzaProvincia ? 41 : 43;
                 string provValue = null;
-                _iter1 = SyncToNavigator(_iter1, current);
-                _iter1.MoveToRoot();
-                _cur_5.Create(_iter1, runtime.GetAtomizedName(5), runtime.GetAtomizedName(1));
-                while (provValue == null && _cur_5.MoveNext()) {
-                    _cur_6.Create(_cur_5.Current, runtime.GetAtomizedName(6), runtime.GetAtomizedName(1));
-                    while (provValue == null && _cur_6.MoveNext()) {
-                        _cur_7.Create(_cur_6.Current, runtime.GetAtomizedName(7), runtime.GetAtomizedName(1));
-                        while (provValue == null && _cur_7.MoveNext()) {
-                            _iter2 = SyncToNavigator(_iter2, _cur_7.Current);
-                            if (!_iter2.MoveToAttribute(runtime.GetAtomizedName(4), runtime.GetAtomizedName(1)) || !string.Equals(_iter2.Value, io_id_paziente.Value)) {
+                rootNav = SyncToNavigator(rootNav, current);
+                rootNav.MoveToRoot();
+                docIter.Create(rootNav, runtime.GetAtomizedName(5), runtime.GetAtomizedName(1));
+                while (provValue == null && docIter.MoveNext()) {
+                    pazientiIter.Create(docIter.Current, runtime.GetAtomizedName(6), runtime.GetAtomizedName(1));
+                    while (provValue == null && pazientiIter.MoveNext()) {
+                        pazienteIter.Create(pazientiIter.Current, runtime.GetAtomizedName(7), runtime.GetAtomizedName(1));
+                        while (provValue == null && pazienteIter.MoveNext()) {
+                            pazienteNav = SyncToNavigator(pazienteNav, pazienteIter.Current);
+                            if (!pazienteNav.MoveToAttribute(runtime.GetAtomizedName(4), runtime.GetAtomizedName(1)) || !string.Equals(pazienteNav.Value, io_id_paziente.Value)) {
                                 continue;
                             }
-                            _cur_8.Create(_cur_7.Current, runtime.GetAtomizedName(assistitoName), runtime.GetAtomizedName(1));
-                            while (provValue == null && _cur_8.MoveNext()) {
-                                _cur_9.Create(_cur_8.Current, runtime.GetAtomizedName(17), runtime.GetAtomizedName(1));
-                                while (provValue == null && _cur_9.MoveNext()) {
-                                    _cur_10.Create(_cur_9.Current, runtime.GetAtomizedName(42), runtime.GetAtomizedName(1));
-                                    if (_cur_10.MoveNext()) {
-                                        provValue = _cur_10.Current.Value;
+                            indirizzoIter.Create(pazienteIter.Current, runtime.GetAtomizedName(indirizzoName), runtime.GetAtomizedName(1));
+                            while (provValue == null && indirizzoIter.MoveNext()) {
+                                comuneIter.Create(indirizzoIter.Current, runtime.GetAtomizedName(17), runtime.GetAtomizedName(1));
+                                while (provValue == null && comuneIter.MoveNext()) {
+                                    valueIter.Create(comuneIter.Current, runtime.GetAtomizedName(42), runtime.GetAtomizedName(1));
+                                    if (valueIter.MoveNext()) {
+                                        provValue = valueIter.Current.Value;
                                     }
                                 }
                             }
@@ -240,25 +240,25 @@
                 }
                 XPathNavigator provRtf = runtime.TextRtfConstruction(provValue ?? "", "file:///c:/My_Projects_GIT/MilleCommons/Eu.Teltaza.MilleCommons.Utility/Sources/MW_PUBL_IMPEGNATIVA_to_DEMAT_MEF.xsl");
                 string aslValue = null;
-                _iter1 = SyncToNavigator(_iter1, current);
-                _iter1.MoveToRoot();
-                _cur_5.Create(_iter1, runtime.GetAtomizedName(5), runtime.GetAtomizedName(1));
-                while (aslValue == null && _cur_5.MoveNext()) {
-                    _cur_6.Create(_cur_5.Current, runtime.GetAtomizedName(6), runtime.GetAtomizedName(1));
-                    while (aslValue == null && _cur_6.MoveNext()) {
-                        _cur_7.Create(_cur_6.Current, runtime.GetAtomizedName(7), runtime.GetAtomizedName(1));
-                        while (aslValue == null && _cur_7.MoveNext()) {
-                            _iter2 = SyncToNavigator(_iter2, _cur_7.Current);
-                            if (!_iter2.MoveToAttribute(runtime.GetAtomizedName(4), runtime.GetAtomizedName(1)) || !string.Equals(_iter2.Value, io_id_paziente.Value)) {
+                rootNav = SyncToNavigator(rootNav, current);
+                rootNav.MoveToRoot();
+                docIter.Create(rootNav, runtime.GetAtomizedName(5), runtime.GetAtomizedName(1));
+                while (aslValue == null && docIter.MoveNext()) {
+                    pazientiIter.Create(docIter.Current, runtime.GetAtomizedName(6), runtime.GetAtomizedName(1));
+                    while (aslValue == null && pazientiIter.MoveNext()) {
+                        pazienteIter.Create(pazientiIter.Current, runtime.GetAtomizedName(7), runtime.GetAtomizedName(1));
+                        while (aslValue == null && pazienteIter.MoveNext()) {
+                            pazienteNav = SyncToNavigator(pazienteNav, pazienteIter.Current);
+                            if (!pazienteNav.MoveToAttribute(runtime.GetAtomizedName(4), runtime.GetAtomizedName(1)) || !string.Equals(pazienteNav.Value, io_id_paziente.Value)) {
                                 continue;
                             }
-                            _cur_8.Create(_cur_7.Current, runtime.GetAtomizedName(assistitoName), runtime.GetAtomizedName(1));
-                            while (aslValue == null && _cur_8.MoveNext()) {
-                                _cur_9.Create(_cur_8.Current, runtime.GetAtomizedName(17), runtime.GetAtomizedName(1));
-                                while (aslValue == null && _cur_9.MoveNext()) {
-                                    _cur_10.Create(_cur_9.Current, runtime.GetAtomizedName(24), runtime.GetAtomizedName(1));
-                                    if (_cur_10.MoveNext()) {
-                                        aslValue = _cur_10.Current.Value;
+                            indirizzoIter.Create(pazienteIter.Current, runtime.GetAtomizedName(indirizzoName), runtime.GetAtomizedName(1));
+                            while (aslValue == null && indirizzoIter.MoveNext()) {
+                                comuneIter.Create(indirizzoIter.Current, runtime.GetAtomizedName(17), runtime.GetAtomizedName(1));
+                                while (aslValue == null && comuneIter.MoveNext()) {
+                                    valueIter.Create(comuneIter.Current, runtime.GetAtomizedName(24), runtime.GetAtomizedName(1));
+                                    if (valueIter.MoveNext()) {
+                                        aslValue = valueIter.Current.Value;
                                     }
                                 }
                             }
