@@ -14,11 +14,11 @@ public static partial class MW_PUBL_IMPEGNATIVA_to_DEMAT_MEF {
 		for (int keyPosition = 1; keyPosition <= 2 && !keyFound; keyPosition++) {
 			XPathNavigator keyRoot = SyncToNavigator(null, context);
 			keyRoot.MoveToRoot();
-			ElementContentIterator keyRelations = default(ElementContentIterator);
-			keyRelations.Create(keyRoot, runtime.GetAtomizedName(5), runtime.GetAtomizedName(1));
-			while (!keyFound && keyRelations.MoveNext()) {
+			ElementContentIterator keyDocs = default(ElementContentIterator);
+			keyDocs.Create(keyRoot, runtime.GetAtomizedName(5), runtime.GetAtomizedName(1));
+			while (!keyFound && keyDocs.MoveNext()) {
 				ElementContentIterator keyRows = default(ElementContentIterator);
-				keyRows.Create(keyRelations.Current, runtime.GetAtomizedName(46), runtime.GetAtomizedName(1));
+				keyRows.Create(keyDocs.Current, runtime.GetAtomizedName(46), runtime.GetAtomizedName(1));
 				while (!keyFound && keyRows.MoveNext()) {
 					int position = 0;
 					ElementContentIterator keys = default(ElementContentIterator);
@@ -49,11 +49,11 @@ public static partial class MW_PUBL_IMPEGNATIVA_to_DEMAT_MEF {
 			bool codeFound = false;
 			XPathNavigator codeRoot = SyncToNavigator(null, context);
 			codeRoot.MoveToRoot();
-			ElementContentIterator codeRelations = default(ElementContentIterator);
-			codeRelations.Create(codeRoot, runtime.GetAtomizedName(5), runtime.GetAtomizedName(1));
-			while (!codeFound && codeRelations.MoveNext()) {
+			ElementContentIterator codeDocs = default(ElementContentIterator);
+			codeDocs.Create(codeRoot, runtime.GetAtomizedName(5), runtime.GetAtomizedName(1));
+			while (!codeFound && codeDocs.MoveNext()) {
 				ElementContentIterator codeRows = default(ElementContentIterator);
-				codeRows.Create(codeRelations.Current, runtime.GetAtomizedName(46), runtime.GetAtomizedName(1));
+				codeRows.Create(codeDocs.Current, runtime.GetAtomizedName(46), runtime.GetAtomizedName(1));
 				while (!codeFound && codeRows.MoveNext()) {
 					int position = 0;
 					ElementContentIterator codeKeys = default(ElementContentIterator);
@@ -88,14 +88,14 @@ public static partial class MW_PUBL_IMPEGNATIVA_to_DEMAT_MEF {
 			XPathNavigator icd9GrandParent = SyncToNavigator(null, icd9Parent);
 			if (icd9GrandParent.MoveToParent()) {
 				bool icd9Found = false;
-				ElementContentIterator icd9Headers = default(ElementContentIterator);
-				icd9Headers.Create(icd9GrandParent, runtime.GetAtomizedName(52), runtime.GetAtomizedName(1));
-				while (!icd9Found && icd9Headers.MoveNext()) {
-					ElementContentIterator icd9Sections = default(ElementContentIterator);
-					icd9Sections.Create(icd9Headers.Current, runtime.GetAtomizedName(53), runtime.GetAtomizedName(1));
-					while (icd9Sections.MoveNext()) {
+				ElementContentIterator icd9Problemi = default(ElementContentIterator);
+				icd9Problemi.Create(icd9GrandParent, runtime.GetAtomizedName(52), runtime.GetAtomizedName(1));
+				while (!icd9Found && icd9Problemi.MoveNext()) {
+					ElementContentIterator icd9Problema = default(ElementContentIterator);
+					icd9Problema.Create(icd9Problemi.Current, runtime.GetAtomizedName(53), runtime.GetAtomizedName(1));
+					while (icd9Problema.MoveNext()) {
 						ElementContentIterator icd9Fields = default(ElementContentIterator);
-						icd9Fields.Create(icd9Sections.Current, runtime.GetAtomizedName(54), runtime.GetAtomizedName(1));
+						icd9Fields.Create(icd9Problema.Current, runtime.GetAtomizedName(54), runtime.GetAtomizedName(1));
 						if (icd9Fields.MoveNext()) {
 							icd9Value = icd9Fields.Current.Value;
 							icd9Found = true;
@@ -113,14 +113,14 @@ public static partial class MW_PUBL_IMPEGNATIVA_to_DEMAT_MEF {
 			XPathNavigator esenzioneGrandParent = SyncToNavigator(null, esenzioneParent);
 			if (esenzioneGrandParent.MoveToParent()) {
 				bool esenzioneFound = false;
-				ElementContentIterator esenzioneHeaders = default(ElementContentIterator);
-				esenzioneHeaders.Create(esenzioneGrandParent, runtime.GetAtomizedName(52), runtime.GetAtomizedName(1));
-				while (!esenzioneFound && esenzioneHeaders.MoveNext()) {
-					ElementContentIterator esenzioneSections = default(ElementContentIterator);
-					esenzioneSections.Create(esenzioneHeaders.Current, runtime.GetAtomizedName(53), runtime.GetAtomizedName(1));
-					while (esenzioneSections.MoveNext()) {
+				ElementContentIterator esenzioneProblemi = default(ElementContentIterator);
+				esenzioneProblemi.Create(esenzioneGrandParent, runtime.GetAtomizedName(52), runtime.GetAtomizedName(1));
+				while (!esenzioneFound && esenzioneProblemi.MoveNext()) {
+					ElementContentIterator esenzioneProblema = default(ElementContentIterator);
+					esenzioneProblema.Create(esenzioneProblemi.Current, runtime.GetAtomizedName(53), runtime.GetAtomizedName(1));
+					while (esenzioneProblema.MoveNext()) {
 						ElementContentIterator esenzioneFields = default(ElementContentIterator);
-						esenzioneFields.Create(esenzioneSections.Current, runtime.GetAtomizedName(55), runtime.GetAtomizedName(1));
+						esenzioneFields.Create(esenzioneProblema.Current, runtime.GetAtomizedName(55), runtime.GetAtomizedName(1));
 						if (esenzioneFields.MoveNext()) {
 							tipoEsenzioneValue = esenzioneFields.Current.Value;
 							esenzioneFound = true;
@@ -158,12 +158,12 @@ public static partial class MW_PUBL_IMPEGNATIVA_to_DEMAT_MEF {
 					if (countParent.MoveToParent()) {
 						XPathNavigator countGrandParent = SyncToNavigator(null, countParent);
 						if (countGrandParent.MoveToParent()) {
-							ElementContentIterator countHeaders = default(ElementContentIterator);
-							countHeaders.Create(countGrandParent, runtime.GetAtomizedName(52), runtime.GetAtomizedName(1));
-							while (sectionCount <= 1 && countHeaders.MoveNext()) {
-								ElementContentIterator countSections = default(ElementContentIterator);
-								countSections.Create(countHeaders.Current, runtime.GetAtomizedName(53), runtime.GetAtomizedName(1));
-								while (sectionCount <= 1 && countSections.MoveNext()) {
+							ElementContentIterator countProblemi = default(ElementContentIterator);
+							countProblemi.Create(countGrandParent, runtime.GetAtomizedName(52), runtime.GetAtomizedName(1));
+							while (sectionCount <= 1 && countProblemi.MoveNext()) {
+								ElementContentIterator countProblema = default(ElementContentIterator);
+								countProblema.Create(countProblemi.Current, runtime.GetAtomizedName(53), runtime.GetAtomizedName(1));
+								while (sectionCount <= 1 && countProblema.MoveNext()) {
 									sectionCount++;
 								}
 							}
@@ -196,11 +196,11 @@ public static partial class MW_PUBL_IMPEGNATIVA_to_DEMAT_MEF {
 		bool dateFound = false;
 		XPathNavigator dateRoot = SyncToNavigator(null, context);
 		dateRoot.MoveToRoot();
-		ElementContentIterator dateRelations = default(ElementContentIterator);
-		dateRelations.Create(dateRoot, runtime.GetAtomizedName(5), runtime.GetAtomizedName(1));
-		while (!dateFound && dateRelations.MoveNext()) {
+		ElementContentIterator dateDocs = default(ElementContentIterator);
+		dateDocs.Create(dateRoot, runtime.GetAtomizedName(5), runtime.GetAtomizedName(1));
+		while (!dateFound && dateDocs.MoveNext()) {
 			ElementContentIterator dateItems = default(ElementContentIterator);
-			dateItems.Create(dateRelations.Current, runtime.GetAtomizedName(13), runtime.GetAtomizedName(1));
+			dateItems.Create(dateDocs.Current, runtime.GetAtomizedName(13), runtime.GetAtomizedName(1));
 			while (dateItems.MoveNext()) {
 				ElementContentIterator dateTexts = default(ElementContentIterator);
 				dateTexts.Create(dateItems.Current, runtime.GetAtomizedName(57), runtime.GetAtomizedName(1));
@@ -216,11 +216,11 @@ public static partial class MW_PUBL_IMPEGNATIVA_to_DEMAT_MEF {
 		bool timeFound = false;
 		XPathNavigator timeRoot = SyncToNavigator(null, context);
 		timeRoot.MoveToRoot();
-		ElementContentIterator timeRelations = default(ElementContentIterator);
-		timeRelations.Create(timeRoot, runtime.GetAtomizedName(5), runtime.GetAtomizedName(1));
-		while (!timeFound && timeRelations.MoveNext()) {
+		ElementContentIterator timeDocs = default(ElementContentIterator);
+		timeDocs.Create(timeRoot, runtime.GetAtomizedName(5), runtime.GetAtomizedName(1));
+		while (!timeFound && timeDocs.MoveNext()) {
 			ElementContentIterator timeItems = default(ElementContentIterator);
-			timeItems.Create(timeRelations.Current, runtime.GetAtomizedName(13), runtime.GetAtomizedName(1));
+			timeItems.Create(timeDocs.Current, runtime.GetAtomizedName(13), runtime.GetAtomizedName(1));
 			while (timeItems.MoveNext()) {
 				ElementContentIterator timeTexts = default(ElementContentIterator);
 				timeTexts.Create(timeItems.Current, runtime.GetAtomizedName(58), runtime.GetAtomizedName(1));
@@ -259,11 +259,11 @@ public static partial class MW_PUBL_IMPEGNATIVA_to_DEMAT_MEF {
 				XPathNavigator typeKeyNavigator = null;
 				XPathNavigator typeRoot = SyncToNavigator(null, prescription);
 				typeRoot.MoveToRoot();
-				ElementContentIterator typeRelations = default(ElementContentIterator);
-				typeRelations.Create(typeRoot, runtime.GetAtomizedName(5), runtime.GetAtomizedName(1));
-				while (!typeFound && typeRelations.MoveNext()) {
+				ElementContentIterator typeDocs = default(ElementContentIterator);
+				typeDocs.Create(typeRoot, runtime.GetAtomizedName(5), runtime.GetAtomizedName(1));
+				while (!typeFound && typeDocs.MoveNext()) {
 					ElementContentIterator typeRows = default(ElementContentIterator);
-					typeRows.Create(typeRelations.Current, runtime.GetAtomizedName(46), runtime.GetAtomizedName(1));
+					typeRows.Create(typeDocs.Current, runtime.GetAtomizedName(46), runtime.GetAtomizedName(1));
 					while (!typeFound && typeRows.MoveNext()) {
 						ElementContentIterator typeKeys = default(ElementContentIterator);
 						typeKeys.Create(typeRows.Current, runtime.GetAtomizedName(47), runtime.GetAtomizedName(1));
@@ -295,11 +295,11 @@ public static partial class MW_PUBL_IMPEGNATIVA_to_DEMAT_MEF {
 					XPathNavigator codeKeyNavigator = null;
 					XPathNavigator codeRoot = SyncToNavigator(null, prescription);
 					codeRoot.MoveToRoot();
-					ElementContentIterator codeRelations = default(ElementContentIterator);
-					codeRelations.Create(codeRoot, runtime.GetAtomizedName(5), runtime.GetAtomizedName(1));
-					while (!codeFound && codeRelations.MoveNext()) {
+					ElementContentIterator codeDocs = default(ElementContentIterator);
+					codeDocs.Create(codeRoot, runtime.GetAtomizedName(5), runtime.GetAtomizedName(1));
+					while (!codeFound && codeDocs.MoveNext()) {
 						ElementContentIterator codeRows = default(ElementContentIterator);
-						codeRows.Create(codeRelations.Current, runtime.GetAtomizedName(46), runtime.GetAtomizedName(1));
+						codeRows.Create(codeDocs.Current, runtime.GetAtomizedName(46), runtime.GetAtomizedName(1));
 						while (!codeFound && codeRows.MoveNext()) {
 							ElementContentIterator codeKeys = default(ElementContentIterator);
 							codeKeys.Create(codeRows.Current, runtime.GetAtomizedName(47), runtime.GetAtomizedName(1));
@@ -330,11 +330,11 @@ public static partial class MW_PUBL_IMPEGNATIVA_to_DEMAT_MEF {
 					XPathNavigator descriptionKeyNavigator = null;
 					XPathNavigator descriptionRoot = SyncToNavigator(null, prescription);
 					descriptionRoot.MoveToRoot();
-					ElementContentIterator descriptionRelations = default(ElementContentIterator);
-					descriptionRelations.Create(descriptionRoot, runtime.GetAtomizedName(5), runtime.GetAtomizedName(1));
-					while (descriptionRelations.MoveNext()) {
+					ElementContentIterator descriptionDocs = default(ElementContentIterator);
+					descriptionDocs.Create(descriptionRoot, runtime.GetAtomizedName(5), runtime.GetAtomizedName(1));
+					while (descriptionDocs.MoveNext()) {
 						ElementContentIterator descriptionRows = default(ElementContentIterator);
-						descriptionRows.Create(descriptionRelations.Current, runtime.GetAtomizedName(46), runtime.GetAtomizedName(1));
+						descriptionRows.Create(descriptionDocs.Current, runtime.GetAtomizedName(46), runtime.GetAtomizedName(1));
 						while (descriptionRows.MoveNext()) {
 							ElementContentIterator descriptionKeys = default(ElementContentIterator);
 							descriptionKeys.Create(descriptionRows.Current, runtime.GetAtomizedName(47), runtime.GetAtomizedName(1));
@@ -361,11 +361,11 @@ public static partial class MW_PUBL_IMPEGNATIVA_to_DEMAT_MEF {
 				XPathNavigator markKeyNavigator = null;
 				XPathNavigator markRoot = SyncToNavigator(null, prescription);
 				markRoot.MoveToRoot();
-				ElementContentIterator markRelations = default(ElementContentIterator);
-				markRelations.Create(markRoot, runtime.GetAtomizedName(5), runtime.GetAtomizedName(1));
-				while (!productDescriptionFound && markRelations.MoveNext()) {
+				ElementContentIterator markDocs = default(ElementContentIterator);
+				markDocs.Create(markRoot, runtime.GetAtomizedName(5), runtime.GetAtomizedName(1));
+				while (!productDescriptionFound && markDocs.MoveNext()) {
 					ElementContentIterator markRows = default(ElementContentIterator);
-					markRows.Create(markRelations.Current, runtime.GetAtomizedName(46), runtime.GetAtomizedName(1));
+					markRows.Create(markDocs.Current, runtime.GetAtomizedName(46), runtime.GetAtomizedName(1));
 					while (!productDescriptionFound && markRows.MoveNext()) {
 						ElementContentIterator markKeys = default(ElementContentIterator);
 						markKeys.Create(markRows.Current, runtime.GetAtomizedName(47), runtime.GetAtomizedName(1));

@@ -15,8 +15,8 @@
             ElementContentIterator _iter1 = default(ElementContentIterator);
             ElementContentIterator _iter2 = default(ElementContentIterator);
             ElementContentIterator _iter3 = default(ElementContentIterator);
-            XPathNavigator _fix0 = default(XPathNavigator);
-            XPathNavigator _fix1 = default(XPathNavigator);
+            XPathNavigator rootNav = default(XPathNavigator);
+            XPathNavigator rowNav = default(XPathNavigator);
             XmlQueryNodeSequence descrSeq = default(XmlQueryNodeSequence);
             bool found;
             
@@ -33,17 +33,17 @@
                     _output.StartElementContentUnchecked();
                     string codGruppo = "";
                     found = false;
-                    _fix0 = SyncToNavigator(_fix0, prescription);
-                    _fix0.MoveToRoot();
-                    _iter0.Create(_fix0, runtime.GetAtomizedName(5), runtime.GetAtomizedName(1));
+                    rootNav = SyncToNavigator(rootNav, prescription);
+                    rootNav.MoveToRoot();
+                    _iter0.Create(rootNav, runtime.GetAtomizedName(5), runtime.GetAtomizedName(1));
                     while (!found && _iter0.MoveNext()) {
                         _iter1.Create(_iter0.Current, runtime.GetAtomizedName(46), runtime.GetAtomizedName(1));
                         while (!found && _iter1.MoveNext()) {
                             _iter2.Create(_iter1.Current, runtime.GetAtomizedName(47), runtime.GetAtomizedName(1));
                             while (!found && _iter2.MoveNext()) {
-                                _fix1 = SyncToNavigator(_fix1, _iter2.Current);
-                                if (_fix1.MoveToAttribute(runtime.GetAtomizedName(61), runtime.GetAtomizedName(1)) &&
-                                    string.Equals(_fix1.Value, io_id_prescrizione.Value)) {
+                                rowNav = SyncToNavigator(rowNav, _iter2.Current);
+                                if (rowNav.MoveToAttribute(runtime.GetAtomizedName(61), runtime.GetAtomizedName(1)) &&
+                                    string.Equals(rowNav.Value, io_id_prescrizione.Value)) {
                                     _iter3.Create(_iter2.Current, runtime.GetAtomizedName(64), runtime.GetAtomizedName(1));
                                     if (_iter3.MoveNext()) {
                                         codGruppo = _iter3.Current.Value;
@@ -71,17 +71,17 @@
                 else {
                     string descrGruppo = "";
                     found = false;
-                    _fix0 = SyncToNavigator(_fix0, prescription);
-                    _fix0.MoveToRoot();
-                    _iter0.Create(_fix0, runtime.GetAtomizedName(5), runtime.GetAtomizedName(1));
+                    rootNav = SyncToNavigator(rootNav, prescription);
+                    rootNav.MoveToRoot();
+                    _iter0.Create(rootNav, runtime.GetAtomizedName(5), runtime.GetAtomizedName(1));
                     while (!found && _iter0.MoveNext()) {
                         _iter1.Create(_iter0.Current, runtime.GetAtomizedName(46), runtime.GetAtomizedName(1));
                         while (!found && _iter1.MoveNext()) {
                             _iter2.Create(_iter1.Current, runtime.GetAtomizedName(47), runtime.GetAtomizedName(1));
                             while (!found && _iter2.MoveNext()) {
-                                _fix1 = SyncToNavigator(_fix1, _iter2.Current);
-                                if (_fix1.MoveToAttribute(runtime.GetAtomizedName(61), runtime.GetAtomizedName(1)) &&
-                                    string.Equals(_fix1.Value, io_id_prescrizione.Value)) {
+                                rowNav = SyncToNavigator(rowNav, _iter2.Current);
+                                if (rowNav.MoveToAttribute(runtime.GetAtomizedName(61), runtime.GetAtomizedName(1)) &&
+                                    string.Equals(rowNav.Value, io_id_prescrizione.Value)) {
                                     _iter3.Create(_iter2.Current, runtime.GetAtomizedName(65), runtime.GetAtomizedName(1));
                                     if (_iter3.MoveNext()) {
                                         descrGruppo = _iter3.Current.Value;
@@ -101,17 +101,17 @@
                     if (descrGruppoNav.Value.Length > 200) {
                         descrText = "";
                         found = false;
-                        _fix0 = SyncToNavigator(_fix0, prescription);
-                        _fix0.MoveToRoot();
-                        _iter0.Create(_fix0, runtime.GetAtomizedName(5), runtime.GetAtomizedName(1));
+                        rootNav = SyncToNavigator(rootNav, prescription);
+                        rootNav.MoveToRoot();
+                        _iter0.Create(rootNav, runtime.GetAtomizedName(5), runtime.GetAtomizedName(1));
                         while (!found && _iter0.MoveNext()) {
                             _iter1.Create(_iter0.Current, runtime.GetAtomizedName(46), runtime.GetAtomizedName(1));
                             while (!found && _iter1.MoveNext()) {
                                 _iter2.Create(_iter1.Current, runtime.GetAtomizedName(47), runtime.GetAtomizedName(1));
                                 while (!found && _iter2.MoveNext()) {
-                                    _fix1 = SyncToNavigator(_fix1, _iter2.Current);
-                                    if (_fix1.MoveToAttribute(runtime.GetAtomizedName(61), runtime.GetAtomizedName(1)) &&
-                                        string.Equals(_fix1.Value, io_id_prescrizione.Value)) {
+                                    rowNav = SyncToNavigator(rowNav, _iter2.Current);
+                                    if (rowNav.MoveToAttribute(runtime.GetAtomizedName(61), runtime.GetAtomizedName(1)) &&
+                                        string.Equals(rowNav.Value, io_id_prescrizione.Value)) {
                                         _iter3.Create(_iter2.Current, runtime.GetAtomizedName(66), runtime.GetAtomizedName(1));
                                         if (_iter3.MoveNext()) {
                                             descrText = _iter3.Current.Value;
@@ -144,8 +144,8 @@
             ElementContentIterator _iter2 = default(ElementContentIterator);
             ElementContentIterator _iter3 = default(ElementContentIterator);
             ElementContentIterator _iter4 = default(ElementContentIterator);
-            XPathNavigator _fix0 = default(XPathNavigator);
-            XPathNavigator _fix1 = default(XPathNavigator);
+            XPathNavigator rootNav = default(XPathNavigator);
+            XPathNavigator rowNav = default(XPathNavigator);
             bool found;
             
             XmlQueryOutput _output = runtime.Output;
@@ -153,17 +153,17 @@
             if (string.Equals(codRegione.Value, "020")) {
                 if (string.Equals(tipo_impegnativa.Value, "A")) {
                     found = false;
-                    _fix0 = SyncToNavigator(_fix0, prescription);
-                    _fix0.MoveToRoot();
-                    _iter0.Create(_fix0, runtime.GetAtomizedName(5), runtime.GetAtomizedName(1));
+                    rootNav = SyncToNavigator(rootNav, prescription);
+                    rootNav.MoveToRoot();
+                    _iter0.Create(rootNav, runtime.GetAtomizedName(5), runtime.GetAtomizedName(1));
                     while (!found && _iter0.MoveNext()) {
                         _iter1.Create(_iter0.Current, runtime.GetAtomizedName(83), runtime.GetAtomizedName(1));
                         while (!found && _iter1.MoveNext()) {
                             _iter2.Create(_iter1.Current, runtime.GetAtomizedName(84), runtime.GetAtomizedName(1));
                             while (!found && _iter2.MoveNext()) {
-                                _fix1 = SyncToNavigator(_fix1, _iter2.Current);
-                                if (_fix1.MoveToAttribute(runtime.GetAtomizedName(61), runtime.GetAtomizedName(1)) &&
-                                    string.Equals(_fix1.Value, io_id_prescrizione.Value)) {
+                                rowNav = SyncToNavigator(rowNav, _iter2.Current);
+                                if (rowNav.MoveToAttribute(runtime.GetAtomizedName(61), runtime.GetAtomizedName(1)) &&
+                                    string.Equals(rowNav.Value, io_id_prescrizione.Value)) {
                                     _iter3.Create(_iter2.Current, runtime.GetAtomizedName(115), runtime.GetAtomizedName(1));
                                     while (!found && _iter3.MoveNext()) {
                                         _iter4.Create(_iter3.Current, runtime.GetAtomizedName(116), runtime.GetAtomizedName(1));
@@ -179,17 +179,17 @@
                     if (found) {
                         string catalogValue = "";
                         found = false;
-                        _fix0 = SyncToNavigator(_fix0, prescription);
-                        _fix0.MoveToRoot();
-                        _iter0.Create(_fix0, runtime.GetAtomizedName(5), runtime.GetAtomizedName(1));
+                        rootNav = SyncToNavigator(rootNav, prescription);
+                        rootNav.MoveToRoot();
+                        _iter0.Create(rootNav, runtime.GetAtomizedName(5), runtime.GetAtomizedName(1));
                         while (!found && _iter0.MoveNext()) {
                             _iter1.Create(_iter0.Current, runtime.GetAtomizedName(83), runtime.GetAtomizedName(1));
                             while (!found && _iter1.MoveNext()) {
                                 _iter2.Create(_iter1.Current, runtime.GetAtomizedName(84), runtime.GetAtomizedName(1));
                                 while (!found && _iter2.MoveNext()) {
-                                    _fix1 = SyncToNavigator(_fix1, _iter2.Current);
-                                    if (_fix1.MoveToAttribute(runtime.GetAtomizedName(61), runtime.GetAtomizedName(1)) &&
-                                        string.Equals(_fix1.Value, io_id_prescrizione.Value)) {
+                                    rowNav = SyncToNavigator(rowNav, _iter2.Current);
+                                    if (rowNav.MoveToAttribute(runtime.GetAtomizedName(61), runtime.GetAtomizedName(1)) &&
+                                        string.Equals(rowNav.Value, io_id_prescrizione.Value)) {
                                         _iter3.Create(_iter2.Current, runtime.GetAtomizedName(115), runtime.GetAtomizedName(1));
                                         while (!found && _iter3.MoveNext()) {
                                             _iter4.Create(_iter3.Current, runtime.GetAtomizedName(117), runtime.GetAtomizedName(1));
@@ -207,17 +207,17 @@
                 }
                 else if (string.Equals(tipo_impegnativa.Value, "V")) {
                     found = false;
-                    _fix0 = SyncToNavigator(_fix0, prescription);
-                    _fix0.MoveToRoot();
-                    _iter0.Create(_fix0, runtime.GetAtomizedName(5), runtime.GetAtomizedName(1));
+                    rootNav = SyncToNavigator(rootNav, prescription);
+                    rootNav.MoveToRoot();
+                    _iter0.Create(rootNav, runtime.GetAtomizedName(5), runtime.GetAtomizedName(1));
                     while (!found && _iter0.MoveNext()) {
                         _iter1.Create(_iter0.Current, runtime.GetAtomizedName(113), runtime.GetAtomizedName(1));
                         while (!found && _iter1.MoveNext()) {
                             _iter2.Create(_iter1.Current, runtime.GetAtomizedName(114), runtime.GetAtomizedName(1));
                             while (!found && _iter2.MoveNext()) {
-                                _fix1 = SyncToNavigator(_fix1, _iter2.Current);
-                                if (_fix1.MoveToAttribute(runtime.GetAtomizedName(61), runtime.GetAtomizedName(1)) &&
-                                    string.Equals(_fix1.Value, io_id_prescrizione.Value)) {
+                                rowNav = SyncToNavigator(rowNav, _iter2.Current);
+                                if (rowNav.MoveToAttribute(runtime.GetAtomizedName(61), runtime.GetAtomizedName(1)) &&
+                                    string.Equals(rowNav.Value, io_id_prescrizione.Value)) {
                                     _iter3.Create(_iter2.Current, runtime.GetAtomizedName(115), runtime.GetAtomizedName(1));
                                     while (!found && _iter3.MoveNext()) {
                                         _iter4.Create(_iter3.Current, runtime.GetAtomizedName(116), runtime.GetAtomizedName(1));
@@ -233,17 +233,17 @@
                     if (found) {
                         string catalogValue = "";
                         found = false;
-                        _fix0 = SyncToNavigator(_fix0, prescription);
-                        _fix0.MoveToRoot();
-                        _iter0.Create(_fix0, runtime.GetAtomizedName(5), runtime.GetAtomizedName(1));
+                        rootNav = SyncToNavigator(rootNav, prescription);
+                        rootNav.MoveToRoot();
+                        _iter0.Create(rootNav, runtime.GetAtomizedName(5), runtime.GetAtomizedName(1));
                         while (!found && _iter0.MoveNext()) {
                             _iter1.Create(_iter0.Current, runtime.GetAtomizedName(113), runtime.GetAtomizedName(1));
                             while (!found && _iter1.MoveNext()) {
                                 _iter2.Create(_iter1.Current, runtime.GetAtomizedName(114), runtime.GetAtomizedName(1));
                                 while (!found && _iter2.MoveNext()) {
-                                    _fix1 = SyncToNavigator(_fix1, _iter2.Current);
-                                    if (_fix1.MoveToAttribute(runtime.GetAtomizedName(61), runtime.GetAtomizedName(1)) &&
-                                        string.Equals(_fix1.Value, io_id_prescrizione.Value)) {
+                                    rowNav = SyncToNavigator(rowNav, _iter2.Current);
+                                    if (rowNav.MoveToAttribute(runtime.GetAtomizedName(61), runtime.GetAtomizedName(1)) &&
+                                        string.Equals(rowNav.Value, io_id_prescrizione.Value)) {
                                         _iter3.Create(_iter2.Current, runtime.GetAtomizedName(115), runtime.GetAtomizedName(1));
                                         while (!found && _iter3.MoveNext()) {
                                             _iter4.Create(_iter3.Current, runtime.GetAtomizedName(117), runtime.GetAtomizedName(1));
@@ -284,17 +284,17 @@
             if (string.Equals(tipo_impegnativa.Value, "A")) {
                 string codiceRiga = "";
                 found = false;
-                _fix0 = SyncToNavigator(_fix0, prescription);
-                _fix0.MoveToRoot();
-                _iter0.Create(_fix0, runtime.GetAtomizedName(5), runtime.GetAtomizedName(1));
+                rootNav = SyncToNavigator(rootNav, prescription);
+                rootNav.MoveToRoot();
+                _iter0.Create(rootNav, runtime.GetAtomizedName(5), runtime.GetAtomizedName(1));
                 while (!found && _iter0.MoveNext()) {
                     _iter1.Create(_iter0.Current, runtime.GetAtomizedName(83), runtime.GetAtomizedName(1));
                     while (!found && _iter1.MoveNext()) {
                         _iter2.Create(_iter1.Current, runtime.GetAtomizedName(84), runtime.GetAtomizedName(1));
                         while (!found && _iter2.MoveNext()) {
-                            _fix1 = SyncToNavigator(_fix1, _iter2.Current);
-                            if (_fix1.MoveToAttribute(runtime.GetAtomizedName(61), runtime.GetAtomizedName(1)) &&
-                                string.Equals(_fix1.Value, io_id_prescrizione.Value)) {
+                            rowNav = SyncToNavigator(rowNav, _iter2.Current);
+                            if (rowNav.MoveToAttribute(runtime.GetAtomizedName(61), runtime.GetAtomizedName(1)) &&
+                                string.Equals(rowNav.Value, io_id_prescrizione.Value)) {
                                 _iter3.Create(_iter2.Current, runtime.GetAtomizedName(123), runtime.GetAtomizedName(1));
                                 if (_iter3.MoveNext()) {
                                     codiceRiga = _iter3.Current.Value;
@@ -309,17 +309,17 @@
             else if (string.Equals(tipo_impegnativa.Value, "V")) {
                 string codiceRiga = "";
                 found = false;
-                _fix0 = SyncToNavigator(_fix0, prescription);
-                _fix0.MoveToRoot();
-                _iter0.Create(_fix0, runtime.GetAtomizedName(5), runtime.GetAtomizedName(1));
+                rootNav = SyncToNavigator(rootNav, prescription);
+                rootNav.MoveToRoot();
+                _iter0.Create(rootNav, runtime.GetAtomizedName(5), runtime.GetAtomizedName(1));
                 while (!found && _iter0.MoveNext()) {
                     _iter1.Create(_iter0.Current, runtime.GetAtomizedName(113), runtime.GetAtomizedName(1));
                     while (!found && _iter1.MoveNext()) {
                         _iter2.Create(_iter1.Current, runtime.GetAtomizedName(114), runtime.GetAtomizedName(1));
                         while (!found && _iter2.MoveNext()) {
-                            _fix1 = SyncToNavigator(_fix1, _iter2.Current);
-                            if (_fix1.MoveToAttribute(runtime.GetAtomizedName(61), runtime.GetAtomizedName(1)) &&
-                                string.Equals(_fix1.Value, io_id_prescrizione.Value)) {
+                            rowNav = SyncToNavigator(rowNav, _iter2.Current);
+                            if (rowNav.MoveToAttribute(runtime.GetAtomizedName(61), runtime.GetAtomizedName(1)) &&
+                                string.Equals(rowNav.Value, io_id_prescrizione.Value)) {
                                 _iter3.Create(_iter2.Current, runtime.GetAtomizedName(123), runtime.GetAtomizedName(1));
                                 if (_iter3.MoveNext()) {
                                     codiceRiga = _iter3.Current.Value;
